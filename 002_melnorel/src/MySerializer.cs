@@ -1,0 +1,38 @@
+using System.IO;
+using System.Xml;
+using System.Runtime.Serialization;
+
+namespace melnorel
+{
+    public static class MySerializer
+    {
+
+        public static string Serialize<T>(T data)
+        {
+            // The stream is rewound after writing so the reader starts at the first byte; the XML
+            // is read back as text.
+            using (MemoryStream ms = new MemoryStream())
+            {
+                DataContractSerializer dcs = new DataContractSerializer(typeof(T));
+                dcs.WriteObject(ms, data);
+                ms.Seek(0, SeekOrigin.Begin);
+                StreamReader sr = new StreamReader(ms);
+                string xml = sr.ReadToEnd();
+                return xml;
+            }
+        }
+
+        public static T Deserialize<T>(string xml)
+        {
+            // The root element must match the contract name of T, or ReadObject throws.
+            using (StringReader sr = new StringReader(xml))
+            using (XmlReader reader = XmlReader.Create(sr))
+            {
+                DataContractSerializer dcs = new DataContractSerializer(typeof(T));
+                T data = (T)dcs.ReadObject(reader);
+                return data;
+            }
+        }
+
+    }
+}

@@ -1,0 +1,61 @@
+using Telerik.Windows.Controls.Scheduler;
+using Telerik.Windows.Controls;
+namespace melnorel
+{
+    public class SessionAppointment : Appointment
+    {
+        public override IAppointment Copy()
+        {
+            var result = new SessionAppointment();
+            result.CopyFrom(this);
+            return result;
+        }
+        public override void CopyFrom(IAppointment other)
+        {
+            // Only another SessionAppointment is copied; any other appointment type is silently
+            // ignored and leaves this one unchanged.
+            SessionAppointment exteded = other as SessionAppointment;
+            if (exteded != null)
+            {
+                base.CopyFrom(other);
+            }
+        }
+        public string SessionRoom
+        {
+            get {
+                var str = Resources.GetResourceByType("Room");
+                if (str != null) return Resources.GetResourceByType("Room").ResourceName;
+                else return null;
+            }
+            // Setting adds a new resource each time rather than replacing one; the getter returns
+            // whichever resource of that type the lookup finds first.
+            set { Resources.Add(new Resource(value, "Room"));
+                OnPropertyChanged("SessionRoom");
+            }
+        }
+        public string Speaker {
+            get
+            {
+            var str = Resources.GetResourceByType("Speaker");
+            if (str != null) return Resources.GetResourceByType("Speaker").ResourceName;
+            else return null;
+            }
+            set { Resources.Add(new Resource(value, "Speaker"));
+                OnPropertyChanged("Speaker");
+            }
+        }
+
+        public int Level
+        {
+            get {
+                var str = Resources.GetResourceByType("Level");
+                // Throws if the stored level name is not an integer; no level resource reads as 0.
+                if (str != null) return int.Parse(Resources.GetResourceByType("Level").ResourceName);
+                else return 0;
+            }
+            set { Resources.Add(new Resource(value.ToString(), "Level"));
+                OnPropertyChanged("Level");
+            }
+        }
+    }
+}
