@@ -3,18 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Npgsql;
-using System.Data.SqlClient;
 using System.Collections;
-using CydaBex.Utility.Constants;
 using CydaBex.Utility;
-using CydaBex.Entity;
-using CydaBex.Entity.Handler;
-using CydaBex.Entity.Constants;
-using CydaBex.Utility.Messages;
-using CydaBex.Entity.Category;
-using CydaBex.Entity.Category.Insert;
-using CydaBex.Entity.Category.Select;
-using CydaBex.Entity.Category.Update;
 
 namespace CydaBex.Operations.Category.Select
 {

@@ -1,11 +1,8 @@
 using System;
 using Npgsql;
 using System.Data;
-using System.Data.SqlClient;
 using CydaBex.Struct;
-using CydaBex.Struct.ComprehensiveText;
 using CydaBex.Struct.JobsMgr;
-using CydaBex.Struct.TimesheetMgr;
 
 namespace CydaBex.Operations.Category.Select
 {

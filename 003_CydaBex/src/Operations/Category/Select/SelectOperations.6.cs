@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Npgsql;
-using System.Data.OleDb;
 using CydaBex.Utility;
 using CydaBex.Struct;
-using CydaBex.Operations.Utility.UtilityJob;
 using CydaBex.Struct.JobsMgr;
-using CydaBex.Struct.ServSelect;
-using CydaBex.Utility.NPoi.Constants;
 
 namespace CydaBex.Operations.Category.Select
 {

@@ -33,7 +33,7 @@ namespace CydaBex.Operations.Category.Select
                     if (parameters.ContainsKey("value")) { parameters.Remove("value"); } parameters.Add("value", value);
                     if (parameters.ContainsKey("job_amount")) { parameters.Remove("job_amount"); } parameters.Add("job_amount", job_amount);
 
-                    JobsMgr.Job job = getJobByIDFiltered(parameters);
+                    Struct.JobsMgr.Job job = getJobByIDFiltered(parameters);
 
                     table.Rows[i]["deduction"] = job.Deduction;
                     table.Rows[i]["residual_management"] = job.Residual_management;

@@ -1,11 +1,6 @@
 using System;
 using System.Data;
 using Npgsql;
-using CydaBex.Administration.Log;
-using System.Web.UI.WebControls;
-using System.Web.UI;
-using CydaBex.SqlServerDbContext;
-using CydaBex.ExceptionManager;
 using CydaBex.Utility;
 
 namespace CydaBex.Operations.Category.Select
@@ -13,7 +8,7 @@ namespace CydaBex.Operations.Category.Select
     /// <summary>
     /// Read-only queries for job costing reports.
     /// </summary>
-    public class SelectOperations
+    public partial class SelectOperations
     {
         #region JOB_EMPLOYEES_PROSPECTUS
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using CydaBex.Exceptions;
 using CydaBex.Struct.JobsMgr;
 using CydaBex.Struct.UserInfo;
-using CydaBex.Struct.BillMgr;
 using CydaBex.Operations.Category.Insert;
 using System.Collections;
 
