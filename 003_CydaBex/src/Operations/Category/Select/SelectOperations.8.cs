@@ -24,7 +24,7 @@ namespace CydaBex.Operations.Category.Select
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
                     int value = Int32.Parse(table.Rows[i]["job_id"].ToString());
-                    double job_amount = Double.Parse(table.Rows[i]["job_amount"].ToString());
+                    decimal job_amount = Decimal.Parse(table.Rows[i]["job_amount"].ToString());
 
                     DateTime date_from = Convert.ToDateTime(parameters["date_from"]);
                     date_from = table.Rows[i]["charge_date_from"] is DBNull ? date_from : Convert.ToDateTime(table.Rows[i]["charge_date_from"]);
@@ -82,10 +82,11 @@ namespace CydaBex.Operations.Category.Select
             }
         }
         //---------------------------------------
-        private static ArrayList getAgendaItems(NpgsqlConnection connection, string commandText)
+        private static ArrayList getAgendaItems(NpgsqlConnection connection, string commandText, params NpgsqlParameter[] parameters)
         {
             using (NpgsqlDataAdapter dataAdapter = new NpgsqlDataAdapter(commandText, connection))
             {
+                dataAdapter.SelectCommand.Parameters.AddRange(parameters);
                 ArrayList agendaItems = new ArrayList();
 
                 using (DataTable table = new DataTable())
