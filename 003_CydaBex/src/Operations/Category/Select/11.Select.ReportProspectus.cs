@@ -414,8 +414,8 @@ namespace CydaBex.Operations.Category.Select
 
                     CydaBex.Struct.JobsMgr.Job job = getJobByID(job_id);
 
-                    result.Rows[i]["deduction"] = job.Deduction;
-                    result.Rows[i]["residual_management"] = job.Residual_management;
+                    result.Rows[i]["deduction"] = (object)job.Deduction ?? System.DBNull.Value;
+                    result.Rows[i]["residual_management"] = (object)job.Residual_management ?? System.DBNull.Value;
                 }
 
                 return result;

@@ -35,8 +35,8 @@ namespace CydaBex.Operations.Category.Select
 
                     Struct.JobsMgr.Job job = getJobByIDFiltered(parameters);
 
-                    table.Rows[i]["deduction"] = job.Deduction;
-                    table.Rows[i]["residual_management"] = job.Residual_management;
+                    table.Rows[i]["deduction"] = (object)job.Deduction ?? DBNull.Value;
+                    table.Rows[i]["residual_management"] = (object)job.Residual_management ?? DBNull.Value;
                 }
 
                 return table;
