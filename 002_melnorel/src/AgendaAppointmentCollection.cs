@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Telerik.Windows.Controls.Scheduler;
+// The agenda appointment is ContactAppointment: same user, main user, body and id details.
+using AgendaAppointment = melnorel.ContactAppointment;
 
 
 namespace melnorel

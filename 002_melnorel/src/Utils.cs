@@ -8,13 +8,9 @@ using CydaBex.Operations.Category.Update;
 using CydaBex.Operations.Category.Delete;
 
 using CydaBex.Struct.UserInfo;
-using CydaBex.Struct.Data;
-using CydaBex.Struct.Searching;
 
 using CydaBex.Exceptions;
-using CydaBex.Struct.EmailClient;
 using System.Data;
-using CydaBex.Struct.Customer;
 using CydaBex.Struct.Translator;
 using CydaBex.Struct.Alert;
 
@@ -38,6 +34,27 @@ namespace melnorel
         public static CydaBex.Struct.UserInfo.User user;
         public static System.Data.DataTable companies = null;
         #endregion
+
+        /// <summary>
+        /// Phrase numbers by name, as some screens read them; each is the number the other
+        /// screens read for the same text.
+        /// </summary>
+        public enum FR
+        {
+            SUP_NAME = 3, SUP_ADDRESS = 4, SUP_CITY = 5, SUP_CAP = 6, SUP_VAT = 7, SUP_PHONE = 8, SUP_EMAIL = 9, SUP_FAX = 10,
+            SUPPLIER = 17, SAVE = 31, UNDO = 32, MSG_DELETE = 36, MSG_SELECT_RECORD_TO_DELETE = 37, LBL_DETAILS = 39
+        }
+
+        /// <summary>
+        /// Phrase numbers by name, as FR. MOBIL, CODE, ISCOMPANY and VALUE have no counterpart on
+        /// the other screens and take the next free numbers.
+        /// </summary>
+        public enum Phr
+        {
+            CITY = 5, VATNUMBER = 7, PHONE = 8, EMAIL = 9, SAVE = 31, UNDO = 32, DELETETHEITEM = 36, NOITEMSELECTED = 37,
+            CARDDETAIL = 39, NAME = 41, DESCRIPTION = 310, SURNAME = 316, CUSTOMERS = 404,
+            MOBIL = 470, CODE = 471, ISCOMPANY = 472, VALUE = 473
+        }
 
         /// <summary>
         /// lang must be set before this runs, because it picks the phrase language. If loading

@@ -8,8 +8,6 @@ using Infragistics.Windows.Editors.Events;
 using Infragistics.Windows.DataPresenter;
 using System.Windows;
 using Infragistics.Windows.DockManager;
-using Builder;
-using Excel;
 using melnorel;
 using System.Diagnostics;
 using System.Collections;

@@ -36,10 +36,10 @@ namespace melnorel
         {
             setFields();
 
-            btnSave.Content = Utils.phrases["btnSave"];
-            btnUndo.Content = Utils.phrases["btnUndo"];
+            btnSave.Content = Utils.phrases[31];
+            btnUndo.Content = Utils.phrases[32];
             
-            lblDetails.Content = Utils.phrases["lblDetails"];
+            lblDetails.Content = Utils.phrases[39];
             lblName.Content = "Descrizione";
             // Read-only users for the btnAdminCharge resource can view the reason but not save.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnAdminCharge").IsReadonly;
@@ -63,7 +63,7 @@ namespace melnorel
             // Only an exactly empty text is rejected; whitespace passes.
             if (chreason_name.Text == "")
             {
-                message += "Descrizione: " + Utils.phrases["not_null_field"] + "\r\n";
+                message += "Descrizione: " + Utils.phrases[11] + "\r\n";
             }
 
          

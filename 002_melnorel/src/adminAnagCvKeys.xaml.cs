@@ -87,7 +87,7 @@ namespace melnorel
             if (dgrData.ActiveRecord != null)
             {
                 winMsgYesNo wCont = new winMsgYesNo();
-                wCont.message = Utils.phrases["Act_msg_delete"];
+                wCont.message = Utils.phrases[36];
                 wCont.ShowDialog();
                 if (wCont.m_yes)
                 {
@@ -100,7 +100,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases["record_not_selected"]);
+                UtilsMisc.openMessageWindow(Utils.phrases[37]);
         }
 
         public void addItem()

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Ext;
 using System.Data;
 using Infragistics.Windows.DataPresenter;
 using System.Printing;

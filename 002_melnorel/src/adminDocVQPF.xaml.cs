@@ -80,7 +80,7 @@ namespace melnorel
             if (dgrData.ActiveRecord != null)
             {
                 winMsgYesNo wCont = new winMsgYesNo();
-                wCont.message = Utils.phrases["Act_msg_delete"];
+                wCont.message = Utils.phrases[36];
                 wCont.ShowDialog();
                 if (wCont.m_yes)
                 {
@@ -93,7 +93,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases["record_not_selected"]);
+                UtilsMisc.openMessageWindow(Utils.phrases[37]);
         }
 
         /// <summary>
@@ -172,15 +172,15 @@ namespace melnorel
             UtilsMisc.hideColumns(dgrData, "sup_id");
             // sup_fields stays hidden along with the id. Only the remaining columns get captions.
             UtilsMisc.hideColumns(dgrData, "sup_fields");
-            UtilsMisc.setLabel(dgrData, "sup_name", Utils.phrases["sup_name"]);
-            UtilsMisc.setLabel(dgrData, "sup_address", Utils.phrases["sup_address"]);
-            UtilsMisc.setLabel(dgrData, "sup_city", Utils.phrases["sup_city"]);
-            UtilsMisc.setLabel(dgrData, "sup_cap", Utils.phrases["sup_cap"]);
-            UtilsMisc.setLabel(dgrData, "sup_vat", Utils.phrases["sup_vat"]);
+            UtilsMisc.setLabel(dgrData, "sup_name", Utils.phrases[3]);
+            UtilsMisc.setLabel(dgrData, "sup_address", Utils.phrases[4]);
+            UtilsMisc.setLabel(dgrData, "sup_city", Utils.phrases[5]);
+            UtilsMisc.setLabel(dgrData, "sup_cap", Utils.phrases[6]);
+            UtilsMisc.setLabel(dgrData, "sup_vat", Utils.phrases[7]);
             UtilsMisc.setLabel(dgrData, "sup_cf", "C.F.");
-            UtilsMisc.setLabel(dgrData, "sup_phone", Utils.phrases["sup_phone"]);
-            UtilsMisc.setLabel(dgrData, "sup_email", Utils.phrases["sup_email"]);
-            UtilsMisc.setLabel(dgrData, "sup_fax", Utils.phrases["sup_fax"]);
+            UtilsMisc.setLabel(dgrData, "sup_phone", Utils.phrases[8]);
+            UtilsMisc.setLabel(dgrData, "sup_email", Utils.phrases[9]);
+            UtilsMisc.setLabel(dgrData, "sup_fax", Utils.phrases[10]);
             UtilsMisc.setLabel(dgrData, "sup_code", "Codice fornitore");
             dgrData.UpdateLayout();
         }

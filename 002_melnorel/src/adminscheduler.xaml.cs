@@ -12,6 +12,8 @@ using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Scheduler;
 using Telerik.Windows.Controls.Scheduler.ICalendar;
+// The agenda appointment is ContactAppointment: same user, main user, body and id details.
+using AgendaAppointment = melnorel.ContactAppointment;
 
 namespace melnorel
 {

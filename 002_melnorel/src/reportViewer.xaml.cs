@@ -1,5 +1,4 @@
 using Microsoft.Reporting.WinForms;
-using CydaBex.Moduler;
 using CydaBex.Operations.Category.Report;
 using CydaBex.Struct.JobsMgr;
 using System;

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Data.SqlClient;
 using System.Data;
 using System.Collections.Generic;
-using Builder;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Editors;
 

@@ -58,13 +58,13 @@ namespace melnorel
         }
 
         /// <summary>
-        /// Fetches the forecast for the typed location in metric units. The four tabs are filled
+        /// Fetches the forecast for the typed location in the language Utils.lang. The four tabs are filled
         /// only when init succeeds and exactly four entries come back. Otherwise every tab keeps
         /// what it showed before.
         /// </summary>
         private void setMeteo()
         {
-            Weather meteo = new Weather(txtLocation.Text, WeatherUnitType.Metric);
+            Weather meteo = new Weather(txtLocation.Text, Utils.lang);
 
             bool isInitialize = meteo.init();
 
