@@ -56,6 +56,40 @@ namespace CydaBex.Operations.Category.Select
         }
 
         /// <summary>
+        /// Esegue la query con i parametri dati e ne restituisce le righe
+        /// </summary>
+        private static DataTable fillTable(NpgsqlConnection connection, string query, params NpgsqlParameter[] parameters)
+        {
+            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
+            {
+                adapter.SelectCommand.Parameters.AddRange(parameters);
+                DataTable dt = new DataTable();
+                adapter.Fill(dt);
+                return dt;
+            }
+        }
+
+        /// <summary>
+        /// Esegue la query COUNT(*) con i parametri dati e ne restituisce il valore
+        /// </summary>
+        private static long countRows(NpgsqlConnection connection, string query, params NpgsqlParameter[] parameters)
+        {
+            using (NpgsqlCommand cmd = new NpgsqlCommand(query, connection))
+            {
+                cmd.Parameters.AddRange(parameters);
+                return Convert.ToInt64(cmd.ExecuteScalar());
+            }
+        }
+
+        /// <summary>
+        /// Parametro con il valore della chiave name (null diventa DBNull)
+        /// </summary>
+        private static NpgsqlParameter getParameter(Dictionary<string, object> parameters, string name)
+        {
+            return new NpgsqlParameter(name, parameters[name] ?? DBNull.Value);
+        }
+
+        /// <summary>
         /// Restituisce il dashboard del job con i prospetti di soci e collaboratori e le sue fatture
         /// </summary>
         internal static Job getJobByID(NpgsqlConnection connection, int job_id)
@@ -89,15 +123,9 @@ namespace CydaBex.Operations.Category.Select
                                    (CAST(@jobsup_job AS integer) IS NULL OR jobsup_job = @jobsup_job)
                              ORDER BY jobsup_timebill DESC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                adapter.SelectCommand.Parameters.AddWithValue("date_from", parameters["date_from"] ?? DBNull.Value);
-                adapter.SelectCommand.Parameters.AddWithValue("date_to", parameters["date_to"] ?? DBNull.Value);
-                adapter.SelectCommand.Parameters.AddWithValue("jobsup_job", parameters["jobsup_job"] ?? DBNull.Value);
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query, getParameter(parameters, "date_from"),
+                             getParameter(parameters, "date_to"),
+                             getParameter(parameters, "jobsup_job"));
         }
 
         // SALE BILL
@@ -114,13 +142,7 @@ namespace CydaBex.Operations.Category.Select
                              WHERE billvoice_bill = @bill_id
                              ORDER BY billvoice_id";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                adapter.SelectCommand.Parameters.AddWithValue("bill_id", bill_id);
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query, new NpgsqlParameter("bill_id", bill_id));
         }
 
         /// <summary>
@@ -134,12 +156,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM tbl_sale_bill_voice
                              WHERE FALSE";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         /// <summary>
@@ -189,14 +206,8 @@ namespace CydaBex.Operations.Category.Select
 
             query = query.Replace("inclause", inclause);
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                adapter.SelectCommand.Parameters.AddWithValue("date_from", parameters["date_from"] ?? DBNull.Value);
-                adapter.SelectCommand.Parameters.AddWithValue("date_to", parameters["date_to"] ?? DBNull.Value);
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query, getParameter(parameters, "date_from"),
+                             getParameter(parameters, "date_to"));
         }
 
         /// <summary>
@@ -206,11 +217,8 @@ namespace CydaBex.Operations.Category.Select
         {
             string query = "SELECT * FROM tbl_sale_bill WHERE salebill_id = @bill_id";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            using (DataTable dt = new DataTable())
+            using (DataTable dt = fillTable(connection, query, new NpgsqlParameter("bill_id", bill_id)))
             {
-                adapter.SelectCommand.Parameters.AddWithValue("bill_id", bill_id);
-                adapter.Fill(dt);
                 Dictionary<string, object> row = (Dictionary<string, object>)Utils.convertDataTableToListDictionary(dt)[0];
                 row.Add("bill_voice", getSaleBillVoiceByBillID(connection, bill_id));
                 return row;
@@ -235,12 +243,7 @@ namespace CydaBex.Operations.Category.Select
                              LEFT JOIN an_company ON cmp_id = bank_company
                              ORDER BY bank_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getAllCompanies(NpgsqlConnection connection)
@@ -257,12 +260,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_company
                              ORDER BY cmp_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getAllCustomers(NpgsqlConnection connection)
@@ -292,25 +290,14 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_customer
                              ORDER BY cust_surname ASC, cust_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getCustomer(NpgsqlConnection connection, int cust_id)
         {
             string query = "SELECT * FROM an_customer WHERE cust_id = @cust_id";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                adapter.SelectCommand.Parameters.AddWithValue("cust_id", cust_id);
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query, new NpgsqlParameter("cust_id", cust_id));
         }
 
         internal static DataTable getCustomersAsLut(NpgsqlConnection connection)
@@ -323,12 +310,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_customer
                              ORDER BY customer_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getAllPayDue(NpgsqlConnection connection)
@@ -339,12 +321,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_paydue
                              ORDER BY paydue_days ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getAllPaymentMode(NpgsqlConnection connection)
@@ -355,12 +332,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_paymode
                              ORDER BY paymode_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getAllSuppliers(NpgsqlConnection connection)
@@ -380,12 +352,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_supplier
                              ORDER BY sup_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getAllVAT(NpgsqlConnection connection)
@@ -396,12 +363,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_vat
                              ORDER BY vat_value ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getAllConstants(NpgsqlConnection connection)
@@ -413,12 +375,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM trc_constant
                              ORDER BY cnst_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         // ROLES
@@ -435,12 +392,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_role_resource
                              ORDER BY roleres_description ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         /// <summary>
@@ -456,13 +408,7 @@ namespace CydaBex.Operations.Category.Select
                              LEFT JOIN an_role_values ON roleval_resource = roleres_id AND roleval_role = @role_id
                              ORDER BY roleres_description ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                adapter.SelectCommand.Parameters.AddWithValue("role_id", role_id);
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query, new NpgsqlParameter("role_id", role_id));
         }
 
         internal static DataTable getAllRoleResources(NpgsqlConnection connection)
@@ -473,12 +419,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_role_resource
                              ORDER BY roleres_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         internal static DataTable getRolesAsLut(NpgsqlConnection connection)
@@ -488,12 +429,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_role
                              ORDER BY role_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         // AGENDA
@@ -533,9 +469,9 @@ namespace CydaBex.Operations.Category.Select
                                                                        ag_timefrom::date <= @date_to AND
                                                                        (ag_timeto::date >= @date_from OR ag_recurrence IS NOT NULL)
                                                                  ORDER BY ag_timefrom ASC",
-                                  new NpgsqlParameter("user_id", parameters["user_id"] ?? DBNull.Value),
-                                  new NpgsqlParameter("date_from", parameters["date_from"] ?? DBNull.Value),
-                                  new NpgsqlParameter("date_to", parameters["date_to"] ?? DBNull.Value));
+                                  getParameter(parameters, "user_id"),
+                                  getParameter(parameters, "date_from"),
+                                  getParameter(parameters, "date_to"));
         }
 
         internal static DataTable getAgendaTypes(NpgsqlConnection connection)
@@ -546,12 +482,7 @@ namespace CydaBex.Operations.Category.Select
                              FROM tbl_agenda_type
                              ORDER BY agtype_name ASC";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            {
-                DataTable dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return fillTable(connection, query);
         }
 
         private static ArrayList getAgendaUserByAgendaID(NpgsqlConnection connection, long agenda_id)
@@ -578,11 +509,8 @@ namespace CydaBex.Operations.Category.Select
 
         private static ArrayList getAgendaRows(NpgsqlConnection connection, string query, long agenda_id)
         {
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            using (DataTable dt = new DataTable())
+            using (DataTable dt = fillTable(connection, query, new NpgsqlParameter("agenda_id", agenda_id)))
             {
-                adapter.SelectCommand.Parameters.AddWithValue("agenda_id", agenda_id);
-                adapter.Fill(dt);
                 return Utils.convertDataTableToListDictionary(dt);
             }
         }
@@ -596,11 +524,7 @@ namespace CydaBex.Operations.Category.Select
         {
             string query = "SELECT COUNT(*) FROM an_user WHERE usr_username = @usr_username";
 
-            using (NpgsqlCommand cmd = new NpgsqlCommand(query, connection))
-            {
-                cmd.Parameters.AddWithValue("usr_username", parameters["usr_username"] ?? DBNull.Value);
-                return Convert.ToInt64(cmd.ExecuteScalar()) > 0;
-            }
+            return countRows(connection, query, getParameter(parameters, "usr_username")) > 0;
         }
 
         /// <summary>
@@ -610,12 +534,8 @@ namespace CydaBex.Operations.Category.Select
         {
             string query = "SELECT COUNT(*) FROM an_user WHERE usr_username = @login AND usr_pwd = @password";
 
-            using (NpgsqlCommand cmd = new NpgsqlCommand(query, connection))
-            {
-                cmd.Parameters.AddWithValue("login", parameters["login"] ?? DBNull.Value);
-                cmd.Parameters.AddWithValue("password", parameters["password"] ?? DBNull.Value);
-                return Convert.ToInt64(cmd.ExecuteScalar()) > 0;
-            }
+            return countRows(connection, query, getParameter(parameters, "login"),
+                             getParameter(parameters, "password")) > 0;
         }
 
         /// <summary>
@@ -632,13 +552,9 @@ namespace CydaBex.Operations.Category.Select
                              FROM an_user
                              WHERE usr_username = @login AND usr_pwd = @password";
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            using (DataTable dt = new DataTable())
+            using (DataTable dt = fillTable(connection, query, getParameter(parameters, "login"),
+                                            getParameter(parameters, "password")))
             {
-                adapter.SelectCommand.Parameters.AddWithValue("login", parameters["login"] ?? DBNull.Value);
-                adapter.SelectCommand.Parameters.AddWithValue("password", parameters["password"] ?? DBNull.Value);
-                adapter.Fill(dt);
-
                 if (dt.Rows.Count == 0)
                 {
                     return null;
@@ -665,12 +581,8 @@ namespace CydaBex.Operations.Category.Select
 
             List<Resource> resources = new List<Resource>();
 
-            using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(query, connection))
-            using (DataTable dt = new DataTable())
+            using (DataTable dt = fillTable(connection, query, new NpgsqlParameter("role_id", role_id)))
             {
-                adapter.SelectCommand.Parameters.AddWithValue("role_id", role_id);
-                adapter.Fill(dt);
-
                 foreach (DataRow dr in dt.Rows)
                 {
                     resources.Add(new Resource(Convert.ToInt32(dr["roleres_id"]),
