@@ -72,10 +72,10 @@ namespace CydaBex.Tests
             return Id("SELECT cust_id FROM an_customer WHERE cust_surname = @p0", name);
         }
 
-        public static int NewVat(double value = 22)
+        public static int NewVat()
         {
             string name = Uid("v");
-            InsertOperations.insert_VAT(D("vat_id", -1, "vat_value", value, "vat_description", name, "trcoper_user", Admin));
+            InsertOperations.insert_VAT(D("vat_id", -1, "vat_value", 22.0, "vat_description", name, "trcoper_user", Admin));
             return Id("SELECT vat_id FROM an_vat WHERE vat_description = @p0", name);
         }
 

@@ -40,7 +40,7 @@ namespace CydaBex.Tests
             Assert.Equal(new[] { h1 }, List(Filter("jobhour_job", u1, false)));                       // own hours in the dates
             Assert.Equal(new[] { h1, h3 }, List(Filter("jobhour_job", u1, false, null, Day, Day.AddDays(5))));
             Assert.Equal(new[] { h1, h2 }, List(Filter("jobhour_job", u2, true)));                     // an associate sees all
-            Assert.Equal(new[] { h1, h2 }, List(Filter("jobhour_job", u2, true, job)));
+            Assert.Equal(new[] { h1, h2 }, List(Filter("jobhour_job", u2, true, job, Day, Day.AddDays(5))));
             Assert.Equal(new[] { h2 }, List(Filter("jobhour_job", u2, false, job)));
             Assert.Empty(List(Filter("jobhour_job", u1, true, job, Day.AddDays(1), Day.AddDays(2))));
 
@@ -81,6 +81,8 @@ namespace CydaBex.Tests
             Assert.Empty(Rows(SelectOperations.getUsersToAlert(), "job_id", idleJob));  // once a day
             var idleHours = Hours(idleJob, idle, DateTime.Today, 60);
             Assert.False(SelectOperations.checkIfCanInsert(idleHours));
+            Assert.True(SelectOperations.checkIfCanInsert(Hours(job, idle, DateTime.Today, 60)));      // only that job
+            Assert.True(SelectOperations.checkIfCanInsert(Hours(idleJob, user, DateTime.Today, 60)));  // only that user
             Assert.Single(Rows(SelectOperations.getUsersLocked(), "trcmail_id", alertId));
 
             UpdateOperations.update_MailAlert(D("trcmail_id", alertId, "trcmail_status", 1));

@@ -159,10 +159,12 @@ namespace CydaBex.Tests
                                             "GENERAL_PAYRATE", "RITENUTA", "MAIL_ALERT_HOURS" })
                 Assert.Single(Rows(SelectOperations.getAllConstants(), "cnst_name", name));
 
-            Crud("cnst_id", "cnst_name", Uid("K"), Uid("K"),
-                D("cnst_id", new Random().Next(1000, 1000000), "cnst_value", "12", "cnst_description", "d"),
-                SelectOperations.getAllConstants, InsertOperations.insert_Constant, UpdateOperations.update_Constant,
-                DeleteOperations.delete_Constant);
+            // the constants window only edits a row, sending its id and name back
+            object id = Rows(SelectOperations.getAllConstants(), "cnst_name", "COST_KM_USER").Single()["cnst_id"];
+            UpdateOperations.update_Constant(D("cnst_id", id, "cnst_value", "0.9", "cnst_description", "km",
+                "cnst_name", "COST_KM_USER", "trcoper_user", Admin));
+            Assert.Equal("0.9", SelectOperations.getConstantValueByName("COST_KM_USER"));
+            Assert.Equal("km", Rows(SelectOperations.getAllConstants(), "cnst_id", id).Single()["cnst_description"]);
         }
     }
 }

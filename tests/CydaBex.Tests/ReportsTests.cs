@@ -23,20 +23,23 @@ namespace CydaBex.Tests
         {
             int employee = NewUser(), associate = NewUser(true);
             associateSurname = (string)Scalar("SELECT usr_surname FROM an_user WHERE usr_id = @p0", associate);
-            int job = NewJob(amount: 1000, start: new DateTime(2025, 1, 20), associate: L(Member(associate, 100)), worker: L(Member(employee, 0)));
             foreach (var (user, cost) in new[] { (employee, 30.0), (associate, 50.0) })
-            {
                 InsertOperations.insert_UserCost(D("usercost_user", user, "usercost_cost", cost, "usercost_datestart", new DateTime(2024, 1, 15),
                     "usercost_company_cost", cost, "usercost_job", null, "trcoper_user", Admin));
-                InsertOperations.insert_JobHours(Hours(job, user, Day, 120));
+            int job = 0;
+            for (int twin = 0; twin < 2; twin++)   // a second job with the same figures: each job counts only its own
+            {
+                job = NewJob(amount: 1000, start: new DateTime(2025, 1, 20), associate: L(Member(associate, 100)), worker: L(Member(employee, 0)));
+                InsertOperations.insert_JobHours(Hours(job, employee, Day, 120));
+                InsertOperations.insert_JobHours(Hours(job, associate, Day, 120));
+                InsertOperations.insert_JobCharge(D("jobcharge_job", job, "jobcharge_user", employee, "jobcharge_charge", 10.0,
+                    "jobcharge_description", "", "jobcharge_datecharge", Day, "jobcharge_notes", "", "jobcharge_rifbill", "",
+                    "jobcharge_reason", 0, "trcoper_user", Admin));
+                InsertOperations.insert_JobSupplierBill(D("jobsup_job", job, "jobsup_supplier", 0, "jobsup_timebill", Day,
+                    "jobsup_bill_description", "", "jobsup_amount", 100.0, "trcoper_user", Admin));
+                InsertOperations.insert_JobQuote(D("quot_job", job, "quot_dateoperation", Day, "quot_associate", associate,
+                    "quot_amount", 40.0, "quot_notes", "", "trcoper_user", Admin));
             }
-            InsertOperations.insert_JobCharge(D("jobcharge_job", job, "jobcharge_user", employee, "jobcharge_charge", 10.0,
-                "jobcharge_description", "", "jobcharge_datecharge", Day, "jobcharge_notes", "", "jobcharge_rifbill", "",
-                "jobcharge_reason", 0, "trcoper_user", Admin));
-            InsertOperations.insert_JobSupplierBill(D("jobsup_job", job, "jobsup_supplier", 0, "jobsup_timebill", Day,
-                "jobsup_bill_description", "", "jobsup_amount", 100.0, "trcoper_user", Admin));
-            InsertOperations.insert_JobQuote(D("quot_job", job, "quot_dateoperation", Day, "quot_associate", associate,
-                "quot_amount", 40.0, "quot_notes", "", "trcoper_user", Admin));
             return job;
         }
 
@@ -45,6 +48,7 @@ namespace CydaBex.Tests
         {
             int job = Scenario(out _);
             SaleBillsTests.Save(SaleBillsTests.Bill(-1, job, "5/90", 0, 400));
+            SaleBillsTests.Save(SaleBillsTests.Bill(-1, job, "6/90", 1, 300));   // a pro-forma is not listed
 
             foreach (Job j in new[] { SelectOperations.getJobByID(job), ReportOperations.getJobByID(job) })
             {

@@ -46,6 +46,7 @@ namespace CydaBex.Tests
         {
             int job = NewJob(amount: 5000);
             int bill = Save(Bill(-1, job, "41/99", 0, 600, 400));
+            Save(Bill(-1, NewJob(), "90/99pa", 0, 1));                 // a "pa" number is left out of the count
             Assert.Equal("42/99", SelectOperations.getBillProgressiveNumber("0,2"));
 
             var rec = SelectOperations.getSaleBillByID(bill);
