@@ -62,7 +62,7 @@ CREATE TABLE tbl_job (job_id serial PRIMARY KEY, job_name text, job_description_
 CREATE TABLE tbl_job_cv_keys (jobcv_job integer, jobcv_key integer);
 CREATE TABLE tbl_job_cost_hours (jobcosth_user integer, jobcosth_percentage numeric, jobcosth_job integer);
 CREATE TABLE tbl_job_hours (jobhour_id serial PRIMARY KEY, jobhour_user integer, jobhour_job integer,
-    jobhour_datehour date, jobhour_minutes integer, jobhour_dateinsert timestamp, jobhour_notes text);
+    jobhour_datehour date, jobhour_minutes numeric, jobhour_dateinsert timestamp, jobhour_notes text);
 CREATE TABLE tbl_job_charge (jobcharge_id serial PRIMARY KEY, jobcharge_job integer, jobcharge_user integer,
     jobcharge_charge numeric, jobcharge_description text, jobcharge_datecharge date, jobcharge_notes text,
     jobcharge_rifbill text, jobcharge_reason integer);

@@ -45,13 +45,13 @@ namespace CydaBex.Tests
             Assert.Empty(List(Filter("jobhour_job", u1, true, job, Day.AddDays(1), Day.AddDays(2))));
 
             DataRow row = Rows(SelectOperations.getJobHours(Filter("jobhour_job", u1, false)), "jobhour_id", h1).Single();
-            Assert.Equal(1m, row["jobhour_hours"]);
-            Assert.Equal(90, row["jobhour_minutes"]);
+            Assert.Equal(1.5m, row["jobhour_hours"]);       // 90 minutes
+            Assert.Equal(90m, row["jobhour_minutes"]);
 
             var upd = Hours(job, u1, Day, 120);
             upd["jobhour_id"] = h1;
             UpdateOperations.update_JobHours(upd);
-            Assert.Equal(120, Scalar("SELECT jobhour_minutes FROM tbl_job_hours WHERE jobhour_id = @p0", h1));
+            Assert.Equal(120m, Scalar("SELECT jobhour_minutes FROM tbl_job_hours WHERE jobhour_id = @p0", h1));
 
             DeleteOperations.delete_JobHours(D("jobhour_id", h1, "trcoper_user", Admin));
             Assert.Equal(0, Count("tbl_job_hours WHERE jobhour_id = @p0", h1));

@@ -17,7 +17,7 @@ namespace CydaBex.Tests
 
         /// <summary>
         /// Amount 1000 (+4% cash, 22% VAT, 20% general pay rate), supplier bill 100 (+4%), an employee
-        /// at 30/h and an associate at 50/h with 2 hours each, an employee charge of 10, an associate quote of 40.
+        /// at 30/h and an associate at 50/h with 2.5 hours each, an employee charge of 10, an associate quote of 40.
         /// </summary>
         static int Scenario(out string associateSurname)
         {
@@ -30,8 +30,8 @@ namespace CydaBex.Tests
             for (int twin = 0; twin < 2; twin++)   // a second job with the same figures: each job counts only its own
             {
                 job = NewJob(amount: 1000, start: new DateTime(2025, 1, 20), associate: L(Member(associate, 100)), worker: L(Member(employee, 0)));
-                InsertOperations.insert_JobHours(Hours(job, employee, Day, 120));
-                InsertOperations.insert_JobHours(Hours(job, associate, Day, 120));
+                InsertOperations.insert_JobHours(Hours(job, employee, Day, 150));
+                InsertOperations.insert_JobHours(Hours(job, associate, Day, 150));
                 InsertOperations.insert_JobCharge(D("jobcharge_job", job, "jobcharge_user", employee, "jobcharge_charge", 10.0,
                     "jobcharge_description", "", "jobcharge_datecharge", Day, "jobcharge_notes", "", "jobcharge_rifbill", "",
                     "jobcharge_reason", 0, "trcoper_user", Admin));
@@ -56,8 +56,8 @@ namespace CydaBex.Tests
                 Assert.Equal(100m, j.Job_external_amount);
                 Assert.Equal(1268.80m, j.Total_bill);          // (1000 + 4%) + 22% VAT
                 Assert.Equal(179.20m, j.Deduction);            // 20% of 1000 - 100 - 4
-                Assert.Equal(70m, j.Tot_employees_costs);      // 2 h x 30 + 10
-                Assert.Equal(546.80m, j.Residual_management);  // 896 - 179.20 - 70 - 2 h x 50
+                Assert.Equal(85m, j.Tot_employees_costs);      // 2.5 h x 30 + 10
+                Assert.Equal(506.80m, j.Residual_management);  // 896 - 179.20 - 85 - 2.5 h x 50
                 Assert.Single(j.Employees_prospectus.Rows.Cast<DataRow>());
                 Assert.Single(j.Associate_prospectus.Rows.Cast<DataRow>());
                 Assert.Equal("5/90", j.Bills.Rows.Cast<DataRow>().Single()[0]);
@@ -73,10 +73,10 @@ namespace CydaBex.Tests
 
             DataRow row = Rows(SelectOperations.getJobsProspectusForAssociates(), "job_id", job).Single();
             Assert.Equal(179.20m, row["deduction"]);
-            Assert.Equal(546.80m, row["residual_management"]);
-            Assert.Equal(100m, row[col + " - Da prelevare"]);
+            Assert.Equal(506.80m, row["residual_management"]);
+            Assert.Equal(125m, row[col + " - Da prelevare"]);   // 2.5 h x 50
             Assert.Equal(40m, row[col + " - Prelevato"]);
-            Assert.Equal(60m, row[col + " - Residuo"]);
+            Assert.Equal(85m, row[col + " - Residuo"]);
 
             var filtered = SelectOperations.getJobsProspectusForAssociatesFiltered(D("date_from", new DateTime(2025, 1, 1), "date_to", new DateTime(2025, 12, 31)));
             row = Rows(filtered, "job_id", job).Single();
