@@ -475,6 +475,12 @@ namespace melnorel
         {
             Dictionary<string, object> fields = documentFields(dr, "docg_content", readContent(dr["docg_content"]));
             DataTable elabs = listTable(fields, "docg_elabs", "desc", "importo");
+            // The content stores the responsible's and the signer's user ids: print their names.
+            foreach (string key in new[] { "docg_resp", "docg_firm" })
+            {
+                DataTable user = Utils.getUser(Convert.ToInt32(GetValueDict(fields, key, "0")));
+                fields[key] = user != null && user.Rows.Count > 0 ? toText(user.Rows[0]["usr_name"]) + " " + toText(user.Rows[0]["usr_surname"]) : "";
+            }
             openReport(8, "Offerta " + toText(GetValueDict(fields, "docg_num_offer")), dr["docg_id"], fields, elabs);
         }
 

@@ -260,7 +260,7 @@ namespace melnorel
                 String primop = GetColumnName(dgrData.SelectedItems.Records.Count + 2);
                 // Total amount (one-based row 5) times the rate cell (one-based row 8 in column
                 // N+2). Example: with N = 2 this is "=D5*E8".
-                applyFormula(4, dgrData.SelectedItems.Records.Count + 2, "=" + ult + 5 + "*" + primop + 8, sheet1, true, "#fff00", "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
+                applyFormula(4, dgrData.SelectedItems.Records.Count + 2, "=" + ult + 5 + "*" + primop + 8, sheet1, true, "#ffff00", "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
 
                 String ultt1 = GetColumnName(dgrData.SelectedItems.Records.Count + 1);
                 String ultt = GetColumnName(dgrData.SelectedItems.Records.Count + 1);

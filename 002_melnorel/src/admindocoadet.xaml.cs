@@ -82,6 +82,9 @@ namespace melnorel
                 // number suffix from the job code.
                 docg_job.SelectedValue = Convert.ToInt32(UtilsMisc.GetValueDict(cont, "docg_job", "0"));
                 docg_supplier.SelectedValue = Convert.ToInt32(UtilsMisc.GetValueDict(cont, "docg_supplier", "0"));
+                // The total goes first: docg_total_ValueChanged writes the standard text into
+                // docg_condiz, which the stored conditions then replace.
+                docg_total.Value = Convert.ToDouble(UtilsMisc.GetValueDict(cont, "docg_total",""));
                 docg_condiz.Text = UtilsMisc.GetValueDict(cont, "docg_condiz", "");
                 docg_incarico.Text = UtilsMisc.GetValueDict(cont, "docg_incarico", "");
                 docg_num_offer.Text = UtilsMisc.GetValueDict(cont, "docg_num_offer", "");
@@ -91,9 +94,6 @@ namespace melnorel
                 docg_tempi.Text = UtilsMisc.GetValueDict(cont, "docg_tempi", "");
                 docg_fatt.Text = UtilsMisc.GetValueDict(cont, "docg_fatt", "");
                 docg_date.SelectedDate = Convert.ToDateTime(UtilsMisc.GetValueDict(cont, "docg_date"));
-                // When the value changes, docg_total_ValueChanged replaces docg_condiz loaded
-                // above with the standard text.
-                docg_total.Value = Convert.ToDouble(UtilsMisc.GetValueDict(cont, "docg_total",""));
             }
             else
             {
