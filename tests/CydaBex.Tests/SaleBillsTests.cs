@@ -71,6 +71,24 @@ namespace CydaBex.Tests
         }
 
         [Fact]
+        public void PrintedBillShowsWithholdingAndNetOnlyWhenTheBillShowsThem()
+        {
+            int job = NewJob(amount: 5000);
+            var hidden = Bill(-1, job, "2/95", 0, 1000);
+            hidden["salebill_show_rit"] = false;
+            var shown = ReportOperations.getSaleBillParametersByID(Save(Bill(-1, job, "1/95", 0, 1000)));
+            var plain = ReportOperations.getSaleBillParametersByID(Save(hidden));
+            foreach (string report in new[] { "ReportBill", "ReportBillPro", "ReportBillNota" })
+            {
+                string withRit = Rdlc.Header(report + ".rdlc", shown), without = Rdlc.Header(report + ".rdlc", plain);
+                Assert.Contains("\r\nRitenuta: 200,00\r\n", withRit);
+                Assert.EndsWith("\r\nTotale fattura: 1.268,80\r\nNetto a pagare: 1.068,80", withRit);
+                Assert.DoesNotContain("Ritenuta", without);
+                Assert.EndsWith("\r\nIVA: 228,80\r\nTotale fattura: 1.268,80", without);
+            }
+        }
+
+        [Fact]
         public void ProFormaAndCreditNoteAreNumberedAndCountedApart()
         {
             int job = NewJob(amount: 5000);
