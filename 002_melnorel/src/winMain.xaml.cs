@@ -109,6 +109,7 @@ namespace melnorel
             btnAdminBankAccount.IsEnabled = Utils.user.getResourceByName("btnAdminBank").IsEnabled;
             btnAdminCustomer.IsEnabled = Utils.user.getResourceByName("btnAdminCustomer").IsEnabled;
             btnAdminPayMode.IsEnabled = Utils.user.getResourceByName("btnAdminPayMode").IsEnabled;
+            btnAdminPayDue.IsEnabled = Utils.user.getResourceByName("btnAdminPayDue").IsEnabled;
             btnAdminJob.IsEnabled = Utils.user.getResourceByName("btnAdminJob").IsEnabled;
             btnAdminCharge.IsEnabled = Utils.user.getResourceByName("btnAdminCharge").IsEnabled;
             btnAdminProcurer.IsEnabled = Utils.user.getResourceByName("btnAdminProcurer").IsEnabled;
@@ -216,6 +217,10 @@ namespace melnorel
         private void btnAdminPayMode_Click(object sender, RoutedEventArgs e)
         {
             UtilsMisc.createContentPane("cpAnagPayMode", Utils.phrases[446], cpCont, true, true, "", null);
+        }
+        private void btnAdminPayDue_Click(object sender, RoutedEventArgs e)
+        {
+            UtilsMisc.createContentPane("cpAnPayDue", "Scadenze pagamento", cpCont, true, true, "", null);
         }
         private void btnAdminRoles_Click(object sender, RoutedEventArgs e)
         {

@@ -79,7 +79,7 @@ namespace CydaBex.Tests
             var from = new DateTime(2025, 4, 2, 9, 30, 0);
 
             long id = InsertOperations.save_Agenda(Appointment(-1, owner, from, type,
-                L(D("agusr_user", guest.ToString())), L(D("agjob_job", job.ToString())), L(D("agauto_auto", auto.ToString()))));
+                L(D("agusr_user", guest.ToString())), L(D("agjob_job", job.ToString())), L()));
             Assert.True(id > 0);
 
             var filter = D("date_from", from.Date, "date_to", from.Date, "user_id", guest);
@@ -93,17 +93,21 @@ namespace CydaBex.Tests
             Assert.NotNull(Find(SelectOperations.getAgendaByUserID(D("date_from", from.Date, "date_to", from.Date, "user_id", owner)), id));
             Assert.Null(Find(SelectOperations.getAgendaByUserID(D("date_from", from.Date.AddDays(1), "date_to", from.Date.AddDays(3), "user_id", guest)), id));
             Assert.Null(Find(SelectOperations.getAgendaByUserID(D("date_from", from.Date, "date_to", from.Date, "user_id", NewUser())), id));
-            var booked = Find(SelectOperations.getAgendaAuto(), id);
+            Assert.Null(Find(SelectOperations.getAgendaAuto(), id));
+            // a car booking belongs to the car agenda alone
+            long carBooking = InsertOperations.save_Agenda(Appointment(-1, owner, from, type, L(), L(), L(D("agauto_auto", auto.ToString()))));
+            Assert.Null(Find(SelectOperations.getAgendaByUserID(D("date_from", from.Date, "date_to", from.Date, "user_id", owner)), carBooking));
+            var booked = Find(SelectOperations.getAgendaAuto(), carBooking);
             Assert.Equal(car, ((Dictionary<string, object>)((ArrayList)booked["agenda_auto"])[0])["agauto_auto_dummy"]);
 
             // an update replaces the links
             Assert.Equal(id, InsertOperations.save_Agenda(Appointment(id, owner, from.AddDays(1), type, L(), L(), L())));
             Assert.Null(Find(SelectOperations.getAgendaByUserID(filter), id));
-            Assert.Null(Find(SelectOperations.getAgendaAuto(), id));
             Assert.NotNull(Find(SelectOperations.getAgendaByUserID(D("date_from", from.Date.AddDays(1), "date_to", from.Date.AddDays(1), "user_id", owner)), id));
 
             DeleteOperations.delete_Agenda(D("ag_id", id, "trcoper_user", owner));
-            Assert.Equal(0, Count("tbl_agenda WHERE ag_id = @p0", id));
+            DeleteOperations.delete_Agenda(D("ag_id", carBooking, "trcoper_user", owner));
+            Assert.Equal(0, Count("tbl_agenda WHERE ag_id IN (@p0, @p1)", id, carBooking));
         }
     }
 }

@@ -460,11 +460,12 @@ namespace CydaBex.Operations.Category.Select
 
         /// <summary>
         /// Restituisce gli appuntamenti dell'utente (creati da lui o a lui assegnati) tra date_from e date_to;
-        /// quelli ricorrenti se iniziano entro date_to
+        /// quelli ricorrenti se iniziano entro date_to. Le prenotazioni auto stanno solo nell'agenda auto.
         /// </summary>
         internal static ArrayList getAgendaByUserID(NpgsqlConnection connection, Dictionary<string, object> parameters)
         {
-            return getAgendaItems(connection, AGENDA_COLUMNS + @"WHERE (ag_user = @user_id OR
+            return getAgendaItems(connection, AGENDA_COLUMNS + @"WHERE NOT EXISTS (SELECT 1 FROM tbl_agenda_auto WHERE agauto_agenda = ag_id) AND
+                                                                       (ag_user = @user_id OR
                                                                         EXISTS (SELECT 1 FROM tbl_agenda_users WHERE agusr_agenda = ag_id AND agusr_user = @user_id)) AND
                                                                        ag_timefrom::date <= @date_to AND
                                                                        (ag_timeto::date >= @date_from OR ag_recurrence IS NOT NULL)
