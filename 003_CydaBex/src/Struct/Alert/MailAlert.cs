@@ -3,6 +3,7 @@ using System.Threading;
 using System.Collections.Generic;
 using CydaBex.Operations.Category.Select;
 using CydaBex.Operations.Category.Delete;
+using CydaBex.Operations.Category.Update;
 
 namespace CydaBex.Struct.Alert
 {
@@ -27,8 +28,20 @@ namespace CydaBex.Struct.Alert
             {
                 // A sent mail leaves the alert at status 0 (job blocked until unlocked); a mail that
                 // fails sets it to 1, as the unlock does, so nobody stays blocked unwarned.
-                try { Mailer.sendMail(buildMailAddressesList(getReceivers(r["user_mail"].ToString())), getMailBody(r["usr_dummy"].ToString(), r["job_dummy"].ToString(), r["last_date"].ToString()), getMailSubject(r["usr_dummy"].ToString(), r["job_dummy"].ToString()), false); }
-                catch (Exception) { Operations.Category.Update.UpdateOperations.update_MailAlert(Utility.Utils.getDictionaryForMail(Convert.ToInt32(r["alert_id"]), Convert.ToInt32(r["job_id"]), Convert.ToInt32(r["usr_id"]), 1)); }
+                try
+                {
+                    Mailer.sendMail(buildMailAddressesList(getReceivers(r["user_mail"].ToString())),
+                                    getMailBody(r["usr_dummy"].ToString(), r["job_dummy"].ToString(), r["last_date"].ToString()),
+                                    getMailSubject(r["usr_dummy"].ToString(), r["job_dummy"].ToString()),
+                                    false);
+                }
+                catch (Exception)
+                {
+                    UpdateOperations.update_MailAlert(Utility.Utils.getDictionaryForMail(Convert.ToInt32(r["alert_id"]),
+                                                                                         Convert.ToInt32(r["job_id"]),
+                                                                                         Convert.ToInt32(r["usr_id"]),
+                                                                                         1));
+                }
             }
         }
 
