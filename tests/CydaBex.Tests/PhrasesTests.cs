@@ -50,7 +50,7 @@ namespace CydaBex.Tests
         }
 
         // 002_melnorel/src, looked up from the test's output folder upwards.
-        static string ClientSource()
+        internal static string ClientSource()
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
