@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Resources;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -35,6 +36,18 @@ namespace CydaBex.Tests
             string bin = Path.Combine(project, "bin", "Debug", "net48");
             Assert.True(File.Exists(Path.Combine(bin, "config.xml")));
             Assert.True(File.Exists(Path.Combine(bin, "..", "version.txt")));
+        }
+
+        // UtilsMisc.createPaneContent makes a screen for each pane name; a name that no ribbon
+        // handler or screen passes to createContentPane is a screen nothing opens.
+        [Fact]
+        public void EveryPaneTheClientCanMakeIsOpenedSomewhere()
+        {
+            string src = PhrasesTests.ClientSource();
+            string code = string.Join("\n", Directory.GetFiles(src, "*.cs").Select(File.ReadAllText));
+            var panes = Regex.Matches(File.ReadAllText(Path.Combine(src, "UtilsMisc.cs")), @"case ""(cp\w+)"": return new").Select(c => c.Groups[1].Value).ToList();
+            Assert.Contains("cpAnPayDue", panes);
+            Assert.DoesNotContain(panes, p => !code.Contains("createContentPane(\"" + p + "\""));
         }
     }
 }
