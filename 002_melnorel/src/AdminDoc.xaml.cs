@@ -170,6 +170,8 @@ namespace melnorel
                 if (winReq.m_yes == true)
                 {
                     System.Data.DataRow row = UtilsMisc.getSelectedRow(dgrData);
+                    if (row == null)
+                        return;
                     Dictionary<string, object> par = new Dictionary<string, object>();
                     par.Add("doc_id", row["doc_id"]);
                     par.Add("trcoper_user", Utils.user.Id);
