@@ -115,6 +115,11 @@ namespace melnorel
                 if (winReq.m_yes == true)
                 {
                     System.Data.DataRow row = UtilsMisc.getSelectedRow(dgrData);
+                    if (row == null)
+                    {
+                        UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                        return;
+                    }
                     Dictionary<string, object> par = new Dictionary<string, object>();
                     // The delete is keyed on docg_id, and the acting user goes into trcoper_user.
                     par.Add("docg_id", row["docg_id"]);
