@@ -27,9 +27,11 @@ namespace melnorel
                 if (str != null) return Resources.GetResourceByType("Room").ResourceName;
                 else return null;
             }
-            // Setting adds a new resource each time rather than replacing one; the getter returns
-            // whichever resource of that type the lookup finds first.
-            set { Resources.Add(new Resource(value, "Room"));
+            // Setting replaces any existing resource of that type, so the getter returns the new value.
+            set {
+                IResource existing;
+                while ((existing = Resources.GetResourceByType("Room")) != null) Resources.Remove(existing);
+                Resources.Add(new Resource(value, "Room"));
                 OnPropertyChanged("SessionRoom");
             }
         }
@@ -40,7 +42,10 @@ namespace melnorel
             if (str != null) return Resources.GetResourceByType("Speaker").ResourceName;
             else return null;
             }
-            set { Resources.Add(new Resource(value, "Speaker"));
+            set {
+                IResource existing;
+                while ((existing = Resources.GetResourceByType("Speaker")) != null) Resources.Remove(existing);
+                Resources.Add(new Resource(value, "Speaker"));
                 OnPropertyChanged("Speaker");
             }
         }
@@ -53,7 +58,10 @@ namespace melnorel
                 if (str != null) return int.Parse(Resources.GetResourceByType("Level").ResourceName);
                 else return 0;
             }
-            set { Resources.Add(new Resource(value.ToString(), "Level"));
+            set {
+                IResource existing;
+                while ((existing = Resources.GetResourceByType("Level")) != null) Resources.Remove(existing);
+                Resources.Add(new Resource(value.ToString(), "Level"));
                 OnPropertyChanged("Level");
             }
         }
