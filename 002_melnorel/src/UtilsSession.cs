@@ -129,11 +129,11 @@ namespace melnorel
 	public static void terminateMelnoRel(){
 
 			try{
-			    Process[] pName = System.Diagnostics.Process.GetProcessesByName("melnorel.exe");
+			    Process[] pName = System.Diagnostics.Process.GetProcessesByName("melnorel");
 
 				foreach(Process p in pName)
 			    {
-			    	p.Kill();
+			    	if (p.SessionId == Process.GetCurrentProcess().SessionId) p.Kill();
 				}
 			}catch(Exception){
 
