@@ -287,7 +287,7 @@ namespace melnorel
                         if (dataRow != null)
                         {
                             double? hours = null;
-                            if (dataRow[1] != null)
+                            if (dataRow[1] != null && dataRow[1] != DBNull.Value)
                             {
                                 // The stored value is divided by 100 so the "%" format shows it
                                 // correctly. Example: 25 becomes 0.25 and displays as 25%.
@@ -440,7 +440,7 @@ namespace melnorel
                             double? assostanzioni = null;
                             // Only positive hours are written; zero or negative hours leave the
                             // cell empty.
-                            if ((dataRow["Ore"] != null) && (Convert.ToDouble(dataRow["Ore"]) > 0))
+                            if ((dataRow["Ore"] != null) && (dataRow["Ore"] != DBNull.Value) && (Convert.ToDouble(dataRow["Ore"]) > 0))
                             {
                                 assostanzioni = Convert.ToDouble(dataRow["Ore"]);
                             }
