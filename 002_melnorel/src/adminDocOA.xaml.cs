@@ -174,9 +174,16 @@ namespace melnorel
                 {
                     content = MySerializer.Deserialize<Dictionary<string, Object>>(Convert.ToString(dr["docg_content"]));
                 }
-                // An empty supplier value fails Convert.ToInt32 and throws here, outside any try,
-                // which stops the whole load.
-                dr["docg_supplier"] = getSupplier(Convert.ToInt32(UtilsMisc.GetValueDict(content, "docg_supplier", "")));
+                // A missing or non-numeric supplier value yields an empty name instead of aborting
+                // the load.
+                try
+                {
+                    dr["docg_supplier"] = getSupplier(Convert.ToInt32(UtilsMisc.GetValueDict(content, "docg_supplier", "")));
+                }
+                catch (Exception)
+                {
+                    dr["docg_supplier"] = "";
+                }
                 // No default is given for the date, so the call with no fallback must yield a
                 // convertible value; Date drops the time part so grouping by day works.
                 dr["docg_date"] = Convert.ToDateTime( UtilsMisc.GetValueDict(content, "docg_date") ).Date;
