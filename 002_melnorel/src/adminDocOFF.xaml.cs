@@ -147,8 +147,9 @@ namespace melnorel
 
                 // Only the customer id is stored in the content. The shown name is the surname of
                 // the first matching customer, and stays empty when none is found.
-                System.Data.DataTable dtc = Utils.getCustomer(Convert.ToInt32(UtilsMisc.GetValueDict(doc_content, "docg_customer", "")));
-                if (dtc.Rows.Count > 0)
+                string custId = UtilsMisc.GetValueDict(doc_content, "docg_customer", "");
+                System.Data.DataTable dtc = custId == "" ? null : Utils.getCustomer(Convert.ToInt32(custId));
+                if (dtc != null && dtc.Rows.Count > 0)
                 {
                     r["docg_customer"] = Convert.ToString(dtc.Rows[0]["cust_surname"]);
                 }
@@ -157,8 +158,10 @@ namespace melnorel
                 r["docg_date"] = Convert.ToDateTime(UtilsMisc.GetValueDict(doc_content, "docg_date")).Date;
                 r["docg_num_offer"] = UtilsMisc.GetValueDict(doc_content, "docg_num_offer", "");
                 r["docg_object"] = UtilsMisc.GetValueDict(doc_content, "docg_object", "");
-                r["docg_total"] = Convert.ToDouble(UtilsMisc.GetValueDict(doc_content, "docg_total", ""));
-                r["docg_accepted"] = Convert.ToBoolean(UtilsMisc.GetValueDict(doc_content, "docg_accepted", ""));
+                string total = UtilsMisc.GetValueDict(doc_content, "docg_total", "");
+                r["docg_total"] = total == "" ? (object)DBNull.Value : Convert.ToDouble(total);
+                string accepted = UtilsMisc.GetValueDict(doc_content, "docg_accepted", "");
+                r["docg_accepted"] = accepted == "" ? (object)DBNull.Value : Convert.ToBoolean(accepted);
             }
 
             this.dgrData.DataSource = null;
