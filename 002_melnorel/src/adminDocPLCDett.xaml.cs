@@ -209,13 +209,16 @@ namespace melnorel
             int retCol = col;
 
             // The earliest start and latest finish across all plan items set the span of the
-            // timeline. The first item seeds both values.
-            DateTime start = new DateTime();
-            DateTime end = new DateTime();
+            // timeline. The first item with stored dates seeds both values; with none, today is used.
+            DateTime start = DateTime.Today;
+            DateTime end = DateTime.Today;
             int i = 0;
 
             foreach (SeaTask ta in GanttItemSource)
             {
+                if (ta.StartDate == DateTime.MinValue || ta.FinishDate == DateTime.MinValue) {
+                    continue;
+                }
                 if (i == 0) {
                     start = ta.StartDate;
                     end = ta.FinishDate;
@@ -357,7 +360,7 @@ namespace melnorel
                 using (OfficeOpenXml.ExcelPackage pack = new OfficeOpenXml.ExcelPackage(newFile))
                 {
 
-                    if (pack.Workbook.Worksheets.Count > 0)
+                    if (pack.Workbook.Worksheets.Count > 0 && pack.Workbook.Worksheets["PLC"] != null)
                     {
                         pack.Workbook.Worksheets.Delete("PLC");
                     }
