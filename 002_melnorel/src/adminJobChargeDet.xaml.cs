@@ -93,9 +93,8 @@ namespace melnorel
                 jobcharge_description.Text = dr["jobcharge_description"] is System.DBNull ? "" : Convert.ToString(dr["jobcharge_description"]);
                 jobcharge_notes.Text = dr["jobcharge_notes"] is System.DBNull ? "" : Convert.ToString(dr["jobcharge_notes"]);
                 jobcharge_rifbill.Text = dr["jobcharge_rifbill"] is System.DBNull ? "" : Convert.ToString(dr["jobcharge_rifbill"]);
-                // No DBNull check here: a stored charge without a date makes Convert.ToDateTime
-                // throw.
-                jobcharge_datecharge.SelectedDate = Convert.ToDateTime(dr["jobcharge_datecharge"]);
+                // A stored charge without a date leaves the date picker empty.
+                jobcharge_datecharge.SelectedDate = dr["jobcharge_datecharge"] is System.DBNull ? (DateTime?)null : Convert.ToDateTime(dr["jobcharge_datecharge"]);
                 // -1 matches no job_id, so a null job leaves the combo with no selection and
                 // checkData reports it.
                 jobcharge_job.SelectedValue = (dr["jobcharge_job"] is DBNull) ? -1 : Convert.ToInt32(dr["jobcharge_job"]);
