@@ -80,15 +80,15 @@ namespace melnorel
                 quot_notes.Text = (dr["quot_notes"] is DBNull) ? "" : Convert.ToString(dr["quot_notes"]);
 
                 quot_associate.SelectedValue = (dr["quot_associate"] is DBNull) ? -1 : Convert.ToInt32(dr["quot_associate"]);
-                // Unlike the other fields this has no DBNull check; a null date would throw here.
-                quot_dateoperation.SelectedDate = Convert.ToDateTime(dr["quot_dateoperation"]);
+                // A null date leaves the picker empty.
+                quot_dateoperation.SelectedDate = (dr["quot_dateoperation"] is DBNull) ? (DateTime?)null : Convert.ToDateTime(dr["quot_dateoperation"]);
                 // Assigning SelectedValue here fires quot_job_SelectionChanged, which may
                 // overwrite the stored amount with a suggestion; the amount is therefore set after
                 // job and associate so the saved value wins.
                 quot_job.SelectedValue = (dr["quot_job"] is DBNull) ? -1 : Convert.ToInt32(dr["quot_job"]);
-                // A null amount is shown as -1 rather than left empty, so -1 reaches the database
-                // on save unless the user or calculateAmount changes it.
-                quot_amount.Value = (dr["quot_amount"] is DBNull) ? -1 : Convert.ToDouble(dr["quot_amount"]);
+                // A null amount is not assigned, so any suggested amount is kept.
+                if (!(dr["quot_amount"] is DBNull))
+                    quot_amount.Value = Convert.ToDouble(dr["quot_amount"]);
             }
             else
             {
