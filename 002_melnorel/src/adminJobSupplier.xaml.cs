@@ -92,6 +92,8 @@ namespace melnorel
                 if (win.m_yes)
                 {
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
+                    if (dr == null)
+                        return;
                     Dictionary<string, Object> param = new Dictionary<string, Object>();
                     // Invoices are deleted by jobsup_id, not by the general-document key used on
                     // the other screens.
