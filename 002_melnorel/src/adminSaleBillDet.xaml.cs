@@ -277,8 +277,8 @@ namespace melnorel
                 {
                     DataRow dr = voice.Rows[i];
                     // Every grid row counts, including ones just added with "+" whose price is
-                    // still empty.
-                    imponibile = imponibile + Convert.ToDouble(dr["billvoice_price"]);
+                    // still empty and counts as 0.
+                    imponibile = imponibile + (dr["billvoice_price"] is DBNull ? 0 : Convert.ToDouble(dr["billvoice_price"]));
                 }
 
                 if (salebill_vat.SelectedValue != null)
