@@ -104,6 +104,11 @@ namespace melnorel
                 if (winMsg.m_yes)
                 {
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
+                    if (dr == null)
+                    {
+                        UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                        return;
+                    }
 
                     // set data for store procedure
                     Dictionary<string, object> delData = new Dictionary<string, object>();
