@@ -616,9 +616,10 @@ namespace melnorel
                             DateTime end = new DateTime(start.Year, start.Month, start.Day, 23, 0, 0);
 
                             ContactAppointment newApp = app as ContactAppointment;
-                            // UniqueId "0" makes saveApp insert a new record for each day. The
-                            // same object is reused, so it ends up holding the last day's values.
-                            newApp.UniqueId = "0";
+                            // The first day keeps the booking's own UniqueId, so an existing record
+                            // is updated; later days use UniqueId "0" so saveApp inserts a new record
+                            // for each. The same object is reused, so it ends up holding the last
+                            // day's values.
                             newApp.Start = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute, start.Second);
                             newApp.End = new DateTime(end.Year, end.Month, end.Day, end.Hour, end.Minute, end.Second);
                             newApp.Auto = GetAuto(newApp);
@@ -627,6 +628,8 @@ namespace melnorel
                             if (retm == false)
                             {
                                 e.Cancel = true;
+                                updateData();
+                                return;
                             }
                         }
                         else if (i < totalDaysToSave.Days)
@@ -643,10 +646,16 @@ namespace melnorel
                             if (ret == false)
                             {
                                 e.Cancel = true;
+                                updateData();
+                                return;
                             }
                         }
                         else
                         {
+                            if (endApp.TimeOfDay == TimeSpan.Zero)
+                            {
+                                break;
+                            }
                             DateTime start = startApp.AddDays(i);
                             DateTime end = startApp.AddDays(i);
                             ContactAppointment newApp = app as ContactAppointment;
@@ -659,6 +668,8 @@ namespace melnorel
                             if (ret == false)
                             {
                                 e.Cancel = true;
+                                updateData();
+                                return;
                             }
                         }
                     }
