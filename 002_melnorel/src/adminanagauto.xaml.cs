@@ -76,6 +76,8 @@ namespace melnorel
                 if (lWin.m_yes)
                 {
                     DataRow dr1 = UtilsMisc.getSelectedRow(dgrData);
+                    if (dr1 == null)
+                        return;
                     Dictionary<string, object> lxParams = new Dictionary<string, object>();
                     // The row is identified by auto_id, which stays in the data although its
                     // column is hidden.
