@@ -76,6 +76,8 @@ namespace melnorel
                 if (lWin.m_yes)
                 {
                     DataRow dr1 = UtilsMisc.getSelectedRow(dgrData);
+                    if (dr1 == null)
+                        return;
                     Dictionary<string, object> lxParams = new Dictionary<string, object>();
                     // The row is identified by paymode_id, kept in the data although its column is
                     // hidden.
