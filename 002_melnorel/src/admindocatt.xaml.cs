@@ -168,7 +168,12 @@ namespace melnorel
                 dr["docg_forn"] = UtilsMisc.GetValueDict(parms, "docg_forn", "");
                 // The responsible person is stored as a user id inside the content. This line
                 // looks that user up and shows only the surname from the first returned row.
-                dr["docg_resp"] = Convert.ToString(Utils.getUser(Convert.ToInt32(UtilsMisc.GetValueDict(parms, "docg_resp", ""))).Rows[0]["usr_surname"]);
+                int respId;
+                DataTable dtResp = null;
+                if (int.TryParse(UtilsMisc.GetValueDict(parms, "docg_resp", ""), out respId)) {
+                    dtResp = Utils.getUser(respId);
+                }
+                dr["docg_resp"] = (dtResp != null && dtResp.Rows.Count > 0) ? Convert.ToString(dtResp.Rows[0]["usr_surname"]) : "";
             }
            
             // Clearing the source first forces the grid to rebind even when the new view has the
