@@ -152,9 +152,8 @@ namespace melnorel
                         DateTime? date_end = null;
                         string cons = "";
                         string persons = getPersons(worker);
-                        // The order manager's id is converted without a null check, so a null
-                        // value in job_user_reference throws here.
-                        string rgc = getRgc(Convert.ToInt32(jobDetail["job_user_reference"]));
+                        // A null value in job_user_reference leaves the order manager empty.
+                        string rgc = jobDetail["job_user_reference"] is System.DBNull ? "" : getRgc(Convert.ToInt32(jobDetail["job_user_reference"]));
 
                         foreach (DataRow rowDoc in jobslist[job_doc_ref])
                         {
@@ -245,13 +244,15 @@ namespace melnorel
         {
             int lastCol = col;
 
-            DateTime minDate = new DateTime();
-            DateTime maxDate = new DateTime();
+            DateTime minDate = DateTime.Today;
+            DateTime maxDate = DateTime.Today;
             int i = 0;
-            // The first task seeds both bounds. With no tasks, both stay at DateTime's default
-            // value.
+            // The first task with stored dates seeds both bounds. With none, both stay at today's
+            // date.
             foreach (SeaTask task in GanttItemSource)
             {
+                if (task.StartDate == DateTime.MinValue || task.FinishDate == DateTime.MinValue)
+                    continue;
                 if (i == 0)
                 {
                     minDate = task.StartDate;
@@ -373,8 +374,8 @@ namespace melnorel
                 using (ExcelPackage excelPackage = new ExcelPackage(outputDir))
                 {
                     // Opening an existing file keeps its other sheets, and only the "PGC" sheet is
-                    // rebuilt. Delete is called only when the workbook already has sheets.
-                    if (excelPackage.Workbook.Worksheets.Count > 0)
+                    // rebuilt. Delete is called only when the workbook already has a PGC sheet.
+                    if (excelPackage.Workbook.Worksheets.Count > 0 && excelPackage.Workbook.Worksheets["PGC"] != null)
                         excelPackage.Workbook.Worksheets.Delete("PGC");
 
                     ExcelWorksheet worksheet = excelPackage.Workbook.Worksheets.Add("PGC");                    
