@@ -83,6 +83,7 @@ namespace melnorel
                 if (w.m_yes)
                 {
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
+                    if (dr == null) { return; }
                     Dictionary<string, object> pars = new Dictionary<string, object>();
                     pars.Add("docg_id", dr["docg_id"]);
 
@@ -121,14 +122,23 @@ namespace melnorel
                 {
                     dom = MySerializer.Deserialize<Dictionary<string, object>>(Convert.ToString(r["docg_content"]));
                 }
-                // A missing or non-numeric docg_job, docg_date or docg_user makes the conversions
+                // A non-numeric docg_job or docg_user, or an invalid docg_date, makes the conversions
                 // throw and stops the whole refresh.
-                r["docg_job_id"] = Convert.ToInt32(UtilsMisc.GetValueDict(dom, "docg_job", ""));
-                r["docg_job"] = Convert.ToString(Utils.getJobDetails(Convert.ToInt32(UtilsMisc.GetValueDict(dom, "docg_job", "")))["job_name"]);
+                string jobVal = UtilsMisc.GetValueDict(dom, "docg_job", "");
+                if (jobVal != "")
+                {
+                    r["docg_job_id"] = Convert.ToInt32(jobVal);
+                    r["docg_job"] = Convert.ToString(Utils.getJobDetails(Convert.ToInt32(jobVal))["job_name"]);
+                }
                 r["docg_date"] = Convert.ToDateTime(UtilsMisc.GetValueDict(dom, "docg_date")).Date;
                 // Reads the first row of the user query; an unknown user id returns no rows and
-                // throws.
-                r["docg_user"] = Convert.ToString(Utils.getUser(Convert.ToInt32(UtilsMisc.GetValueDict(dom, "docg_user", ""))).Rows[0]["usr_surname"]);
+                // leaves the field blank.
+                string userVal = UtilsMisc.GetValueDict(dom, "docg_user", "");
+                if (userVal != "")
+                {
+                    var usr = Utils.getUser(Convert.ToInt32(userVal));
+                    if (usr.Rows.Count > 0) { r["docg_user"] = Convert.ToString(usr.Rows[0]["usr_surname"]); }
+                }
             }
             // Clearing DataSource first makes the grid rebind even though the new view has the
             // same shape.
