@@ -91,6 +91,12 @@ namespace melnorel
             {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrData);
 
+                if (dr == null)
+                {
+                    UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                    return;
+                }
+
                 // Convert.ToInt32 throws if jobcharge_user is DBNull.
                 if (Convert.ToInt32(dr["jobcharge_user"]) != Utils.user.Id)
                 {
