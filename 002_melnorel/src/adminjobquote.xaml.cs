@@ -65,6 +65,7 @@ namespace melnorel
                 if (msg.m_yes)
                 {
                     DataRow selectedRow = UtilsMisc.getSelectedRow(dgrData);
+                    if (selectedRow == null) return;
                     var parameters = new Dictionary<string, object>();
                     parameters.Add("quot_id", selectedRow["quot_id"]);
                     parameters.Add("trcoper_user", Utils.user.Id);
