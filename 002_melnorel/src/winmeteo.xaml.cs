@@ -82,7 +82,7 @@ namespace melnorel
                         // The icon name is appended to a pack URI under Images/icons/meteo. If
                         // that fails to resolve, the error is swallowed, so this day's image stays
                         // as it was and the later days still fill.
-                        mimg.Source = (ImageSource)tmp.ConvertFromString("pack://application:,,/Images/icons/meteo/" + meteo.ForecastConditions[0].Icon);
+                        mimg.Source = (ImageSource)tmp.ConvertFromString("pack://application:,,,/Images/icons/meteo/" + meteo.ForecastConditions[0].Icon);
                     }
                     catch (Exception ex) { }
 
@@ -93,7 +93,7 @@ namespace melnorel
                     tmp = new ImageSourceConverter();
                     try
                     {
-                        mimg2.Source = (ImageSource)tmp.ConvertFromString("pack://application:,,/Images/icons/meteo/" + meteo.ForecastConditions[1].Icon);
+                        mimg2.Source = (ImageSource)tmp.ConvertFromString("pack://application:,,,/Images/icons/meteo/" + meteo.ForecastConditions[1].Icon);
                     }
                     catch (Exception ex) { }
 
@@ -105,7 +105,7 @@ namespace melnorel
                     tmp = new ImageSourceConverter();
                     try
                     {
-                        mimg3.Source = (ImageSource)tmp.ConvertFromString("pack://application:,,/Images/icons/meteo/" + meteo.ForecastConditions[2].Icon);
+                        mimg3.Source = (ImageSource)tmp.ConvertFromString("pack://application:,,,/Images/icons/meteo/" + meteo.ForecastConditions[2].Icon);
                     }
                     catch (Exception ex) { }
 
@@ -116,7 +116,7 @@ namespace melnorel
                     tmp = new ImageSourceConverter();
                     try
                     {
-                        mimg4.Source = (ImageSource)tmp.ConvertFromString("pack://application:,,/Images/icons/meteo/" + meteo.ForecastConditions[3].Icon);
+                        mimg4.Source = (ImageSource)tmp.ConvertFromString("pack://application:,,,/Images/icons/meteo/" + meteo.ForecastConditions[3].Icon);
                     }
                     catch (Exception ex) { }
                 }
