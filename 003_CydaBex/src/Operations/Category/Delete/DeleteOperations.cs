@@ -795,8 +795,8 @@ namespace CydaBex.Operations.Category.Delete
             }
         }
         /// <summary>
-        /// Deletes a job. Its cv keys, cost-hour rows, charges and hour rows are removed first,
-        /// then the tbl_job row, all in one transaction.
+        /// Deletes a job. Its cv keys, cost-hour rows, charges, hour rows and supplier bills are
+        /// removed first, then the tbl_job row, all in one transaction.
         /// </summary>
         public static void delete_Job(Dictionary<string, object> parameters)
         {
@@ -812,6 +812,7 @@ namespace CydaBex.Operations.Category.Delete
                 delete_JobUsersByJobID(connection, job_id);
                 delete_JobChargeByJobID(connection, job_id);
                 delete_JobHoursByJobID(connection, job_id);
+                delete_JobSupplierBillByJobID(connection, job_id);
                 // This runs last, after all rows that reference the job have been removed.
                 delete_Job(connection, job_id);
 
