@@ -177,6 +177,8 @@ namespace CydaBex.Operations.Category.Select
         {
             DataTable userData = getAllAssociateUsers(connection);
 
+            // getAllJobForProspectusFiltered rewrites date_from, so the caller's value is kept first.
+            object callerDateFrom = parameters["date_from"];
             DataTable jobs = getAllJobForProspectusFiltered(connection, parameters);
 
             //Añadimos las columnas
@@ -198,7 +200,7 @@ namespace CydaBex.Operations.Category.Select
                 double jobAmount = double.Parse(jobs.Rows[y]["job_amount"].ToString());
 
                 //Si la tarifa del trabajo en la que participan los usuarios tiene fecha inicial, la usamos para obtener los datos 
-                DateTime fromDate = Convert.ToDateTime(parameters["date_from"]);
+                DateTime fromDate = Convert.ToDateTime(callerDateFrom);
                 // The job's own charge start date overrides the caller's date_from; a null in that
                 // column keeps the caller's value. Convert.ToDateTime of a missing or null
                 // date_from gives DateTime.MinValue, and a missing key throws KeyNotFoundException
