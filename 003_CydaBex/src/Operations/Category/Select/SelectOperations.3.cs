@@ -352,7 +352,7 @@ namespace CydaBex.Operations.Category.Select
                 System.Data.DataTable tblOperId = new DataTable();
                 daOperId.Fill(tblOperId);
 
-                if (tblOperId.Rows.Count > 0)
+                if (tblOperId.Rows.Count > 0 && tblOperId.Rows[0]["value"] != DBNull.Value)
                 {
                     return decimal.Parse(tblOperId.Rows[0]["value"].ToString());
                 }
