@@ -219,7 +219,7 @@ namespace CydaBex.Operations.Category.Select
                                                                                                                                    JOIN tbl_job ON job_id = autoch_job
 								                                                                                                   JOIN tbl_auto ON auto_id = autoch_auto 
 								                                                                                                   WHERE autoch_job = #value# AND
-									                                                                                                     auto_iscompany = TRUE
+									                                                                                                     auto_iscompany = TRUE AND autoch_date_charge::date BETWEEN #date_from# AND #date_to#
 								                                                                                                   GROUP BY autoch_job, auto_iscompany, job_km_cost_auto_company
 								                                                                                                ) AS tab
                                                                                                                          ), 0)
