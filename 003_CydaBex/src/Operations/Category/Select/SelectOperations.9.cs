@@ -62,8 +62,8 @@ namespace CydaBex.Operations.Category.Select
 	                                                                   to_char(uc.date_start, 'DD/MM/YYYY') AS date_start,
 	                                                                   to_char(uc.date_end, 'DD/MM/YYYY') AS date_end,
 	                                                                   COALESCE(uc.cost, 0) AS cost_hour,		       
-			                                                           COALESCE(SUM(jobhour_minutes) / 60, 0) AS hours,		       
-			                                                           COALESCE(SUM(jobhour_minutes / 60 * uc.cost), 0) AS tot_cost ,
+			                                                           COALESCE(SUM(jobhour_minutes) / 60.0, 0) AS hours,		       
+			                                                           COALESCE(SUM(jobhour_minutes / 60.0 * uc.cost), 0) AS tot_cost ,
 	                                                                   usr_associate AS is_associate,
 	                                                                   jobcosth_percentage AS percentage
 	                                                            FROM tbl_job_cost_hours
