@@ -780,7 +780,7 @@ namespace CydaBex.Operations.Statement.Report
                                                                                                               END) AS customer_is_public,
                                                                                                               (CASE WHEN ((cust_iscompany = true) and (cust_is_public = false))
                                                                                                                       THEN '1'
-                                                                                                                      ELSE '1'
+                                                                                                                      ELSE '0'
                                                                                                               END) AS customer_is_company,
 	                                                                                                         paymode_desc || '\r\n' || bank_name || ' - su conto corrente:' AS paymode_desc_value,                                                                                                          
 	                                                                                                         bank_name AS bank,
