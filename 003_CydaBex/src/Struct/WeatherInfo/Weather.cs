@@ -52,9 +52,10 @@ namespace CydaBex.Struct.WeatherInfo
             {
                 WebRequest request = WebRequest.Create(url);
                 request.Timeout = REQUEST_TIMEOUT;
-                HttpWebResponse response = (HttpWebResponse)(request.GetResponse());
-                System.IO.Stream resStream = response.GetResponseStream();
-                System.IO.StreamReader read = new System.IO.StreamReader(resStream, Encoding.Default);
+                using (HttpWebResponse response = (HttpWebResponse)(request.GetResponse()))
+                using (System.IO.Stream resStream = response.GetResponseStream())
+                using (System.IO.StreamReader read = new System.IO.StreamReader(resStream, Encoding.Default))
+                {
                 
                 String xml = read.ReadToEnd();
 
@@ -67,6 +68,7 @@ namespace CydaBex.Struct.WeatherInfo
                 }
 
                 return true;
+                }
             }
             catch
             {
