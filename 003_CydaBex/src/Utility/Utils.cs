@@ -499,6 +499,7 @@ namespace CydaBex.Utility
             catch
             {
                 transaction = null;
+                throw;
             }
             finally
             {
