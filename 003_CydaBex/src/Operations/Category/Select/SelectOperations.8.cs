@@ -20,13 +20,14 @@ namespace CydaBex.Operations.Category.Select
             {
                 DataTable table = new DataTable();
                 dataAdapter.Fill(table);
+                DateTime caller_date_from = Convert.ToDateTime(parameters["date_from"]);
 
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
                     int value = Int32.Parse(table.Rows[i]["job_id"].ToString());
                     decimal job_amount = Decimal.Parse(table.Rows[i]["job_amount"].ToString());
 
-                    DateTime date_from = Convert.ToDateTime(parameters["date_from"]);
+                    DateTime date_from = caller_date_from;
                     date_from = table.Rows[i]["charge_date_from"] is DBNull ? date_from : Convert.ToDateTime(table.Rows[i]["charge_date_from"]);
 
                     if (parameters.ContainsKey("date_from")) { parameters.Remove("date_from"); } parameters.Add("date_from", date_from);
