@@ -813,12 +813,11 @@ namespace melnorel
                                 // times and saving it again. Each saved piece is therefore a
                                 // separate record built from the current field values.
                                 AgendaAppointment app1 = app as AgendaAppointment;
-                                // With UniqueId set to "0", saveApp treats the piece as new and
-                                // sends ag_id -1. saveApp then writes the returned id back onto
-                                // this object, so the reset is needed before every piece. Without
-                                // it, the next piece would update the previous record instead of
-                                // inserting a new one.
-                                app1.UniqueId = "0";
+                                // The first piece keeps the appointment's own UniqueId, so an
+                                // existing record is updated. Later pieces set UniqueId "0", so
+                                // saveApp treats them as new and sends ag_id -1. saveApp writes
+                                // the returned id back onto this object, so the reset is needed
+                                // before every later piece.
                                 app1.Start = new DateTime(oldstart.Year, oldstart.Month, oldstart.Day, oldstart.Hour, oldstart.Minute, oldstart.Second);
                            
                                 app1.End = new DateTime(newend.Year, newend.Month, newend.Day, newend.Hour, newend.Minute, newend.Second);
@@ -827,9 +826,10 @@ namespace melnorel
                                 bool done = saveApp(app1);
                                 if (!done)
                                 {
-                                    // A failed piece cancels the save, but the loop still goes on
-                                    // to the remaining days.
+                                    // A failed piece cancels the save and stops the split.
                                     e.Cancel = true;
+                                    loadAppointment();
+                                    return;
                                 }
                             }
                             else
@@ -850,11 +850,18 @@ namespace melnorel
                                     if (!done)
                                     {
                                         e.Cancel = true;
+                                        loadAppointment();
+                                        return;
                                     }
 
                                 }
                                 else
                                 {
+                                    // An end at midnight leaves nothing on the last day.
+                                    if (end.TimeOfDay == TimeSpan.Zero)
+                                    {
+                                        break;
+                                    }
                                     DateTime oldstart = start.AddDays(i);
                                     DateTime oldend = start.AddDays(i);
 
@@ -870,6 +877,8 @@ namespace melnorel
                                     if (!done)
                                     {
                                         e.Cancel = true;
+                                        loadAppointment();
+                                        return;
                                     }
 
                                 }
