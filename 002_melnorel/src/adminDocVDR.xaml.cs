@@ -142,15 +142,23 @@ namespace melnorel
                     dict = MySerializer.Deserialize<Dictionary<string, object>>(Convert.ToString(dr["docg_content"]));
 
                 // Job and author are stored only inside the serialized docg_content, so they are
-                // looked up here per row; a missing key gives "" and Convert.ToInt32 on that
-                // throws, so every document must carry docg_job and docg_user.
-                dr["docg_job"] = Convert.ToString(Utils.getJobDetails(Convert.ToInt32(UtilsMisc.GetValueDict(dict, "docg_job", "")))["job_name"]);
+                // looked up here per row; a missing key leaves the field blank.
+                string jobVal = UtilsMisc.GetValueDict(dict, "docg_job", "");
+                if (jobVal != "")
+                {
+                    dr["docg_job"] = Convert.ToString(Utils.getJobDetails(Convert.ToInt32(jobVal))["job_name"]);
+                }
                 // Keeps only the date part, so grouping by date puts all documents of the same day
                 // together regardless of time.
                 dr["docg_date"] = Convert.ToDateTime(UtilsMisc.GetValueDict(dict, "docg_date")).Date;
                 // Takes the surname from the first returned user row; an unknown user id yields no
-                // rows and Rows[0] throws.
-                dr["docg_user"] = Convert.ToString(Utils.getUser(Convert.ToInt32(UtilsMisc.GetValueDict(dict, "docg_user", ""))).Rows[0]["usr_surname"]);
+                // rows and leaves the field blank.
+                string userVal = UtilsMisc.GetValueDict(dict, "docg_user", "");
+                if (userVal != "")
+                {
+                    var usr = Utils.getUser(Convert.ToInt32(userVal));
+                    if (usr.Rows.Count > 0) { dr["docg_user"] = Convert.ToString(usr.Rows[0]["usr_surname"]); }
+                }
             }
 
             // Clearing the source before reassigning forces the grid to rebind; assigning a new
