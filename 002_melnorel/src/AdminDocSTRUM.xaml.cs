@@ -60,10 +60,8 @@ namespace melnorel
         /// </summary>
         public void printItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
-                // ActiveRecord alone does not prove a DataRow is selected; PrintSTRUM receives
-                // whatever getSelectedRow returns.
                 DataRow row = UtilsMisc.getSelectedRow(dgrData);
                 UtilsMisc.PrintSTRUM(row);
             }

@@ -61,7 +61,7 @@ namespace melnorel
         public void removeItem()
         {
             // Without an active record, a message is shown instead of the confirmation.
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo yesno = new winMsgYesNo();
                 yesno.message = Utils.phrases[36];

@@ -66,7 +66,7 @@ namespace melnorel {
         /// delete reports success, so a failed delete leaves the list unchanged.
         /// </summary>
         public void removeItem() {
-            if (dgrData.ActiveRecord != null) {
+            if (UtilsMisc.getSelectedRow(dgrData) != null) {
                 winMsgYesNo yesNo = new winMsgYesNo();
                 yesNo.message = Utils.phrases[36];
                 yesNo.ShowDialog();

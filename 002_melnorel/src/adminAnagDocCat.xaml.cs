@@ -87,7 +87,7 @@ namespace melnorel
 		public void removeItem()
 		{
 			//Controllo che una riga sia selezionata
-			if (this.dgrData.ActiveRecord != null)
+			if (UtilsMisc.getSelectedRow(this.dgrData) != null)
 			{
 				//Chiede conferma della richiesta
 				winMsgYesNo winMsg = new winMsgYesNo();

@@ -591,7 +591,7 @@ namespace melnorel
         /// </summary>
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo msgwin = new winMsgYesNo();
                 msgwin.message = Utils.phrases[36];

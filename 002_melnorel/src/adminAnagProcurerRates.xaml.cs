@@ -79,7 +79,7 @@ namespace melnorel
         /// </summary>
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo wCont = new winMsgYesNo();
                 wCont.message = Utils.phrases[36];

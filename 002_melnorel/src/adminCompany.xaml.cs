@@ -65,7 +65,7 @@ namespace melnorel {
         /// when deleteCompany returns true; with no active record only a message is shown.
         /// </summary>
         public void removeItem() {
-            if (dgrData.ActiveRecord != null) {
+            if (UtilsMisc.getSelectedRow(dgrData) != null) {
                 winMsgYesNo yesNo = new winMsgYesNo();
                 yesNo.message = Utils.phrases[36];
                 yesNo.ShowDialog();

@@ -53,7 +53,7 @@ namespace melnorel
         ///--------------------------------------------------------------------
         public void printItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrData);
 
@@ -99,7 +99,7 @@ namespace melnorel
         ///--------------------------------------------------------------------
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 // chiedi conferma
                 winMsgYesNo win = new winMsgYesNo();

@@ -60,7 +60,7 @@ namespace melnorel
         ///--------------------------------------------------------------------
         public void printItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrData);
                 UtilsMisc.PrintOA(dr);
@@ -105,7 +105,7 @@ namespace melnorel
         ///--------------------------------------------------------------------
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 // chiedi conferma
                 winMsgYesNo win = new winMsgYesNo();

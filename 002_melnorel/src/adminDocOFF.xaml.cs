@@ -47,7 +47,7 @@ namespace melnorel
 
         public void printItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow rowdet = UtilsMisc.getSelectedRow(dgrData);                
                 UtilsMisc.PrintOFF(rowdet);                
@@ -81,7 +81,7 @@ namespace melnorel
         /// </summary>
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo w = new winMsgYesNo();
                 w.message = Utils.phrases[36]; 

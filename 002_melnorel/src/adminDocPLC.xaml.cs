@@ -137,7 +137,7 @@ namespace melnorel
         /// </summary>
         public void printItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow rowdet = UtilsMisc.getSelectedRow(dgrData);
                 UtilsSession.idJob = Convert.ToInt32(rowdet["job_id"]);

@@ -187,7 +187,7 @@ namespace melnorel
         {
             // Checks the active record instead of the selected row, so getSelectedRow is assumed
             // to yield a row whenever a record is active.
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrData);
                 UtilsMisc.PrintPQC(dr);

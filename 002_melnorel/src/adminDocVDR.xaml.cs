@@ -53,7 +53,7 @@ namespace melnorel
         //Print functionality: print the selected item
         public void printItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrData); //the current row that contains data binded
                 UtilsMisc.PrintVDR(dr);
@@ -85,7 +85,7 @@ namespace melnorel
         //Delete functionality: delete the selected item
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo win = new winMsgYesNo();
                 win.message = Utils.phrases[36];

@@ -77,7 +77,7 @@ namespace melnorel
         /// </summary>
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo wCont = new winMsgYesNo();
                 wCont.message = Utils.phrases[36];
@@ -102,7 +102,7 @@ namespace melnorel
         /// </summary>
         public void printItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrData);
                 UtilsMisc.PrintVQPF(dr);

@@ -64,7 +64,7 @@ namespace melnorel
         /// </summary>
         public void removeItem()
         {
-            if (this.dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(this.dgrData) != null)
             {
                 winMsgYesNo w = new winMsgYesNo();
                 w.message = Utils.phrases[36];

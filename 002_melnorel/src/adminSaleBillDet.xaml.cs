@@ -679,7 +679,7 @@ namespace melnorel
         private void btnRemoveVariant_Click(object sender, RoutedEventArgs e)
         {
             // Nothing is removed unless a grid record is active.
-            if (dgrDataVoice.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrDataVoice) != null)
             {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrDataVoice);
                 voice.Rows.Remove(dr);

@@ -84,7 +84,7 @@ namespace melnorel
         /// </summary>
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo wynyes = new winMsgYesNo();
                 wynyes.message = Utils.phrases[(int)Utils.FR.MSG_DELETE];
@@ -93,7 +93,7 @@ namespace melnorel
                 if (wynyes.m_yes)
                 {
 
-                    // The same row as ActiveRecord is assumed; the delete is keyed on its sup_id.
+                    // The delete is keyed on the selected row's sup_id.
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
 
                     Dictionary<string, object> dicQueryParams = new Dictionary<string, object>();
@@ -120,7 +120,7 @@ namespace melnorel
         /// </summary>
         public void printItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrData);
                 UtilsMisc.PrintVQPF(dr);

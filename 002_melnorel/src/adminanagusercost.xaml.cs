@@ -67,7 +67,7 @@ namespace melnorel
         /// </summary>
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo msg = new winMsgYesNo();
                 msg.message = Utils.phrases[36];
@@ -75,7 +75,6 @@ namespace melnorel
 
                 if (msg.m_yes)
                 {
-                    // This reads the selected row, while the guard above checked ActiveRecord.
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
 
                     Dictionary<string, object> parms = new Dictionary<string, object>();

@@ -65,7 +65,7 @@ namespace melnorel
         /// </summary>
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 var msg = new winMsgYesNo();
                 msg.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];

@@ -64,10 +64,8 @@ namespace melnorel
         /// </summary>
         public void printItem() {
             //Stampa docmento
-            if (dgrData.ActiveRecord != null) {
+            if (UtilsMisc.getSelectedRow(dgrData) != null) {
                 DataRow dr = UtilsMisc.getSelectedRow(dgrData);
-                // The row is read only after ActiveRecord has been checked, so PrintATT always
-                // gets the selected row.
                 UtilsMisc.PrintATT(dr);
             } else {
                 UtilsMisc.openMessageWindow("Selezionare un elemento");
@@ -105,7 +103,7 @@ namespace melnorel
         /// </summary>
         public void removeItem() {
             // se sto eliminando...
-            if (dgrData.ActiveRecord != null) {
+            if (UtilsMisc.getSelectedRow(dgrData) != null) {
                 winMsgYesNo osgWindow = new winMsgYesNo();
                 osgWindow.message = Utils.phrases[36];
                 osgWindow.ShowDialog();

@@ -43,9 +43,7 @@ namespace melnorel
 
         public void printItem()
         {
-            // Only ActiveRecord is checked; getSelectedRow may still be null if the active record
-            // is not a data row.
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 DataRow rw = UtilsMisc.getSelectedRow(dgrData);
                 UtilsMisc.PrintVDA(rw);

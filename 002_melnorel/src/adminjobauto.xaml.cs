@@ -87,7 +87,7 @@ namespace melnorel
         public void removeItem()
         {
 
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo winremove = new winMsgYesNo();
                 winremove.message = Utils.phrases[36];

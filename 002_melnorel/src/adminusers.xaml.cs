@@ -62,7 +62,7 @@ namespace melnorel
 
         public void removeItem()
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo w = new winMsgYesNo();
                 w.message = Utils.phrases[36];

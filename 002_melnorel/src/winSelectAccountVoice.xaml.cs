@@ -55,7 +55,7 @@ namespace melnorel
 
 		void dgrData_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
-		    if (dgrData.ActiveRecord != null)
+		    if (UtilsMisc.getSelectedRow(dgrData) != null)
 		    {
 		        // Close is what ends the dialog. The caller reads selectedRow afterwards and
 		        // treats null as no choice.
@@ -111,7 +111,7 @@ namespace melnorel
         }
         private void btConfirm_Click(object sender, RoutedEventArgs e)
         {
-            if (dgrData.ActiveRecord != null)
+            if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 selectedRow = UtilsMisc.getSelectedRow(dgrData);
                 this.Close();
