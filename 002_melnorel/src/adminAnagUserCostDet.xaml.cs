@@ -68,9 +68,8 @@ namespace melnorel
 		usercost_cost.Value = dr["usercost_cost"] is DBNull ? 0 : Convert.ToDouble(dr["usercost_cost"]);      
                 usercost_company_cost.Value = dr["usercost_company_cost"] is DBNull ? 0 : Convert.ToDouble(dr["usercost_company_cost"]);
 		usercost_user.SelectedValue = dr["usercost_user"] is DBNull ? -1 : Convert.ToInt32(dr["usercost_user"]);
-                // usercost_datestart has no null check; a DBNull value makes Convert.ToDateTime
-                // throw.
-                usercost_datestart.SelectedDate = Convert.ToDateTime(dr["usercost_datestart"]);
+                // A stored cost without a start date leaves the date picker empty.
+                usercost_datestart.SelectedDate = dr["usercost_datestart"] is DBNull ? (DateTime?)null : Convert.ToDateTime(dr["usercost_datestart"]);
                 usercost_job.SelectedValue = dr["usercost_job"] is DBNull ? -1 : Convert.ToInt32(dr["usercost_job"]);
             }
             else usercost_datestart.SelectedDate = DateTime.Today;

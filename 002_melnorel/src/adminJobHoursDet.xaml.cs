@@ -85,7 +85,7 @@ namespace melnorel
                 // jobhour_minutes is read as double and then rounded to an int, because the stored
                 // value may be a double.
                 int tmpMinutes = Convert.ToInt32(Convert.ToDouble(dr["jobhour_minutes"]));//questo perchè probabilmente il campo minuti sta a double
-                jobhour_datehour.SelectedDate = Convert.ToDateTime(dr["jobhour_datehour"]);
+                jobhour_datehour.SelectedDate = dr["jobhour_datehour"] is DBNull ? (DateTime?)null : Convert.ToDateTime(dr["jobhour_datehour"]);
                 // This is integer division, so value is already whole; e.g. 135 minutes gives 2
                 // hours and 15 minutes.
                 double value = tmpMinutes / 60;

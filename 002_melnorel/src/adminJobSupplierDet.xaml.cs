@@ -75,9 +75,8 @@ namespace melnorel
                 // and checkData then reports it.
                 jobsup_supplier.SelectedValue = (dr["jobsup_supplier"] is DBNull ? -1 : Convert.ToInt32(dr["jobsup_supplier"]));
 
-                // There is no DBNull check here, unlike the other fields, so this assumes the row
-                // always has an invoice date.
-                jobsup_timebill.SelectedDate = Convert.ToDateTime(dr["jobsup_timebill"]);
+                // A stored bill without an invoice date leaves the date picker empty.
+                jobsup_timebill.SelectedDate = dr["jobsup_timebill"] is DBNull ? (DateTime?)null : Convert.ToDateTime(dr["jobsup_timebill"]);
 
                 jobsup_job.SelectedValue = (dr["jobsup_job"] is DBNull ? -1 : Convert.ToInt32(dr["jobsup_job"]));
 
