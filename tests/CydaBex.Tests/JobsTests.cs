@@ -53,11 +53,14 @@ namespace CydaBex.Tests
             Assert.Single(((DataTable)details["job_cv_keys"]).Rows.Cast<DataRow>());
 
             InsertOperations.insert_JobHours(Hours(job, other, DateTime.Today, 60));
+            InsertOperations.insert_JobSupplierBill(D("jobsup_job", job, "jobsup_supplier", 0, "jobsup_timebill", DateTime.Today,
+                "jobsup_bill_description", "", "jobsup_amount", 10.0, "trcoper_user", Admin));
             DeleteOperations.delete_Job(D("job_id", job, "trcoper_user", Admin));
             Assert.Equal(0, Count("tbl_job WHERE job_id = @p0", job));
             Assert.Equal(0, Count("tbl_job_cost_hours WHERE jobcosth_job = @p0", job));
             Assert.Equal(0, Count("tbl_job_cv_keys WHERE jobcv_job = @p0", job));
             Assert.Equal(0, Count("tbl_job_hours WHERE jobhour_job = @p0", job));
+            Assert.Equal(0, Count("tbl_job_supplier_bill WHERE jobsup_job = @p0", job));
         }
 
         [Fact]

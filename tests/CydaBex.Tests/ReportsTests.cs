@@ -82,5 +82,36 @@ namespace CydaBex.Tests
             row = Rows(filtered, "job_id", job).Single();
             Assert.Equal(40m, row[col + " - Prelevato"]);
         }
+
+        /// <summary>
+        /// In the filtered prospectus a job without its own charge start date counts from the requested date,
+        /// even after a job that was paid before it, and company-car trips count only within the range.
+        /// </summary>
+        [Fact]
+        public void FilteredProspectusCountsEachJobWithinTheRequestedDates()
+        {
+            int associate = NewUser(true);
+            string col = ((string)Scalar("SELECT usr_surname FROM an_user WHERE usr_id = @p0", associate)).ToUpperInvariant();
+            InsertOperations.insert_UserCost(D("usercost_user", associate, "usercost_cost", 50.0, "usercost_datestart", new DateTime(2024, 1, 15),
+                "usercost_company_cost", 50.0, "usercost_job", null, "trcoper_user", Admin));
+            int paidEarlier = NewJob(start: new DateTime(2099, 1, 2), associate: L(Member(associate, 100)));
+            var bill = SaleBillsTests.Bill(-1, paidEarlier, "1/94", 0, 100);
+            bill["salebill_payed"] = true;
+            bill["salebill_timepayed"] = new DateTime(2024, 12, 1);
+            SaleBillsTests.Save(bill);
+            int job = NewJob(start: new DateTime(2099, 1, 1), associate: L(Member(associate, 100)));   // listed right after paidEarlier
+            InsertOperations.insert_JobHours(Hours(job, associate, new DateTime(2024, 12, 15), 150));   // before the range
+            InsertOperations.insert_JobHours(Hours(job, associate, Day, 60));
+            string car = Uid("car");
+            InsertOperations.insert_Auto(D("auto_name", car, "auto_notes", "", "auto_is_active", true, "auto_iscompany", true, "trcoper_user", Admin));
+            InsertOperations.insert_AutoCharge(D("autoch_auto", Id("SELECT auto_id FROM tbl_auto WHERE auto_name = @p0", car), "autoch_user", Admin,
+                "autoch_job", job, "autoch_kmstart", 0.0, "autoch_kmend", 100.0, "autoch_km", 100.0, "autoch_date_charge", new DateTime(2024, 12, 15),
+                "autoch_notes", "", "autoch_destination", "Milano", "autoch_dateregister", DateTime.Now, "trcoper_user", Admin));
+
+            var filtered = SelectOperations.getJobsProspectusForAssociatesFiltered(D("date_from", new DateTime(2025, 1, 1), "date_to", new DateTime(2025, 12, 31)));
+            DataRow row = Rows(filtered, "job_id", job).Single();
+            Assert.Equal(0m, row["deduction"]);                   // 20% of (nothing paid - no trip in range)
+            Assert.Equal(50m, row[col + " - Da prelevare"]);     // 1 h x 50
+        }
     }
 }

@@ -60,6 +60,9 @@ namespace CydaBex.Tests
             var print = ReportOperations.getSaleBillParametersByID(bill);
             Assert.Equal("41/99", print["bill_number_value"]);
             Assert.Equal("1.068,80", print["tot_bill_to_pay"]);   // 1000 + 4% + 22% VAT - 20% on 1000
+            Assert.Equal("1", print["customer_is_company"]);
+            Scalar("UPDATE an_customer SET cust_iscompany = false WHERE cust_id = @p0", rec["salebill_customer"]);
+            Assert.Equal("0", ReportOperations.getSaleBillParametersByID(bill)["customer_is_company"]);   // a private person
 
             InsertOperations.save_SaleBill(Bill(bill, job, "41/99", 0, 250));
             Assert.Equal(new[] { 250m }, ((DataTable)SelectOperations.getSaleBillByID(bill)["bill_voice"]).Rows.Cast<DataRow>().Select(r => (decimal)r["billvoice_price"]));
