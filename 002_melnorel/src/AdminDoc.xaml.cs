@@ -165,7 +165,7 @@ namespace melnorel
             if (dgrData.ActiveRecord != null)
             {
                 winMsgYesNo winReq = new winMsgYesNo();
-                winReq.message = Utils.phrases[36];
+                winReq.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 winReq.ShowDialog();
                 if (winReq.m_yes == true)
                 {
@@ -183,7 +183,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         /// <summary>

@@ -108,14 +108,14 @@ namespace melnorel
                 winMsgYesNo winReq = new winMsgYesNo();
                 // The index into Utils.phrases picks the confirmation text, and 37 picks the
                 // "nothing selected" text; the indices must follow the order of that table.
-                winReq.message = Utils.phrases[36];
+                winReq.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 winReq.ShowDialog();
                 if (winReq.m_yes == true)
                 {
                     System.Data.DataRow row = UtilsMisc.getSelectedRow(dgrData);
                     if (row == null)
                     {
-                        UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                        UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
                         return;
                     }
                     Dictionary<string, object> par = new Dictionary<string, object>();
@@ -132,7 +132,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace melnorel
                 // Entries 32 and 153 sit far from the scheduler block, so these captions are
                 // shared with other parts of the application that use the same table.
                 case "Cancel":
-                    return Utils.phrases[32];
+                    return Utils.phrases[(long)Utils.Phr.UNDO];
                 case "Categorize":
                     return Utils.phrases[153]; 
                 case "CreateAppointment":

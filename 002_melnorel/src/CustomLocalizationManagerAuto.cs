@@ -23,7 +23,7 @@ namespace melnorel
 				case "AppointmentTime": return "Ora prenotazione";
 				case "Body": return "Note";
 				case "Busy": return Utils.phrases[215];
-				case "Cancel": return Utils.phrases[32];
+				case "Cancel": return Utils.phrases[(long)Utils.Phr.UNDO];
 				case "Categorize": return Utils.phrases[153];
 				case "CreateAppointment": return "Crea prenotazione";
 				case "Daily": return Utils.phrases[219];

@@ -64,7 +64,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo yesno = new winMsgYesNo();
-                yesno.message = Utils.phrases[36];
+                yesno.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 yesno.ShowDialog();
                 if (yesno.m_yes)
                 {
@@ -78,7 +78,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         public void addItem()

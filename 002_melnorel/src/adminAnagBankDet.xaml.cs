@@ -31,9 +31,9 @@ namespace melnorel
             // be selected.
             loadLut();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblName.Content = Utils.phrases[438];
             lbl1.Content = Utils.phrases[439];
             lbl2.Content = Utils.phrases[440];
@@ -77,8 +77,8 @@ namespace melnorel
         {
             String msg = "";
             // Checks the shown text, not SelectedValue, so an empty combo counts as missing.
-            if (bank_company.Text == "") msg += Utils.phrases[42] + ": " + Utils.phrases[11] + "\r\n";
-            if (bank_name.Text == "") msg += Utils.phrases[438] + ": " + Utils.phrases[11] + "\r\n";
+            if (bank_company.Text == "") msg += Utils.phrases[42] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
+            if (bank_name.Text == "") msg += Utils.phrases[438] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             return msg;
         }
 

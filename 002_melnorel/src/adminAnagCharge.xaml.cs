@@ -68,7 +68,7 @@ namespace melnorel {
         public void removeItem() {
             if (UtilsMisc.getSelectedRow(dgrData) != null) {
                 winMsgYesNo yesNo = new winMsgYesNo();
-                yesNo.message = Utils.phrases[36];
+                yesNo.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 yesNo.ShowDialog();
                 if (yesNo.m_yes) {
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
@@ -85,7 +85,7 @@ namespace melnorel {
 
             }
             else {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
         /// <summary>

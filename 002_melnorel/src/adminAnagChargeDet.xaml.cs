@@ -36,10 +36,10 @@ namespace melnorel
         {
             setFields();
 
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
             
-            lblDetails.Content = Utils.phrases[39];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblName.Content = "Descrizione";
             // Read-only users for the btnAdminCharge resource can view the reason but not save.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnAdminCharge").IsReadonly;
@@ -63,7 +63,7 @@ namespace melnorel
             // Only an exactly empty text is rejected; whitespace passes.
             if (chreason_name.Text == "")
             {
-                message += "Descrizione: " + Utils.phrases[11] + "\r\n";
+                message += "Descrizione: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
          

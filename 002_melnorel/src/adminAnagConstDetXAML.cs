@@ -58,9 +58,9 @@ namespace melnorel
             // row.
             setFields();
 
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
 
             // Save is disabled when the user's btnAdminConst resource is read-only, so such a user
             // can only view.
@@ -89,7 +89,7 @@ namespace melnorel
             string errMsg = "";
 
             // Only the value is required; an empty description is accepted.
-            if (cnst_value.Text == "") errMsg += "Valore" + ": " + Utils.phrases[11] + "\r\n";
+            if (cnst_value.Text == "") errMsg += "Valore" + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
 
             return errMsg;
         }

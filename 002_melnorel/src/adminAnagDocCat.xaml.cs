@@ -92,7 +92,7 @@ namespace melnorel
 				//Chiede conferma della richiesta
 				winMsgYesNo winMsg = new winMsgYesNo();
 				// Deletion needs a selected row and an explicit yes.
-				winMsg.message = Utils.phrases[36]; //Cancella le righe selezionate
+				winMsg.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM]; //Cancella le righe selezionate
 				winMsg.ShowDialog();
 				if (winMsg.m_yes)
 				{
@@ -107,7 +107,7 @@ namespace melnorel
 				}
 			}
 			else
-				UtilsMisc.openMessageWindow(Utils.phrases[37]); //Nessuna riga selezionata
+				UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]); //Nessuna riga selezionata
 		}
 
 		/// <summary>

@@ -27,9 +27,9 @@ namespace melnorel
             this.setData();
             this.setFields();
             //Impagina il testo secondo la lingua
-            this.btnSave.Content = Utils.phrases[31];
-            this.btnUndo.Content = Utils.phrases[32];
-            this.lblDetails.Content = Utils.phrases[39];
+            this.btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            this.btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            this.lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             //Setta abilitazioni utenti
             this.btnSave.IsEnabled = !Utils.user.getResourceByName("btnAdminDocCat").IsReadonly;
 
@@ -83,9 +83,9 @@ namespace melnorel
             string error = "";
             // The group is required only for categories, because only they show it.
             if (doct_group.SelectedItem == null && mtype == "CATEGORY")
-                error += "Gruppo: " + Utils.phrases[11] + "\r\n";
+                error += "Gruppo: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             if (doct_name.Text == "")
-                error += "Descrizione: " + Utils.phrases[11] + "\r\n";
+                error += "Descrizione: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
 		
 			return error;
 		}

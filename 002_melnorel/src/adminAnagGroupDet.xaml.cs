@@ -40,8 +40,8 @@ namespace melnorel
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
             // Users with read-only rights on the group admin resource can view the group but not
             // save it.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnAdminGroup").IsReadonly;
@@ -101,8 +101,8 @@ namespace melnorel
             UtilsMisc.hideColumns(this.dgrDataAssignable, "usr_associate");
             UtilsMisc.hideColumns(this.dgrDataAssignable, "usr_abbreviation");
             UtilsMisc.hideColumns(this.dgrDataAssignable, "usr_email");
-            UtilsMisc.setLabel(this.dgrDataAssignable, "usr_name", Utils.phrases[41]);
-            UtilsMisc.setLabel(this.dgrDataAssignable, "usr_surname", Utils.phrases[316]);
+            UtilsMisc.setLabel(this.dgrDataAssignable, "usr_name", Utils.phrases[(long)Utils.Phr.NAME]);
+            UtilsMisc.setLabel(this.dgrDataAssignable, "usr_surname", Utils.phrases[(long)Utils.Phr.SURNAME]);
             UtilsMisc.setLabel(this.dgrDataAssignable, "usr_username", Utils.phrases[317]);
             UtilsMisc.setLabel(this.dgrDataAssignable, "selected", "");
             // The checkbox column is moved to the first position and is the only one made editable
@@ -119,7 +119,7 @@ namespace melnorel
         {
             string error = "";
             // Only an empty name is rejected; a name of blanks passes.
-            if (group_name.Text == "") { error += "Nome gruppo: " + Utils.phrases[11] + "\r\n"; }
+            if (group_name.Text == "") { error += "Nome gruppo: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n"; }
 
             return error;
         }

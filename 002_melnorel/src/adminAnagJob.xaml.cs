@@ -594,7 +594,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo msgwin = new winMsgYesNo();
-                msgwin.message = Utils.phrases[36];
+                msgwin.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 msgwin.ShowDialog();
                 if (msgwin.m_yes)
                 {
@@ -611,7 +611,7 @@ namespace melnorel
             }
             else
             {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
 

@@ -167,9 +167,9 @@ namespace melnorel
             setFields();
 
             // lascia la focalizzazione sulla prima tab
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             // CV mode leaves only the two curriculum tabs visible. Save permission then comes from
             // the btnAdminCurriculum resource instead of btnAdminJob.
             if (!manage_cv)

@@ -30,9 +30,9 @@ namespace melnorel
         void Window_Loaded(Object sender, RoutedEventArgs e)
         {
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblName.Content = Utils.phrases[446];
             lblDesc.Content = "Descrizione";
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnAdminPayMode").IsReadonly;
@@ -55,7 +55,7 @@ namespace melnorel
         String checkData()
         {
             String msg = "";
-            if (paymode_name.Text == "") msg += Utils.phrases[446] + ": " + Utils.phrases[11] + "\r\n";
+            if (paymode_name.Text == "") msg += Utils.phrases[446] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             return msg;
         }
 

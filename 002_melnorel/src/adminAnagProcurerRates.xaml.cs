@@ -82,7 +82,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo wCont = new winMsgYesNo();
-                wCont.message = Utils.phrases[36];
+                wCont.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 wCont.ShowDialog();
                 if (wCont.m_yes)
                 {
@@ -96,7 +96,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         public void addItem()

@@ -27,9 +27,9 @@ namespace melnorel
         {
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             // Saving is disabled when the user's "btnAdminUserCost" resource is read-only.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnAdminUserCost").IsReadonly;
         }
@@ -84,7 +84,7 @@ namespace melnorel
             string errors = "";
 
 		if (usercost_user.SelectedItem == null)
-		    errors += "Collaboratore: " + Utils.phrases[11] + "\r\n";  
+		    errors += "Collaboratore: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";  
 	
             return errors;
         }

@@ -67,7 +67,7 @@ namespace melnorel {
         public void removeItem() {
             if (UtilsMisc.getSelectedRow(dgrData) != null) {
                 winMsgYesNo yesNo = new winMsgYesNo();
-                yesNo.message = Utils.phrases[36];
+                yesNo.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 yesNo.ShowDialog();
                 if (yesNo.m_yes) {
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
@@ -84,7 +84,7 @@ namespace melnorel {
 
             }
             else {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
         /// <summary>
@@ -117,11 +117,11 @@ namespace melnorel {
             UtilsMisc.hideColumns(dgrData, "cmp_id");
             UtilsMisc.setLabel(dgrData, "cmp_name", Utils.phrases[3]);
             UtilsMisc.setLabel(dgrData, "cmp_address", Utils.phrases[4]);
-            UtilsMisc.setLabel(dgrData, "cmp_city", Utils.phrases[5]);
+            UtilsMisc.setLabel(dgrData, "cmp_city", Utils.phrases[(long)Utils.Phr.CITY]);
             UtilsMisc.setLabel(dgrData, "cmp_cap", Utils.phrases[6]);
-            UtilsMisc.setLabel(dgrData, "cmp_vat", Utils.phrases[7]);
-            UtilsMisc.setLabel(dgrData, "cmp_phone", Utils.phrases[8]);
-            UtilsMisc.setLabel(dgrData, "cmp_email", Utils.phrases[9]);
+            UtilsMisc.setLabel(dgrData, "cmp_vat", Utils.phrases[(long)Utils.Phr.VATNUMBER]);
+            UtilsMisc.setLabel(dgrData, "cmp_phone", Utils.phrases[(long)Utils.Phr.PHONE]);
+            UtilsMisc.setLabel(dgrData, "cmp_email", Utils.phrases[(long)Utils.Phr.EMAIL]);
             UtilsMisc.setLabel(dgrData, "cmp_fax", Utils.phrases[10]);
             dgrData.UpdateLayout();
         }

@@ -58,18 +58,18 @@ namespace melnorel
             // unset.
             setFields();
 
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
 
             lblAddress.Content = Utils.phrases[4];
             lblCap.Content = Utils.phrases[6];
-            lblCity.Content = Utils.phrases[5];
-            lblEmail.Content = Utils.phrases[9];
+            lblCity.Content = Utils.phrases[(long)Utils.Phr.CITY];
+            lblEmail.Content = Utils.phrases[(long)Utils.Phr.EMAIL];
             lblFax.Content = Utils.phrases[10];
             lblName.Content = Utils.phrases[3];
-            lblPhone.Content = Utils.phrases[8];
-            lblVat.Content = Utils.phrases[7];
+            lblPhone.Content = Utils.phrases[(long)Utils.Phr.PHONE];
+            lblVat.Content = Utils.phrases[(long)Utils.Phr.VATNUMBER];
 
             // Save is disabled when the user's btnAdminCompany resource is read-only; the form can
             // still be viewed.
@@ -106,7 +106,7 @@ namespace melnorel
 
             // Only the name is required; address, city, postal code, VAT, email, phone and fax may
             // be empty and are not format-checked.
-            if (cmp_name.Text == "") errMsg += Utils.phrases[3] + ": " + Utils.phrases[11] + "\r\n";
+            if (cmp_name.Text == "") errMsg += Utils.phrases[3] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
 
             return errMsg;
         }

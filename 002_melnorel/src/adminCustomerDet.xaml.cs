@@ -88,8 +88,8 @@ namespace melnorel
         private string checkData()
         {
             string msg = "";
-            if (cust_name.Text == "") msg += Utils.phrases[(long)Utils.Phr.NAME] + ": " + Utils.phrases[11] + "\r\n";
-            if (cust_code.Text == "") msg += Utils.phrases[(long)Utils.Phr.CODE] + ": " + Utils.phrases[11] + "\r\n";
+            if (cust_name.Text == "") msg += Utils.phrases[(long)Utils.Phr.NAME] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
+            if (cust_code.Text == "") msg += Utils.phrases[(long)Utils.Phr.CODE] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 DataRow row = dt.Rows[i];

@@ -32,9 +32,9 @@ namespace melnorel
         {
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnDocATT").IsReadonly;
         }
 
@@ -65,10 +65,10 @@ namespace melnorel
         private string checkData()
         {
             string msg = "";
-            if (docg_code.Text == "") { msg += "Codice: " + Utils.phrases[11] + "\r\n"; }
-            if (docg_name.Text == "") { msg += "Denominazione: " + Utils.phrases[11] + "\r\n"; }
+            if (docg_code.Text == "") { msg += "Codice: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n"; }
+            if (docg_name.Text == "") { msg += "Denominazione: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n"; }
             // The list shows the responsible person's surname, so every record needs one.
-            if (docg_resp.SelectedItem == null) { msg += "Responsabile: " + Utils.phrases[11] + "\r\n"; }
+            if (docg_resp.SelectedItem == null) { msg += "Responsabile: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n"; }
             return msg;
         }
 

@@ -103,7 +103,7 @@ namespace melnorel
             {
                 // chiedi conferma
                 winMsgYesNo win = new winMsgYesNo();
-                win.message = Utils.phrases[36];
+                win.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 win.ShowDialog();
                 if (win.m_yes)
                 {
@@ -120,7 +120,7 @@ namespace melnorel
             }
             else
             {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]); // selezionare un elemento
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]); // selezionare un elemento
             }
         }
         ///--------------------------------------------------------------------

@@ -110,7 +110,7 @@ namespace melnorel
                 // chiedi conferma
                 winMsgYesNo win = new winMsgYesNo();
                 // Phrase 36 is the confirmation text shared with the other document screens.
-                win.message = Utils.phrases[36];
+                win.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 win.ShowDialog();
                 if (win.m_yes)
                 {
@@ -128,7 +128,7 @@ namespace melnorel
             }
             else
             {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]); // selezionare un elemento
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]); // selezionare un elemento
             }
         }
         ///--------------------------------------------------------------------

@@ -40,9 +40,9 @@ namespace melnorel
 
             this.setFields();
 
-            btnSave.Content= Utils.phrases[31];
-            btnUndo.Content= Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content= Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content= Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
 
             // Save stays disabled for users whose btnDocOFF resource is read-only. Undo and close
             // still work.
@@ -370,29 +370,29 @@ namespace melnorel
             string error = "";
             if (this.docg_customer.SelectedItem == null)
             {
-                error += "Cliente: " + Utils.phrases[11] + "\r\n";
+                error += "Cliente: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             if (this.docg_resp.SelectedItem == null)
             {
-                error += "Responsabile : " + Utils.phrases[11] + "\r\n";
+                error += "Responsabile : " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             if (this.docg_firm.SelectedItem == null)
             {
-                error += "Firmatario : " + Utils.phrases[11] + "\r\n";
+                error += "Firmatario : " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             if (this.docg_object.Text == "")
             {
-                error += "Oggetto: " + Utils.phrases[11] + "\r\n";
+                error += "Oggetto: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             if (docg_num_offer.Text == "")
             {
-                error += "Num. offerta: " + Utils.phrases[11] + "\r\n";
+                error += "Num. offerta: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             //Se non c'è una voce
             if (isVoiceEmpty(dtElab))
             {
-                error += "Voci : " + Utils.phrases[11] + "\r\n";
+                error += "Voci : " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (isImportoIncorrect(dtElab))

@@ -44,9 +44,9 @@ namespace melnorel
             // reversing them would leave the selections empty.
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             // Saving is disabled when the user's "btnDocVda" resource is read-only; the form still
             // opens for viewing.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnDocVda").IsReadonly;
@@ -304,9 +304,9 @@ namespace melnorel
 		// Only the first missing field is reported: activity is checked only when a phase is
 		// selected.
 		if (docg_fase.SelectedItem == null)
-		    errors += "Fase: " + Utils.phrases[11] + "\r\n";  
+		    errors += "Fase: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";  
             else if (docg_act.SelectedItem == null)
-		    errors += "Attività: " + Utils.phrases[11] + "\r\n";                 
+		    errors += "Attività: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";                 
 	
             return errors;
         }

@@ -481,7 +481,7 @@ namespace melnorel
                 winMsgYesNo win = new winMsgYesNo();
                 // Deletion needs an explicit yes. The chart reloads only when the delete call
                 // reports success, so a failed delete leaves the rows shown as they were.
-                win.message = Utils.phrases[36];
+                win.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 win.ShowDialog();
                 if (win.m_yes == true)
                 {
@@ -498,7 +498,7 @@ namespace melnorel
             }
             else
             {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
 

@@ -88,7 +88,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo win = new winMsgYesNo();
-                win.message = Utils.phrases[36];
+                win.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 win.ShowDialog();
 
                 // Only an explicit yes deletes; closing the confirmation window counts as no.
@@ -108,7 +108,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         //New functionality: add a new item

@@ -32,9 +32,9 @@ namespace melnorel
         {
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnDocVDR").IsReadonly;
         }
 
@@ -71,8 +71,8 @@ namespace melnorel
         {
             string error = "";
             // The list looks up the job and the date of every report, so both are required.
-            if (docg_job.SelectedItem == null) error += "Commessa: " + Utils.phrases[11] + "\r\n";
-            if (docg_date.SelectedDate == null) error += "Data: " + Utils.phrases[11] + "\r\n";
+            if (docg_job.SelectedItem == null) error += "Commessa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
+            if (docg_date.SelectedDate == null) error += "Data: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             return error;
         }
 

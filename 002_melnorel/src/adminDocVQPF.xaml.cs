@@ -80,7 +80,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo wCont = new winMsgYesNo();
-                wCont.message = Utils.phrases[36];
+                wCont.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 wCont.ShowDialog();
                 if (wCont.m_yes)
                 {
@@ -93,7 +93,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         /// <summary>
@@ -174,12 +174,12 @@ namespace melnorel
             UtilsMisc.hideColumns(dgrData, "sup_fields");
             UtilsMisc.setLabel(dgrData, "sup_name", Utils.phrases[3]);
             UtilsMisc.setLabel(dgrData, "sup_address", Utils.phrases[4]);
-            UtilsMisc.setLabel(dgrData, "sup_city", Utils.phrases[5]);
+            UtilsMisc.setLabel(dgrData, "sup_city", Utils.phrases[(long)Utils.Phr.CITY]);
             UtilsMisc.setLabel(dgrData, "sup_cap", Utils.phrases[6]);
-            UtilsMisc.setLabel(dgrData, "sup_vat", Utils.phrases[7]);
+            UtilsMisc.setLabel(dgrData, "sup_vat", Utils.phrases[(long)Utils.Phr.VATNUMBER]);
             UtilsMisc.setLabel(dgrData, "sup_cf", "C.F.");
-            UtilsMisc.setLabel(dgrData, "sup_phone", Utils.phrases[8]);
-            UtilsMisc.setLabel(dgrData, "sup_email", Utils.phrases[9]);
+            UtilsMisc.setLabel(dgrData, "sup_phone", Utils.phrases[(long)Utils.Phr.PHONE]);
+            UtilsMisc.setLabel(dgrData, "sup_email", Utils.phrases[(long)Utils.Phr.EMAIL]);
             UtilsMisc.setLabel(dgrData, "sup_fax", Utils.phrases[10]);
             UtilsMisc.setLabel(dgrData, "sup_code", "Codice fornitore");
             dgrData.UpdateLayout();

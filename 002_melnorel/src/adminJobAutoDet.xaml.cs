@@ -34,9 +34,9 @@ namespace melnorel
             /* carico le combo */
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnJobAuto").IsReadonly;
         }
 
@@ -114,17 +114,17 @@ namespace melnorel
             string message = "";
             if (this.autoch_user.SelectedItem == null)
             {
-                message += "Utente: " + Utils.phrases[11] + "\r\n";
+                message += "Utente: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (this.autoch_job.SelectedItem == null)
             {
-                message += "Commessa: " + Utils.phrases[11] + "\r\n";
+                message += "Commessa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (this.autoch_destination.Text == "")
             {
-                message += "Destinazione: " + Utils.phrases[11] + "\r\n";
+                message += "Destinazione: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             double? kmstart = this.autoch_kmstart.Value;

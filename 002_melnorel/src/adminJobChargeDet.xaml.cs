@@ -45,9 +45,9 @@ namespace melnorel
         {
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             // Saving is disabled, not hidden, for users whose btnJobCharge resource is read-only.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnJobCharge").IsReadonly;
         }
@@ -117,10 +117,10 @@ namespace melnorel
             String msg = "";
 
             // Each missing field adds one line; an empty string means the data is acceptable.
-            if (jobcharge_user.SelectedItem == null) msg += "Utente: " + Utils.phrases[11] + "\r\n";
-            if (jobcharge_reason.SelectedItem == null) msg += "Categoria spesa: " + Utils.phrases[11] + "\r\n";
-            if (jobcharge_job.SelectedItem == null) msg += "Commessa: " + Utils.phrases[11] + "\r\n";
-            if (String.IsNullOrEmpty(jobcharge_description.Text)) msg += "Descrizione spesa: " + Utils.phrases[11] + "\r\n";
+            if (jobcharge_user.SelectedItem == null) msg += "Utente: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
+            if (jobcharge_reason.SelectedItem == null) msg += "Categoria spesa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
+            if (jobcharge_job.SelectedItem == null) msg += "Commessa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
+            if (String.IsNullOrEmpty(jobcharge_description.Text)) msg += "Descrizione spesa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
 
             return msg;
         }

@@ -89,7 +89,7 @@ namespace melnorel
                 }
 
                 winMsgYesNo w = new winMsgYesNo();
-                w.message = Utils.phrases[36];
+                w.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 w.ShowDialog();
                 if (w.m_yes)
                 {
@@ -105,7 +105,7 @@ namespace melnorel
             }
             else
             {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
 

@@ -34,9 +34,9 @@ namespace melnorel
         {
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnJobHours").IsReadonly;
         }
 
@@ -114,17 +114,17 @@ namespace melnorel
 
             if (jobhour_user.SelectedItem == null)
             {
-                err = err + "Utente: " + Utils.phrases[11] + "\r\n";
+                err = err + "Utente: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             // A zero total is rejected only if both hours and minutes are zero or less; a null
             // value compares false and counts as valid.
             if ((jobhour_datehour_hour.Value <= 0) && (jobhour_datehour_minutes.Value <= 0))
             {
-                err = err + "Ora e minuti: " + Utils.phrases[11] + "\r\n";
+                err = err + "Ora e minuti: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             if (jobhour_job.SelectedItem == null)
             {
-                err = err + "Commessa: " + Utils.phrases[11] + "\r\n";
+                err = err + "Commessa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             
                         

@@ -37,9 +37,9 @@ namespace melnorel
 			setData();
 			setFields();
 
-			btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+			btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
 
             // Read-only users can open and view the quote, but Save stays disabled.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnJobQuote").IsReadonly;
@@ -102,12 +102,12 @@ namespace melnorel
 
             if (quot_associate.SelectedItem == null)
             {
-                errMsg += "Socio: " + Utils.phrases[11] + "\r\n";
+                errMsg += "Socio: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (quot_job.SelectedItem == null)
             {
-                errMsg += "Commessa: " + Utils.phrases[11] + "\r\n";
+                errMsg += "Commessa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             return errMsg;

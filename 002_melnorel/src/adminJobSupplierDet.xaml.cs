@@ -33,9 +33,9 @@ namespace melnorel
         {
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnJobBillSupplier").IsReadonly;
         }
 
@@ -100,18 +100,18 @@ namespace melnorel
 
             if (jobsup_supplier.SelectedItem == null)
             {
-                toret += "Fornitore: " + Utils.phrases[11] + "\r\n";
+                toret += "Fornitore: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (jobsup_job.SelectedItem == null)
             {
-                toret += "Commessa: " + Utils.phrases[11] + "\r\n";
+                toret += "Commessa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             // Whitespace-only text passes this check.
             if (String.IsNullOrEmpty(jobsup_bill_description.Text))
             {
-                toret += "Descrizione fattura: " + Utils.phrases[11] + "\r\n";
+                toret += "Descrizione fattura: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
 

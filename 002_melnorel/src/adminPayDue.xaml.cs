@@ -67,7 +67,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(this.dgrData) != null)
             {
                 winMsgYesNo w = new winMsgYesNo();
-                w.message = Utils.phrases[36];
+                w.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 w.ShowDialog();
                 if (w.m_yes)
                 {
@@ -83,7 +83,7 @@ namespace melnorel
             }
             else
             {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
 
@@ -111,7 +111,7 @@ namespace melnorel
             UtilsMisc.hideColumns(dgrData, "paydue_id");
 
             UtilsMisc.setLabel(dgrData, "paydue_days", "Numero giorni");
-            UtilsMisc.setLabel(dgrData, "paydue_description", Utils.phrases[310]);
+            UtilsMisc.setLabel(dgrData, "paydue_description", Utils.phrases[(long)Utils.Phr.DESCRIPTION]);
 
             // The day count uses the same two-decimal format as other numeric columns.
             UtilsMisc.setFieldType(dgrData, "paydue_days", "N2");

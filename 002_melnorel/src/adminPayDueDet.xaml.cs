@@ -28,11 +28,11 @@ namespace melnorel
         void Window_Loaded(Object sender, RoutedEventArgs e)
         {
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblName.Content = "Numero giorni";
-            lblDesc.Content = Utils.phrases[310];
+            lblDesc.Content = Utils.phrases[(long)Utils.Phr.DESCRIPTION];
             // Saving is disabled for users whose btnAdminPayDue resource is read-only.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnAdminPayDue").IsReadonly;
         }

@@ -56,7 +56,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo w = new winMsgYesNo();
-                w.message = Utils.phrases[36];
+                w.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 w.ShowDialog();
 
                 if (w.m_yes)
@@ -74,7 +74,7 @@ namespace melnorel
             }
             else
             {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
 

@@ -35,9 +35,9 @@ namespace melnorel
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblName.Content = Utils.phrases[353];
             lblRes.Content = Utils.phrases[22];
             // Saving is allowed only when the current user's btnAdminRoles resource is not
@@ -84,7 +84,7 @@ namespace melnorel
         private void setGridFields()
         {
             UtilsMisc.hideColumns(dgrDataAssignable, "resource_id");
-            UtilsMisc.setLabel(dgrDataAssignable, "resource_description", Utils.phrases[310]);
+            UtilsMisc.setLabel(dgrDataAssignable, "resource_description", Utils.phrases[(long)Utils.Phr.DESCRIPTION]);
             UtilsMisc.setLabel(dgrDataAssignable, "is_enabled", Utils.phrases[354]);
             UtilsMisc.setLabel(dgrDataAssignable, "is_readonly", Utils.phrases[355]);
             // Only the enabled and read-only flags are made editable.
@@ -100,7 +100,7 @@ namespace melnorel
         private string checkData()
         {
             string mess = "";
-            if (role_name.Text == "") mess += Utils.phrases[353] + ": " + Utils.phrases[11] + "\r\n";
+            if (role_name.Text == "") mess += Utils.phrases[353] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             return mess;
         }
         private void proceedToSave()

@@ -92,7 +92,7 @@ namespace melnorel {
 
             if (dgrData.SelectedItems.Records.Count > 0) {
                 winMsgYesNo winMsgYesNo = new winMsgYesNo();
-                winMsgYesNo.message = Utils.phrases[36] + "\n";
+                winMsgYesNo.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM] + "\n";
                 winMsgYesNo.fontsize = 18;
                 winMsgYesNo.ShowDialog();
 
@@ -120,7 +120,7 @@ namespace melnorel {
                     return;
                 }
             } else {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
                 return;
             }
         }

@@ -77,14 +77,14 @@ namespace melnorel
             setFields();
             loadGrids();
 
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
 
-            lblDetails.Content = Utils.phrases[39];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblBank.Content = Utils.phrases[445];
             lblCompany.Content = Utils.phrases[42];
             lblDate.Content = Utils.phrases[460];
-            lblDet.Content = Utils.phrases[39];
+            lblDet.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblDueDate.Content = Utils.phrases[461];
             lblNum.Content = Utils.phrases[459];
             lblPayed.Content = Utils.phrases[462];
@@ -433,7 +433,7 @@ namespace melnorel
             {
                 UtilsMisc.hideColumns(this.dgrDataVoice, "billvoice_id");
 
-                UtilsMisc.setLabel(this.dgrDataVoice, "billvoice_description", Utils.phrases[310]);
+                UtilsMisc.setLabel(this.dgrDataVoice, "billvoice_description", Utils.phrases[(long)Utils.Phr.DESCRIPTION]);
                 UtilsMisc.setLabel(this.dgrDataVoice, "billvoice_price", Utils.phrases[64]);
 
                 // Only the description and price columns are made editable.
@@ -477,31 +477,31 @@ namespace melnorel
 
             if (salebill_paymode.Text == "")
             {
-                err = err + Utils.phrases[463] + ": " + Utils.phrases[11] + "\r\n";
+                err = err + Utils.phrases[463] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             if (salebill_bank.Text == "")
             {
-                err = err + Utils.phrases[445] + ": " + Utils.phrases[11] + "\r\n";
+                err = err + Utils.phrases[445] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             if (salebill_number.Text == "")
             {
-                err = err + Utils.phrases[459] + ": " + Utils.phrases[11] + "\r\n";
+                err = err + Utils.phrases[459] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             // A bill with no lines is refused.
             if (this.dgrDataVoice.Records.Count == 0)
             {
-                err = err + Utils.phrases[464] + ": " + Utils.phrases[11] + "\r\n";
+                err = err + Utils.phrases[464] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (salebill_company.Text == "")
             {
-                err = err + Utils.phrases[42] + ": " + Utils.phrases[11] + "\r\n";
+                err = err + Utils.phrases[42] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (salebill_vat.SelectedValue == null)
             {
-                err = err + "Aliquota IVA: " + Utils.phrases[11] + "\r\n";
+                err = err + "Aliquota IVA: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             // Besides being non-empty, the number must pass Utils.formatSaleNumberValid.

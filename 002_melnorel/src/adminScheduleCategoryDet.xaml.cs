@@ -31,9 +31,9 @@ namespace melnorel
         void Window_Loaded(Object sender, RoutedEventArgs e)
         {
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblName.Content = Utils.phrases[153];
             lblDesc.Content = "Colore";
         }
@@ -55,7 +55,7 @@ namespace melnorel
         String checkData()
         {
             String msg = "";
-            if (agtype_name.Text == "") msg += Utils.phrases[153] + ": " + Utils.phrases[11] + "\r\n";
+            if (agtype_name.Text == "") msg += Utils.phrases[153] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             // The schedulers paint each category with ColorConverter, so the colour must be a
             // name or a code it accepts, such as "Red" or "#FF0000".
             bool validColor = false;
@@ -64,7 +64,7 @@ namespace melnorel
                 validColor = ColorConverter.ConvertFromString(agtype_color.Text) != null;
             }
             catch (Exception) { }
-            if (!validColor) msg += "Colore: " + Utils.phrases[11] + "\r\n";
+            if (!validColor) msg += "Colore: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             return msg;
         }
 

@@ -98,7 +98,7 @@ namespace melnorel
             if (this.dgrData.ActiveRecord != null)
             {
                 winMsgYesNo winMsg = new winMsgYesNo();
-                winMsg.message = Utils.phrases[36];
+                winMsg.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 winMsg.ShowDialog();
 
                 if (winMsg.m_yes)
@@ -106,7 +106,7 @@ namespace melnorel
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
                     if (dr == null)
                     {
-                        UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                        UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
                         return;
                     }
 
@@ -126,7 +126,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
         /// <summary>
         /// add new item

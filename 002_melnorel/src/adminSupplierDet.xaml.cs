@@ -31,17 +31,17 @@ namespace melnorel
         {
             setFields();
             //localization
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             lblAddress.Content = Utils.phrases[4];
             lblCap.Content = Utils.phrases[6];
-            lblCity.Content = Utils.phrases[5];
-            lblEmail.Content = Utils.phrases[9];
+            lblCity.Content = Utils.phrases[(long)Utils.Phr.CITY];
+            lblEmail.Content = Utils.phrases[(long)Utils.Phr.EMAIL];
             lblFax.Content = Utils.phrases[10];
             lblName.Content = Utils.phrases[3];
-            lblPhone.Content = Utils.phrases[8];
-            lblVat.Content = Utils.phrases[7];
+            lblPhone.Content = Utils.phrases[(long)Utils.Phr.PHONE];
+            lblVat.Content = Utils.phrases[(long)Utils.Phr.VATNUMBER];
 
             // The read-only flag of the btnAdminSupplier resource disables saving but still lets
             // the user view the data.
@@ -167,7 +167,7 @@ namespace melnorel
 
             if (cmp_name.Text == "")
             {
-                err += Utils.phrases[3] + ": " + Utils.phrases[11] + "\r\n";
+                err += Utils.phrases[3] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             return err;

@@ -35,9 +35,9 @@ namespace melnorel
             setFields();
 
             //setLabels
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
 
             // Save is disabled when the user's btnAdminAuto resource is read-only, but the record
             // can still be viewed.
@@ -69,7 +69,7 @@ namespace melnorel
             //per verificare lointegrita' dei dati
             if (auto_name.Text == "")
             {
-                message += "Descrizione auto: " + Utils.phrases[11] + "\r\n";
+                message += "Descrizione auto: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             return message;

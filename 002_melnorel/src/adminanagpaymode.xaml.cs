@@ -70,7 +70,7 @@ namespace melnorel
             {
                 //--finestra di conferma
                 winMsgYesNo lWin = new winMsgYesNo();
-                lWin.message = Utils.phrases[36];
+                lWin.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 lWin.ShowDialog();
 
                 if (lWin.m_yes)
@@ -89,7 +89,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         public void addItem()

@@ -70,7 +70,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo msg = new winMsgYesNo();
-                msg.message = Utils.phrases[36];
+                msg.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 msg.ShowDialog();
 
                 if (msg.m_yes)
@@ -89,7 +89,7 @@ namespace melnorel
             }
             else
             {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
 

@@ -105,7 +105,7 @@ namespace melnorel
             // se sto eliminando...
             if (UtilsMisc.getSelectedRow(dgrData) != null) {
                 winMsgYesNo osgWindow = new winMsgYesNo();
-                osgWindow.message = Utils.phrases[36];
+                osgWindow.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 osgWindow.ShowDialog();
 
                 //se confermo...
@@ -126,7 +126,7 @@ namespace melnorel
                     }
                 }
             } else {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
         /// <summary>

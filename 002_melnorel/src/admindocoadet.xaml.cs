@@ -42,9 +42,9 @@ namespace melnorel
             // setData fills.
             setData();
             setFields();
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             // Save is disabled when the user's btnDocOA resource is read-only.
             btnSave.IsEnabled = Utils.user.getResourceByName("btnDocOA").IsReadonly == false;
         }
@@ -171,13 +171,13 @@ namespace melnorel
             String msg = "";
 
             if (docg_job.SelectedItem == null)
-                msg += "Commessa: " + Utils.phrases[11] + "\r\n";
+                msg += "Commessa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             if (docg_supplier.SelectedItem == null)
-                msg += "Fornitore : " + Utils.phrases[11] + "\r\n";
+                msg += "Fornitore : " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             if (docg_object.Text == "")
-                msg += "Oggetto: " + Utils.phrases[11] + "\r\n";
+                msg += "Oggetto: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             if (docg_num_offer.Text == "")
-                msg += "Num. offerta: " + Utils.phrases[11] + "\r\n";
+                msg += "Num. offerta: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             return msg;
         }
         private void proceedToSave()

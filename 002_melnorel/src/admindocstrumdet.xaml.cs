@@ -48,9 +48,9 @@ namespace melnorel
             setData(); 
             setFields();
             // labels
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
             // Save is disabled for users whose btnDocSTRUM resource is read-only; Undo stays
             // available.
             btnSave.IsEnabled = !Utils.user.getResourceByName("btnDocSTRUM").IsReadonly;
@@ -235,8 +235,8 @@ namespace melnorel
         {
             string msg = "";
             // Number and description are required; the message stays empty when both are present.
-            if (docg_num.Text == "") { msg += "Num.: " + Utils.phrases[11] + "\r\n"; }
-            if (docg_descr.Text == "") { msg += "Descrizione: " + Utils.phrases[11] + "\r\n"; }
+            if (docg_num.Text == "") { msg += "Num.: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n"; }
+            if (docg_descr.Text == "") { msg += "Descrizione: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n"; }
             return msg;
         }
 

@@ -75,7 +75,7 @@ namespace melnorel
             if (dgrData.ActiveRecord != null)
             { 
                 winMsgYesNo w = new winMsgYesNo();
-                w.message = Utils.phrases[36];
+                w.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 w.ShowDialog();
   
                 if (w.m_yes)
@@ -92,7 +92,7 @@ namespace melnorel
                     }
                 }
             }
-            else { UtilsMisc.openMessageWindow(Utils.phrases[37]); }
+            else { UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]); }
         }
 
         public void addItem()

@@ -50,9 +50,9 @@ namespace melnorel
             setFields();
 
             //Pulsanti
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
 
             //Inibisce salvataggi
             btnSave.IsEnabled = Utils.user.getResourceByName("btnDocVda").IsReadonly ? false : true;
@@ -159,7 +159,7 @@ namespace melnorel
         private string checkData() {
             string error = "";
             if (docg_job.SelectedItem == null) {
-                error += "Commessa: " + Utils.phrases[11] + "\r\n";
+                error += "Commessa: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             } else if (isNew) {
                 // When creating a new report the caller must supply dt with the existing reports.
                 // Only one closure report per job is allowed.

@@ -90,7 +90,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo winremove = new winMsgYesNo();
-                winremove.message = Utils.phrases[36];
+                winremove.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 winremove.ShowDialog();
 
                 if (winremove.m_yes)
@@ -110,7 +110,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         /// <summary>

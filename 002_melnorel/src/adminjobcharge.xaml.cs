@@ -93,7 +93,7 @@ namespace melnorel
 
                 if (dr == null)
                 {
-                    UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                    UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
                     return;
                 }
 
@@ -105,7 +105,7 @@ namespace melnorel
                 }
 
                 winMsgYesNo winremove = new winMsgYesNo();
-                winremove.message = Utils.phrases[36];
+                winremove.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 winremove.ShowDialog();
 
                 if (winremove.m_yes)
@@ -123,7 +123,7 @@ namespace melnorel
                 }
             }
             else
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
         }
 
         /// <summary>

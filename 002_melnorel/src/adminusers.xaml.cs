@@ -65,7 +65,7 @@ namespace melnorel
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
                 winMsgYesNo w = new winMsgYesNo();
-                w.message = Utils.phrases[36];
+                w.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
                 w.ShowDialog();
                 
 
@@ -83,7 +83,7 @@ namespace melnorel
                 }
             }
             else {
-                UtilsMisc.openMessageWindow(Utils.phrases[37]);
+                UtilsMisc.openMessageWindow(Utils.phrases[(long)Utils.Phr.NOITEMSELECTED]);
             }
         }
 
@@ -112,9 +112,9 @@ namespace melnorel
               UtilsMisc.hideColumns(dgrData, "usr_associate");
               UtilsMisc.hideColumns(dgrData, "usr_abbreviation");     
               
-              UtilsMisc.setLabel(dgrData, "usr_name", Utils.phrases[41]);
+              UtilsMisc.setLabel(dgrData, "usr_name", Utils.phrases[(long)Utils.Phr.NAME]);
               UtilsMisc.setLabel(dgrData, "usr_email", "E-mail");
-              UtilsMisc.setLabel(dgrData, "usr_surname", Utils.phrases[316]);
+              UtilsMisc.setLabel(dgrData, "usr_surname", Utils.phrases[(long)Utils.Phr.SURNAME]);
               UtilsMisc.setLabel(dgrData, "usr_username", Utils.phrases[317]);
               this.dgrData.UpdateLayout();
          }

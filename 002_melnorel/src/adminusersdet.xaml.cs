@@ -24,11 +24,11 @@ namespace melnorel
             loadLut();
             setFields();
             
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
-            lblName.Content = Utils.phrases[41];
-            lblSurname.Content = Utils.phrases[316];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
+            lblName.Content = Utils.phrases[(long)Utils.Phr.NAME];
+            lblSurname.Content = Utils.phrases[(long)Utils.Phr.SURNAME];
             lblUsername.Content = Utils.phrases[317];
             lblPassword.Content = Utils.phrases[318];
             lblRole.Content = Utils.phrases[319];
@@ -84,27 +84,27 @@ namespace melnorel
 
             if (usr_name.Text == "")
             {
-                msg = msg + Utils.phrases[41] + ": " + Utils.phrases[11] + "\r\n";
+                msg = msg + Utils.phrases[(long)Utils.Phr.NAME] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (usr_username.Text == "")
             {
-                msg = msg + Utils.phrases[317] + ": " + Utils.phrases[11] + "\r\n";
+                msg = msg + Utils.phrases[317] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (usr_pwdclear.Password == "")
             {
-                msg = msg + Utils.phrases[318] + ": " + Utils.phrases[11] + "\r\n";
+                msg = msg + Utils.phrases[318] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (usr_role.Text == "")
             {
-                msg = msg + Utils.phrases[319] + ": " + Utils.phrases[11] + "\r\n";
+                msg = msg + Utils.phrases[319] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             if (usr_email.Text == "")
             {
-                msg = msg + "E-mail: " + Utils.phrases[11] + "\r\n";
+                msg = msg + "E-mail: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
             return msg;

@@ -44,9 +44,9 @@ namespace melnorel
             setFields();
 
             //Pulsanti
-            btnSave.Content = Utils.phrases[31];
-            btnUndo.Content = Utils.phrases[32];
-            lblDetails.Content = Utils.phrases[39];
+            btnSave.Content = Utils.phrases[(long)Utils.Phr.SAVE];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
+            lblDetails.Content = Utils.phrases[(long)Utils.Phr.CARDDETAIL];
 
             //Inibisce salvataggi
             btnSave.IsEnabled = Utils.user.getResourceByName("btnAdminCvKeys").IsReadonly ? false : true;
@@ -71,11 +71,11 @@ namespace melnorel
             // Both fields are required. Each missing one adds its own line, so the user sees every
             // problem at once.
             if (cvkey_code.Text == "") {
-                error +="Chiave: "+Utils.phrases[11]+"\r\n";
+                error +="Chiave: "+Utils.phrases[(int)Enums.phrasesList.missed_field]+"\r\n";
             }
             if (cvkey_description.Text == "")
             {
-                error += "Descrizione: " + Utils.phrases[11] + "\r\n";
+                error += "Descrizione: " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
             return error;
         }

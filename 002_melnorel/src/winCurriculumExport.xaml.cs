@@ -45,7 +45,7 @@ namespace melnorel
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            btnUndo.Content = Utils.phrases[32];
+            btnUndo.Content = Utils.phrases[(long)Utils.Phr.UNDO];
             Utils.getCvKeys();
             cvkey.ItemsSource = Utils.cv_keys.DefaultView;
             cvkey.DisplayMemberPath = "cvkey_label";

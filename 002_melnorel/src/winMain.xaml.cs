@@ -200,7 +200,7 @@ namespace melnorel
             //Anagrafica
             tabSale.Header = "Amministrazione";
             btnBaseSaleAnag.Caption = Utils.phrases[14];
-            btnAdminCustomer.Caption = Utils.phrases[404];
+            btnAdminCustomer.Caption = Utils.phrases[(long)Utils.Phr.CUSTOMERS];
             btnAdminBankAccount.Caption = Utils.phrases[437];
         }
         #endregion
@@ -232,7 +232,7 @@ namespace melnorel
         }
         private void btnCustomer_Click(object sender, RoutedEventArgs e)
         {
-            UtilsMisc.createContentPane("cpAnagCustomer", Utils.phrases[404], cpCont, true, true, "", null);
+            UtilsMisc.createContentPane("cpAnagCustomer", Utils.phrases[(long)Utils.Phr.CUSTOMERS], cpCont, true, true, "", null);
         }
         private void btnAdminBankAccount_Click(object sender, RoutedEventArgs e)
         {
