@@ -138,9 +138,8 @@ namespace melnorel
             setValue(rowSociStart, 0, "Totale", sheet, false, null);
             sheet.Rows[rowSociStart].Cells[0].CellFormat.Font.Bold = Infragistics.Excel.ExcelDefaultableBoolean.True;
 
-            foreach (DataRecord record in dgrData.SelectedItems.Records)
+            foreach (DataRecord rec in dgrData.SelectedItems.Records)
             {
-                DataRecord rec = (DataRecord)record;
                 String colum = GetColumnName(si);
                 String col = colum + (rowSociStart - totSoci + 1);
                 String coltot = colum + rowSociStart;
@@ -193,10 +192,9 @@ namespace melnorel
                 // instead of fetching again. Two records with the same job_id would share one
                 // entry.
                 Dictionary<int, Job> dictJob = new Dictionary<int, Job>();
-                foreach (DataRecord record in dgrData.SelectedItems.Records)
+                foreach (DataRecord rec in dgrData.SelectedItems.Records)
                 {
                     sheet1.Columns[row].Width = 8000;
-                    DataRecord rec = (DataRecord)record;
                     DataRowView rowView = (DataRowView)rec.DataItem;
                     DataRow row2 = rowView.Row;
                     Job job = Utils.getJobDashboard(Convert.ToInt32(row2["job_id"]));
@@ -272,9 +270,8 @@ namespace melnorel
                 row = 1;
 
 
-                foreach (DataRecord fiord in dgrData.SelectedItems.Records)
+                foreach (DataRecord rec in dgrData.SelectedItems.Records)
                 {
-                    DataRecord rec = (DataRecord)fiord;
                     DataRowView rowView = (DataRowView)rec.DataItem;
                     DataRow row2 = rowView.Row;
                     Job job = dictJob[Convert.ToInt32(row2["job_id"])];
@@ -310,9 +307,8 @@ namespace melnorel
                 sriga++;
                 row = 1;
 
-                foreach (DataRecord fiord in dgrData.SelectedItems.Records)
+                foreach (DataRecord rec in dgrData.SelectedItems.Records)
                 {
-                    DataRecord rec = (DataRecord)fiord;
                     DataRowView rowView = (DataRowView)rec.DataItem;
                     DataRow row2 = rowView.Row;
                     Job job = dictJob[Convert.ToInt32(row2["job_id"])];
@@ -350,9 +346,8 @@ namespace melnorel
                 sriga++;
                 row = 1;
 
-                foreach (DataRecord fiord in dgrData.SelectedItems.Records)
+                foreach (DataRecord rec in dgrData.SelectedItems.Records)
                 {
-                    DataRecord rec = (DataRecord)fiord;
                     DataRowView rowView = (DataRowView)rec.DataItem;
                     DataRow row2 = rowView.Row;
                     Job job = dictJob[Convert.ToInt32(row2["job_id"])];
@@ -382,9 +377,8 @@ namespace melnorel
 
                 row = 1;
 
-                foreach (DataRecord fiord in dgrData.SelectedItems.Records)
+                foreach (DataRecord rec in dgrData.SelectedItems.Records)
                 {
-                    DataRecord rec = (DataRecord)fiord;
                     DataRowView rowView = (DataRowView)rec.DataItem;
                     DataRow row2 = rowView.Row;
                     Job job = dictJob[Convert.ToInt32(row2["job_id"])];
@@ -425,9 +419,8 @@ namespace melnorel
                 sriga++;
                 row = 1;
 
-                foreach (DataRecord fiord in dgrData.SelectedItems.Records)
+                foreach (DataRecord rec in dgrData.SelectedItems.Records)
                 {
-                    DataRecord rec = (DataRecord)fiord;
                     DataRowView rowView = (DataRowView)rec.DataItem;
                     DataRow row2 = rowView.Row;
                     Job job = dictJob[Convert.ToInt32(row2["job_id"])];

@@ -132,8 +132,8 @@ namespace melnorel
             // known before its parameters and datasets are bound.
             viewerInstance.LocalReport.Refresh();
             // Set datasource
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1",(System.Data.DataTable)(System.Data.DataTable)rec["DataSet1"]);
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet2", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet2"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1",(System.Data.DataTable)rec["DataSet1"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet2", (System.Data.DataTable)rec["DataSet2"]);
             // Clearing first keeps datasets of a previously shown report from staying attached to
             // this one.
             viewerInstance.LocalReport.DataSources.Clear();
@@ -151,7 +151,7 @@ namespace melnorel
             UtilsMisc.setReportParameters(viewerInstance, (Dictionary<string, object>)rec["Parameters"]);
             viewerInstance.LocalReport.Refresh();
             // Set datasource
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet1"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)rec["DataSet1"]);
             viewerInstance.LocalReport.DataSources.Clear();
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource);
             viewerInstance.RefreshReport();
@@ -175,7 +175,7 @@ namespace melnorel
             UtilsMisc.setReportParameters(viewerInstance, (Dictionary<string, object>)rec["Parameters"]);
             viewerInstance.LocalReport.Refresh();
             // Set datasource
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet1"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)rec["DataSet1"]);
             viewerInstance.LocalReport.DataSources.Clear();
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource);
             viewerInstance.RefreshReport();
@@ -187,11 +187,11 @@ namespace melnorel
             // This report takes no parameters, only three datasets.
             viewerInstance.LocalReport.Refresh();
             // Set datasource
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet1"]);
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet2", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet2"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)rec["DataSet1"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet2", (System.Data.DataTable)rec["DataSet2"]);
             // The names DataSet1 to DataSet3 must match the dataset names declared in the
             // template, and rec must hold a DataTable under each key.
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource3 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet3", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet3"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource3 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet3", (System.Data.DataTable)rec["DataSet3"]);
             viewerInstance.LocalReport.DataSources.Clear();
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource);
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource2);
@@ -204,9 +204,9 @@ namespace melnorel
             viewerInstance.LocalReport.ReportEmbeddedResource = "melnorel.ReportSTRUM.rdlc";
             viewerInstance.LocalReport.Refresh();
             // Set datasource
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet1"]);
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet2", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet2"]);
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource3 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet3", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet3"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)rec["DataSet1"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet2", (System.Data.DataTable)rec["DataSet2"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource3 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet3", (System.Data.DataTable)rec["DataSet3"]);
             viewerInstance.LocalReport.DataSources.Clear();
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource);
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource2);
@@ -221,8 +221,8 @@ namespace melnorel
             UtilsMisc.setReportParameters(viewerInstance, (Dictionary<string, object>)rec["Parameters"]);
             viewerInstance.LocalReport.Refresh();
             // Set datasource
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet1"]);
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet2", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet2"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)rec["DataSet1"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet2", (System.Data.DataTable)rec["DataSet2"]);
             viewerInstance.LocalReport.DataSources.Clear();
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource);
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource2);
@@ -235,7 +235,7 @@ namespace melnorel
             // set parameters data
             UtilsMisc.setReportParameters(viewerInstance, (Dictionary<string, object>)rec["Parameters"]);
             viewerInstance.LocalReport.Refresh();
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)(System.Data.DataTable)rec["DataSet1"]);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet1", (System.Data.DataTable)rec["DataSet1"]);
             viewerInstance.LocalReport.DataSources.Clear();
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource);
             viewerInstance.RefreshReport();
@@ -293,9 +293,9 @@ namespace melnorel
         {
             // DataSetEmployees, DataSetAssociates and DataSetBills must match the dataset names in
             // ReportJob.rdlc.
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSetEmployees", (System.Data.DataTable)job.Employees_prospectus);
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource1 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSetAssociates", (System.Data.DataTable)job.Associate_prospectus);
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSetBills", (System.Data.DataTable)job.Bills);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSetEmployees", job.Employees_prospectus);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource1 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSetAssociates", job.Associate_prospectus);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSetBills", job.Bills);
             viewerInstance.LocalReport.DataSources.Clear();
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource);
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource1);
@@ -306,7 +306,7 @@ namespace melnorel
             // Bill line rows are bound under DataSetBill, the single dataset the bill templates
             // use.
             System.Data.DataTable billVoice = ReportOperations.getSaleBillVoiceByBillID(bill_id);
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSetBill", (System.Data.DataTable)billVoice);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource2 = new Microsoft.Reporting.WinForms.ReportDataSource("DataSetBill", billVoice);
             viewerInstance.LocalReport.DataSources.Clear();
             viewerInstance.LocalReport.DataSources.Add(ReportDataSource2);
         }
@@ -321,7 +321,7 @@ namespace melnorel
         public void InitializeReportViewer()
         {
             // Create a report data source.
-            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet", (System.Data.DataTable)dt);
+            Microsoft.Reporting.WinForms.ReportDataSource ReportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource("DataSet", dt);
             // The WinForms viewer is created in the constructor so it exists before Loaded places
             // it in windowsFormsHost.
             viewerInstance = new Microsoft.Reporting.WinForms.ReportViewer();

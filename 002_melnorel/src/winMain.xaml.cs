@@ -875,186 +875,186 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpCompany")
             {
-                adminCompany adminCompanyWin = (adminCompany)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCompany adminCompanyWin = (adminCompany)UtilsSession.getActivePane().Content;
                 adminCompanyWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpUsers")
             {
-                adminUsers adminUsersWin = (adminUsers)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminUsers adminUsersWin = (adminUsers)UtilsSession.getActivePane().Content;
                 adminUsersWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpRoles")
             {
-                adminRoles adminRolesWin = (adminRoles)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminRoles adminRolesWin = (adminRoles)UtilsSession.getActivePane().Content;
                 adminRolesWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpVat")
             {
-                adminVat adminVatWin = (adminVat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminVat adminVatWin = (adminVat)UtilsSession.getActivePane().Content;
                 adminVatWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpSupplier")
             {
-                adminSupplier adminSupplierWin = (adminSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSupplier adminSupplierWin = (adminSupplier)UtilsSession.getActivePane().Content;
                 adminSupplierWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagCustomer")
             {
-                adminCustomer adminWin = (adminCustomer)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCustomer adminWin = (adminCustomer)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagBankAccount")
             {
-                adminAnagBank adminWin = (adminAnagBank)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagBank adminWin = (adminAnagBank)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagPayMode")
             {
-                adminAnagPayMode adminWin = (adminAnagPayMode)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagPayMode adminWin = (adminAnagPayMode)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnPayDue")
             {
-                adminPayDue adminWin = (adminPayDue)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminPayDue adminWin = (adminPayDue)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnCharge")
             {
-                adminAnagCharge adminWin = (adminAnagCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCharge adminWin = (adminAnagCharge)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnAuto")
             {
-                adminAnagAuto adminWin = (adminAnagAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagAuto adminWin = (adminAnagAuto)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnUserCost")
             {
-                adminAnagUserCost adminWin = (adminAnagUserCost)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagUserCost adminWin = (adminAnagUserCost)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnProcurer")
             {
-                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagConst")
             {
-                adminAnagConst adminWin = (adminAnagConst)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagConst adminWin = (adminAnagConst)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpJobCharge")
             {
-                adminJobCharge adminWin = (adminJobCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCharge adminWin = (adminJobCharge)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpJobHours")
             {
-                adminJobHours adminWin = (adminJobHours)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobHours adminWin = (adminJobHours)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpJobAuto")
             {
-                adminJobAuto adminWin = (adminJobAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobAuto adminWin = (adminJobAuto)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpJobSupplier")
             {
-                adminJobSupplier adminWin = (adminJobSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobSupplier adminWin = (adminJobSupplier)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             // Bills and pro forma bills are opened as the same control type, so both names cast to
             // adminSaleBill.
             if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuote")
             {
-                adminJobQuote adminWin = (adminJobQuote)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuote adminWin = (adminJobQuote)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuoteReport")
             {
-                adminJobQuoteReport adminWin = (adminJobQuoteReport)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuoteReport adminWin = (adminJobQuoteReport)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpCvKeys")
             {
-                adminAnagCvKeys adminWin = (adminAnagCvKeys)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCvKeys adminWin = (adminAnagCvKeys)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpGroup")
             {
-                adminAnagGroup adminWin = (adminAnagGroup)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagGroup adminWin = (adminAnagGroup)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatCATEGORY")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             // All four document registries (categories, phases, activities, outputs) are opened as
             // adminAnagDocCat; the pane name is the only difference.
             if (UtilsSession.getActivePaneName() == "cpDocCatFASI")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatATTIVITA")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatOUTPUT")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDoc")
             {
-                adminDoc adminWin = (adminDoc)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDoc adminWin = (adminDoc)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocLTD")
             {
-                adminDocLTD adminWin = (adminDocLTD)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocLTD adminWin = (adminDocLTD)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDA")
             {
-                adminDocVDA adminWin = (adminDocVDA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDA adminWin = (adminDocVDA)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocATT")
             {
-                adminDocATT adminWin = (adminDocATT)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocATT adminWin = (adminDocATT)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOFF")
             {
-                adminDocOFF adminWin = (adminDocOFF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOFF adminWin = (adminDocOFF)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOA")
             {
-                adminDocOA adminWin = (adminDocOA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOA adminWin = (adminDocOA)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
             if (UtilsSession.getActivePaneName() == "cpDocSTRUM")
             {
-                adminDocSTRUM adminWin = (adminDocSTRUM)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocSTRUM adminWin = (adminDocSTRUM)UtilsSession.getActivePane().Content;
                 adminWin.setFlatTable();
             }
         }
@@ -1062,187 +1062,187 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpCompany")
             {
-                adminCompany adminCompanyWin = (adminCompany)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCompany adminCompanyWin = (adminCompany)UtilsSession.getActivePane().Content;
                 adminCompanyWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpUsers")
             {
-                adminUsers adminUsersWin = (adminUsers)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminUsers adminUsersWin = (adminUsers)UtilsSession.getActivePane().Content;
                 adminUsersWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpVat")
             {
-                adminVat adminVatWin = (adminVat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminVat adminVatWin = (adminVat)UtilsSession.getActivePane().Content;
                 adminVatWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpRoles")
             {
-                adminRoles adminRolesWin = (adminRoles)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminRoles adminRolesWin = (adminRoles)UtilsSession.getActivePane().Content;
                 adminRolesWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpSupplier")
             {
-                adminSupplier adminSupplierWin = (adminSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSupplier adminSupplierWin = (adminSupplier)UtilsSession.getActivePane().Content;
                 adminSupplierWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagCustomer")
             {
-                adminCustomer adminWin = (adminCustomer)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCustomer adminWin = (adminCustomer)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagBankAccount")
             {
-                adminAnagBank adminWin = (adminAnagBank)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagBank adminWin = (adminAnagBank)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagPayMode")
             {
-                adminAnagPayMode adminWin = (adminAnagPayMode)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagPayMode adminWin = (adminAnagPayMode)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnPayDue")
             {
-                adminPayDue adminWin = (adminPayDue)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminPayDue adminWin = (adminPayDue)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnCharge")
             {
-                adminAnagCharge adminWin = (adminAnagCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCharge adminWin = (adminAnagCharge)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnAuto")
             {
-                adminAnagAuto adminWin = (adminAnagAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagAuto adminWin = (adminAnagAuto)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnUserCost")
             {
-                adminAnagUserCost adminWin = (adminAnagUserCost)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagUserCost adminWin = (adminAnagUserCost)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnProcurer")
             {
-                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagConst")
             {
-                adminAnagConst adminWin = (adminAnagConst)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagConst adminWin = (adminAnagConst)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpJobCharge")
             {
-                adminJobCharge adminWin = (adminJobCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCharge adminWin = (adminJobCharge)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpJobHours")
             {
-                adminJobHours adminWin = (adminJobHours)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobHours adminWin = (adminJobHours)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpJobAuto")
             {
-                adminJobAuto adminWin = (adminJobAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobAuto adminWin = (adminJobAuto)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpJobSupplier")
             {
-                adminJobSupplier adminWin = (adminJobSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobSupplier adminWin = (adminJobSupplier)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuote")
             {
-                adminJobQuote adminWin = (adminJobQuote)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuote adminWin = (adminJobQuote)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuoteReport")
             {
-                adminJobQuoteReport adminWin = (adminJobQuoteReport)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuoteReport adminWin = (adminJobQuoteReport)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpCvKeys")
             {
-                adminAnagCvKeys adminWin = (adminAnagCvKeys)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCvKeys adminWin = (adminAnagCvKeys)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpGroup")
             {
-                adminAnagGroup adminWin = (adminAnagGroup)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagGroup adminWin = (adminAnagGroup)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatCATEGORY")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatFASI")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatATTIVITA")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatOUTPUT")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDoc")
             {
-                adminDoc adminWin = (adminDoc)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDoc adminWin = (adminDoc)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocLTD")
             {
-                adminDocLTD adminWin = (adminDocLTD)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocLTD adminWin = (adminDocLTD)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDA")
             {
-                adminDocVDA adminWin = (adminDocVDA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDA adminWin = (adminDocVDA)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDR")
             {
-                adminDocVDR adminWin = (adminDocVDR)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDR adminWin = (adminDocVDR)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocATT")
             {
-                adminDocATT adminWin = (adminDocATT)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocATT adminWin = (adminDocATT)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOFF")
             {
-                adminDocOFF adminWin = (adminDocOFF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOFF adminWin = (adminDocOFF)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOA")
             {
-                adminDocOA adminWin = (adminDocOA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOA adminWin = (adminDocOA)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
             if (UtilsSession.getActivePaneName() == "cpDocSTRUM")
             {
-                adminDocSTRUM adminWin = (adminDocSTRUM)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocSTRUM adminWin = (adminDocSTRUM)UtilsSession.getActivePane().Content;
                 adminWin.setFitMode();
             }
         }
@@ -1255,187 +1255,187 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpCompany")
             {
-                adminCompany adminCompanyWin = (adminCompany)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCompany adminCompanyWin = (adminCompany)UtilsSession.getActivePane().Content;
                 adminCompanyWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpUsers")
             {
-                adminUsers adminUsersWin = (adminUsers)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminUsers adminUsersWin = (adminUsers)UtilsSession.getActivePane().Content;
                 adminUsersWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpRoles")
             {
-                adminRoles adminRolesWin = (adminRoles)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminRoles adminRolesWin = (adminRoles)UtilsSession.getActivePane().Content;
                 adminRolesWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpVat")
             {
-                adminVat adminVatWin = (adminVat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminVat adminVatWin = (adminVat)UtilsSession.getActivePane().Content;
                 adminVatWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpSupplier")
             {
-                adminSupplier adminSupplierWin = (adminSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSupplier adminSupplierWin = (adminSupplier)UtilsSession.getActivePane().Content;
                 adminSupplierWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagCustomer")
             {
-                adminCustomer adminWin = (adminCustomer)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCustomer adminWin = (adminCustomer)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagBankAccount")
             {
-                adminAnagBank adminWin = (adminAnagBank)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagBank adminWin = (adminAnagBank)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagPayMode")
             {
-                adminAnagPayMode adminWin = (adminAnagPayMode)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagPayMode adminWin = (adminAnagPayMode)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnPayDue")
             {
-                adminPayDue adminWin = (adminPayDue)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminPayDue adminWin = (adminPayDue)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnCharge")
             {
-                adminAnagCharge adminWin = (adminAnagCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCharge adminWin = (adminAnagCharge)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnAuto")
             {
-                adminAnagAuto adminWin = (adminAnagAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagAuto adminWin = (adminAnagAuto)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnUserCost")
             {
-                adminAnagUserCost adminWin = (adminAnagUserCost)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagUserCost adminWin = (adminAnagUserCost)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnProcurer")
             {
-                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagConst")
             {
-                adminAnagConst adminWin = (adminAnagConst)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagConst adminWin = (adminAnagConst)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpJobCharge")
             {
-                adminJobCharge adminWin = (adminJobCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCharge adminWin = (adminJobCharge)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpJobHours")
             {
-                adminJobHours adminWin = (adminJobHours)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobHours adminWin = (adminJobHours)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpJobAuto")
             {
-                adminJobAuto adminWin = (adminJobAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobAuto adminWin = (adminJobAuto)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpJobSupplier")
             {
-                adminJobSupplier adminWin = (adminJobSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobSupplier adminWin = (adminJobSupplier)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuote")
             {
-                adminJobQuote adminWin = (adminJobQuote)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuote adminWin = (adminJobQuote)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuoteReport")
             {
-                adminJobQuoteReport adminWin = (adminJobQuoteReport)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuoteReport adminWin = (adminJobQuoteReport)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpCvKeys")
             {
-                adminAnagCvKeys adminWin = (adminAnagCvKeys)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCvKeys adminWin = (adminAnagCvKeys)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpGroup")
             {
-                adminAnagGroup adminWin = (adminAnagGroup)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagGroup adminWin = (adminAnagGroup)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatCATEGORY")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatFASI")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatATTIVITA")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatOUTPUT")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDoc")
             {
-                adminDoc adminWin = (adminDoc)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDoc adminWin = (adminDoc)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocLTD")
             {
-                adminDocLTD adminWin = (adminDocLTD)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocLTD adminWin = (adminDocLTD)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDA")
             {
-                adminDocVDA adminWin = (adminDocVDA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDA adminWin = (adminDocVDA)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDR")
             {
-                adminDocVDR adminWin = (adminDocVDR)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDR adminWin = (adminDocVDR)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocATT")
             {
-                adminDocATT adminWin = (adminDocATT)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocATT adminWin = (adminDocATT)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOFF")
             {
-                adminDocOFF adminWin = (adminDocOFF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOFF adminWin = (adminDocOFF)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOA")
             {
-                adminDocOA adminWin = (adminDocOA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOA adminWin = (adminDocOA)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
             if (UtilsSession.getActivePaneName() == "cpDocSTRUM")
             {
-                adminDocSTRUM adminWin = (adminDocSTRUM)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocSTRUM adminWin = (adminDocSTRUM)UtilsSession.getActivePane().Content;
                 adminWin.setFreeGroup();
             }
         }
@@ -1448,192 +1448,192 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpCompany")
             {
-                adminCompany adminCompanyWin = (adminCompany)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCompany adminCompanyWin = (adminCompany)UtilsSession.getActivePane().Content;
                 adminCompanyWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpUsers")
             {
-                adminUsers adminUsersWin = (adminUsers)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminUsers adminUsersWin = (adminUsers)UtilsSession.getActivePane().Content;
                 adminUsersWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpVat")
             {
-                adminVat adminVatWin = (adminVat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminVat adminVatWin = (adminVat)UtilsSession.getActivePane().Content;
                 adminVatWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpRoles")
             {
-                adminRoles adminRolesWin = (adminRoles)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminRoles adminRolesWin = (adminRoles)UtilsSession.getActivePane().Content;
                 adminRolesWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpSupplier")
             {
-                adminSupplier adminSupplierWin = (adminSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSupplier adminSupplierWin = (adminSupplier)UtilsSession.getActivePane().Content;
                 adminSupplierWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpScheduleCategory")
             {
-                adminScheduleCategory adminWin = (adminScheduleCategory)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminScheduleCategory adminWin = (adminScheduleCategory)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnagCustomer")
             {
-                adminCustomer adminWin = (adminCustomer)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCustomer adminWin = (adminCustomer)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnagBankAccount")
             {
-                adminAnagBank adminWin = (adminAnagBank)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagBank adminWin = (adminAnagBank)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnagPayMode")
             {
-                adminAnagPayMode adminWin = (adminAnagPayMode)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagPayMode adminWin = (adminAnagPayMode)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnPayDue")
             {
-                adminPayDue adminWin = (adminPayDue)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminPayDue adminWin = (adminPayDue)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnCharge")
             {
-                adminAnagCharge adminWin = (adminAnagCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCharge adminWin = (adminAnagCharge)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnAuto")
             {
-                adminAnagAuto adminWin = (adminAnagAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagAuto adminWin = (adminAnagAuto)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnUserCost")
             {
-                adminAnagUserCost adminWin = (adminAnagUserCost)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagUserCost adminWin = (adminAnagUserCost)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnProcurer")
             {
-                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnagConst")
             {
-                adminAnagConst adminWin = (adminAnagConst)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagConst adminWin = (adminAnagConst)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobCharge")
             {
-                adminJobCharge adminWin = (adminJobCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCharge adminWin = (adminJobCharge)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobHours")
             {
-                adminJobHours adminWin = (adminJobHours)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobHours adminWin = (adminJobHours)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobAuto")
             {
-                adminJobAuto adminWin = (adminJobAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobAuto adminWin = (adminJobAuto)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobSupplier")
             {
-                adminJobSupplier adminWin = (adminJobSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobSupplier adminWin = (adminJobSupplier)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobQuote")
             {
-                adminJobQuote adminWin = (adminJobQuote)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuote adminWin = (adminJobQuote)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobQuoteReport")
             {
-                adminJobQuoteReport adminWin = (adminJobQuoteReport)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuoteReport adminWin = (adminJobQuoteReport)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpCvKeys")
             {
-                adminAnagCvKeys adminWin = (adminAnagCvKeys)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCvKeys adminWin = (adminAnagCvKeys)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpGroup")
             {
-                adminAnagGroup adminWin = (adminAnagGroup)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagGroup adminWin = (adminAnagGroup)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocCatCATEGORY")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocCatFASI")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocCatATTIVITA")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocCatOUTPUT")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDoc")
             {
-                adminDoc adminWin = (adminDoc)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDoc adminWin = (adminDoc)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocLTD")
             {
-                adminDocLTD adminWin = (adminDocLTD)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocLTD adminWin = (adminDocLTD)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocVDA")
             {
-                adminDocVDA adminWin = (adminDocVDA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDA adminWin = (adminDocVDA)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocVDR")
             {
-                adminDocVDR adminWin = (adminDocVDR)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDR adminWin = (adminDocVDR)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocATT")
             {
-                adminDocATT adminWin = (adminDocATT)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocATT adminWin = (adminDocATT)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocOFF")
             {
-                adminDocOFF adminWin = (adminDocOFF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOFF adminWin = (adminDocOFF)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocOA")
             {
-                adminDocOA adminWin = (adminDocOA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOA adminWin = (adminDocOA)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocSTRUM")
             {
-                adminDocSTRUM adminWin = (adminDocSTRUM)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocSTRUM adminWin = (adminDocSTRUM)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
         }
@@ -1645,194 +1645,194 @@ namespace melnorel
             //Admin BASE
             if (UtilsSession.getActivePaneName() == "cpCompany")
             {
-                adminCompany adminCompanyWin = (adminCompany)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCompany adminCompanyWin = (adminCompany)UtilsSession.getActivePane().Content;
                 adminCompanyWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpUsers")
             {
-                adminUsers adminUsersWin = (adminUsers)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminUsers adminUsersWin = (adminUsers)UtilsSession.getActivePane().Content;
                 adminUsersWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpVat")
             {
-                adminVat adminVatWin = (adminVat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminVat adminVatWin = (adminVat)UtilsSession.getActivePane().Content;
                 adminVatWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpRoles")
             {
-                adminRoles adminRolesWin = (adminRoles)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminRoles adminRolesWin = (adminRoles)UtilsSession.getActivePane().Content;
                 adminRolesWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpSupplier")
             {
-                adminSupplier adminSupplierWin = (adminSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSupplier adminSupplierWin = (adminSupplier)UtilsSession.getActivePane().Content;
                 adminSupplierWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleCategory")
             {
-                adminScheduleCategory adminWin = (adminScheduleCategory)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminScheduleCategory adminWin = (adminScheduleCategory)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagCustomer")
             {
-                adminCustomer adminWin = (adminCustomer)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCustomer adminWin = (adminCustomer)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagBankAccount")
             {
-                adminAnagBank adminWin = (adminAnagBank)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagBank adminWin = (adminAnagBank)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagPayMode")
             {
-                adminAnagPayMode adminWin = (adminAnagPayMode)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagPayMode adminWin = (adminAnagPayMode)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnPayDue")
             {
-                adminPayDue adminWin = (adminPayDue)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminPayDue adminWin = (adminPayDue)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnCharge")
             {
-                adminAnagCharge adminWin = (adminAnagCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCharge adminWin = (adminAnagCharge)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnAuto")
             {
-                adminAnagAuto adminWin = (adminAnagAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagAuto adminWin = (adminAnagAuto)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnUserCost")
             {
-                adminAnagUserCost adminWin = (adminAnagUserCost)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagUserCost adminWin = (adminAnagUserCost)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnProcurer")
             {
-                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagConst")
             {
-                adminAnagConst adminWin = (adminAnagConst)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagConst adminWin = (adminAnagConst)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobCharge")
             {
-                adminJobCharge adminWin = (adminJobCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCharge adminWin = (adminJobCharge)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobHours")
             {
-                adminJobHours adminWin = (adminJobHours)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobHours adminWin = (adminJobHours)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobAuto")
             {
-                adminJobAuto adminWin = (adminJobAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobAuto adminWin = (adminJobAuto)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobSupplier")
             {
-                adminJobSupplier adminWin = (adminJobSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobSupplier adminWin = (adminJobSupplier)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuote")
             {
-                adminJobQuote adminWin = (adminJobQuote)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuote adminWin = (adminJobQuote)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpCvKeys")
             {
-                adminAnagCvKeys adminWin = (adminAnagCvKeys)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCvKeys adminWin = (adminAnagCvKeys)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpGroup")
             {
-                adminAnagGroup adminWin = (adminAnagGroup)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagGroup adminWin = (adminAnagGroup)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatCATEGORY")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatFASI")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatATTIVITA")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatOUTPUT")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDoc")
             {
-                adminDoc adminWin = (adminDoc)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDoc adminWin = (adminDoc)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocLTD")
             {
-                adminDocLTD adminWin = (adminDocLTD)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocLTD adminWin = (adminDocLTD)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDA")
             {
-                adminDocVDA adminWin = (adminDocVDA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDA adminWin = (adminDocVDA)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDR")
             {
-                adminDocVDR adminWin = (adminDocVDR)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDR adminWin = (adminDocVDR)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocATT")
             {
-                adminDocATT adminWin = (adminDocATT)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocATT adminWin = (adminDocATT)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOFF")
             {
-                adminDocOFF adminWin = (adminDocOFF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOFF adminWin = (adminDocOFF)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOA")
             {
-                adminDocOA adminWin = (adminDocOA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOA adminWin = (adminDocOA)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocSTRUM")
             {
-                adminDocSTRUM adminWin = (adminDocSTRUM)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocSTRUM adminWin = (adminDocSTRUM)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
             // The PLC detail pane also accepts Add and Remove; its Add and Remove visibility is
             // left on by dockManager_ActivePaneChanged.
             if (UtilsSession.getActivePaneName() == "cpDocPLCDett")
             {
-                adminDocPLCDett adminWin = (adminDocPLCDett)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPLCDett adminWin = (adminDocPLCDett)UtilsSession.getActivePane().Content;
                 adminWin.addItem();
             }
         }
@@ -1840,192 +1840,192 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpCompany")
             {
-                adminCompany adminCompanyWin = (adminCompany)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCompany adminCompanyWin = (adminCompany)UtilsSession.getActivePane().Content;
                 adminCompanyWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpUsers")
             {
-                adminUsers adminUsersWin = (adminUsers)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminUsers adminUsersWin = (adminUsers)UtilsSession.getActivePane().Content;
                 adminUsersWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpVat")
             {
-                adminVat adminVatWin = (adminVat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminVat adminVatWin = (adminVat)UtilsSession.getActivePane().Content;
                 adminVatWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpRoles")
             {
-                adminRoles adminRolesWin = (adminRoles)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminRoles adminRolesWin = (adminRoles)UtilsSession.getActivePane().Content;
                 adminRolesWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpSupplier")
             {
-                adminSupplier adminSupplierWin = (adminSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSupplier adminSupplierWin = (adminSupplier)UtilsSession.getActivePane().Content;
                 adminSupplierWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleCategory")
             {
-                adminScheduleCategory adminWin = (adminScheduleCategory)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminScheduleCategory adminWin = (adminScheduleCategory)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagCustomer")
             {
-                adminCustomer adminWin = (adminCustomer)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCustomer adminWin = (adminCustomer)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagBankAccount")
             {
-                adminAnagBank adminWin = (adminAnagBank)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagBank adminWin = (adminAnagBank)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagPayMode")
             {
-                adminAnagPayMode adminWin = (adminAnagPayMode)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagPayMode adminWin = (adminAnagPayMode)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnPayDue")
             {
-                adminPayDue adminWin = (adminPayDue)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminPayDue adminWin = (adminPayDue)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnCharge")
             {
-                adminAnagCharge adminWin = (adminAnagCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCharge adminWin = (adminAnagCharge)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnAuto")
             {
-                adminAnagAuto adminWin = (adminAnagAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagAuto adminWin = (adminAnagAuto)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnUserCost")
             {
-                adminAnagUserCost adminWin = (adminAnagUserCost)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagUserCost adminWin = (adminAnagUserCost)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnProcurer")
             {
-                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagConst")
             {
-                adminAnagConst adminWin = (adminAnagConst)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagConst adminWin = (adminAnagConst)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobCharge")
             {
-                adminJobCharge adminWin = (adminJobCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCharge adminWin = (adminJobCharge)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobHours")
             {
-                adminJobHours adminWin = (adminJobHours)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobHours adminWin = (adminJobHours)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobAuto")
             {
-                adminJobAuto adminWin = (adminJobAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobAuto adminWin = (adminJobAuto)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobSupplier")
             {
-                adminJobSupplier adminWin = (adminJobSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobSupplier adminWin = (adminJobSupplier)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuote")
             {
-                adminJobQuote adminWin = (adminJobQuote)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuote adminWin = (adminJobQuote)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpCvKeys")
             {
-                adminAnagCvKeys adminWin = (adminAnagCvKeys)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCvKeys adminWin = (adminAnagCvKeys)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpGroup")
             {
-                adminAnagGroup adminWin = (adminAnagGroup)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagGroup adminWin = (adminAnagGroup)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatCATEGORY")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatFASI")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatATTIVITA")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatOUTPUT")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDoc")
             {
-                adminDoc adminWin = (adminDoc)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDoc adminWin = (adminDoc)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocLTD")
             {
-                adminDocLTD adminWin = (adminDocLTD)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocLTD adminWin = (adminDocLTD)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDA")
             {
-                adminDocVDA adminWin = (adminDocVDA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDA adminWin = (adminDocVDA)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDR")
             {
-                adminDocVDR adminWin = (adminDocVDR)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDR adminWin = (adminDocVDR)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocATT")
             {
-                adminDocATT adminWin = (adminDocATT)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocATT adminWin = (adminDocATT)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOFF")
             {
-                adminDocOFF adminWin = (adminDocOFF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOFF adminWin = (adminDocOFF)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOA")
             {
-                adminDocOA adminWin = (adminDocOA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOA adminWin = (adminDocOA)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocSTRUM")
             {
-                adminDocSTRUM adminWin = (adminDocSTRUM)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocSTRUM adminWin = (adminDocSTRUM)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
             if (UtilsSession.getActivePaneName() == "cpDocPLCDett")
             {
-                adminDocPLCDett adminWin = (adminDocPLCDett)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPLCDett adminWin = (adminDocPLCDett)UtilsSession.getActivePane().Content;
                 adminWin.removeItem();
             }
         }
@@ -2034,223 +2034,223 @@ namespace melnorel
             //Base
             if (UtilsSession.getActivePaneName() == "cpCompany")
             {
-                adminCompany adminCompanyWin = (adminCompany)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCompany adminCompanyWin = (adminCompany)UtilsSession.getActivePane().Content;
                 adminCompanyWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpUsers")
             {
-                adminUsers adminUsersWin = (adminUsers)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminUsers adminUsersWin = (adminUsers)UtilsSession.getActivePane().Content;
                 adminUsersWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpVat")
             {
-                adminVat adminVatWin = (adminVat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminVat adminVatWin = (adminVat)UtilsSession.getActivePane().Content;
                 adminVatWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpRoles")
             {
-                adminRoles adminRolesWin = (adminRoles)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminRoles adminRolesWin = (adminRoles)UtilsSession.getActivePane().Content;
                 adminRolesWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpSupplier")
             {
-                adminSupplier adminSupplierWin = (adminSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSupplier adminSupplierWin = (adminSupplier)UtilsSession.getActivePane().Content;
                 adminSupplierWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleCategory")
             {
-                adminScheduleCategory adminWin = (adminScheduleCategory)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminScheduleCategory adminWin = (adminScheduleCategory)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagCustomer")
             {
-                adminCustomer adminWin = (adminCustomer)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminCustomer adminWin = (adminCustomer)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagBankAccount")
             {
-                adminAnagBank adminWin = (adminAnagBank)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagBank adminWin = (adminAnagBank)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagPayMode")
             {
-                adminAnagPayMode adminWin = (adminAnagPayMode)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagPayMode adminWin = (adminAnagPayMode)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnPayDue")
             {
-                adminPayDue adminWin = (adminPayDue)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminPayDue adminWin = (adminPayDue)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnCharge")
             {
-                adminAnagCharge adminWin = (adminAnagCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCharge adminWin = (adminAnagCharge)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnAuto")
             {
-                adminAnagAuto adminWin = (adminAnagAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagAuto adminWin = (adminAnagAuto)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnUserCost")
             {
-                adminAnagUserCost adminWin = (adminAnagUserCost)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagUserCost adminWin = (adminAnagUserCost)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnProcurer")
             {
-                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagProcurerRates adminWin = (adminAnagProcurerRates)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnagConst")
             {
-                adminAnagConst adminWin = (adminAnagConst)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagConst adminWin = (adminAnagConst)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpJobCharge")
             {
-                adminJobCharge adminWin = (adminJobCharge)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCharge adminWin = (adminJobCharge)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpJobHours")
             {
-                adminJobHours adminWin = (adminJobHours)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobHours adminWin = (adminJobHours)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpJobAuto")
             {
-                adminJobAuto adminWin = (adminJobAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobAuto adminWin = (adminJobAuto)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpJobSupplier")
             {
-                adminJobSupplier adminWin = (adminJobSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobSupplier adminWin = (adminJobSupplier)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             // The dashboard pane's control type is JobDasboard, spelled as declared.
             if (UtilsSession.getActivePaneName() == "cpJobDashboard")
             {
-                JobDasboard adminWin = (JobDasboard)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                JobDasboard adminWin = (JobDasboard)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuote")
             {
-                adminJobQuote adminWin = (adminJobQuote)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuote adminWin = (adminJobQuote)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpJobQuoteReport")
             {
-                adminJobQuoteReport adminWin = (adminJobQuoteReport)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobQuoteReport adminWin = (adminJobQuoteReport)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpCvKeys")
             {
-                adminAnagCvKeys adminWin = (adminAnagCvKeys)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagCvKeys adminWin = (adminAnagCvKeys)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpCurriculum")
             {
-                adminJobCurriculum adminWin = (adminJobCurriculum)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCurriculum adminWin = (adminJobCurriculum)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpGroup")
             {
-                adminAnagGroup adminWin = (adminAnagGroup)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagGroup adminWin = (adminAnagGroup)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatCATEGORY")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatFASI")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatATTIVITA")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocCatOUTPUT")
             {
-                adminAnagDocCat adminWin = (adminAnagDocCat)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagDocCat adminWin = (adminAnagDocCat)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDoc")
             {
-                adminDoc adminWin = (adminDoc)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDoc adminWin = (adminDoc)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocLTD")
             {
-                adminDocLTD adminWin = (adminDocLTD)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocLTD adminWin = (adminDocLTD)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDA")
             {
-                adminDocVDA adminWin = (adminDocVDA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDA adminWin = (adminDocVDA)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocVDR")
             {
-                adminDocVDR adminWin = (adminDocVDR)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDR adminWin = (adminDocVDR)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocATT")
             {
-                adminDocATT adminWin = (adminDocATT)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocATT adminWin = (adminDocATT)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOFF")
             {
-                adminDocOFF adminWin = (adminDocOFF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOFF adminWin = (adminDocOFF)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocOA")
             {
-                adminDocOA adminWin = (adminDocOA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOA adminWin = (adminDocOA)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocSTRUM")
             {
-                adminDocSTRUM adminWin = (adminDocSTRUM)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocSTRUM adminWin = (adminDocSTRUM)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocPQC")
             {
-                adminDocPQC adminWin = (adminDocPQC)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPQC adminWin = (adminDocPQC)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocPLC")
             {
-                adminDocPLC adminWin = (adminDocPLC)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPLC adminWin = (adminDocPLC)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocPGC")
             {
-                adminDocPGC adminWin = (adminDocPGC)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPGC adminWin = (adminDocPGC)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpDocPLCDett")
             {
-                adminDocPLCDett adminWin = (adminDocPLCDett)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPLCDett adminWin = (adminDocPLCDett)UtilsSession.getActivePane().Content;
                 adminWin.updateData();
             }
         }
@@ -2263,7 +2263,7 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpUsers")
             {
-                adminUsers adminUsersWin = (adminUsers)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminUsers adminUsersWin = (adminUsers)UtilsSession.getActivePane().Content;
                 adminUsersWin.viewUsersLock();
             }
         }
@@ -2277,12 +2277,12 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminJobBillWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminJobBillWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminJobBillWin.createBill();
             }
             if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminJobBillWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminJobBillWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminJobBillWin.createNota();
             }
 
@@ -2296,12 +2296,12 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpSchedule")
             {
-                adminScheduler adminUsersWin = (adminScheduler)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminScheduler adminUsersWin = (adminScheduler)UtilsSession.getActivePane().Content;
                 adminUsersWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleAuto")
             {
-                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
                 adminUsersWin.updateData();
             }
         }
@@ -2310,12 +2310,12 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpSchedule")
             {
-                adminScheduler adminUsersWin = (adminScheduler)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminScheduler adminUsersWin = (adminScheduler)UtilsSession.getActivePane().Content;
                 adminUsersWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleAuto")
             {
-                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
                 adminUsersWin.addItem();
             }
         }
@@ -2324,12 +2324,12 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpSchedule")
             {
-                adminScheduler adminUsersWin = (adminScheduler)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminScheduler adminUsersWin = (adminScheduler)UtilsSession.getActivePane().Content;
                 adminUsersWin.setToday();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleAuto")
             {
-                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
                 adminUsersWin.setToday();
             }
         }
@@ -2338,7 +2338,7 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminUsersWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminUsersWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminUsersWin.openDashboard();
             }
         }
@@ -2347,7 +2347,7 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminUsersWin = (adminAnagJob)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminAnagJob adminUsersWin = (adminAnagJob)UtilsSession.getActivePane().Content;
                 adminUsersWin.openGestione();
             }
         }
@@ -2361,7 +2361,7 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpDocPLCDett")
             {
-                adminDocPLCDett adminWin = (adminDocPLCDett)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPLCDett adminWin = (adminDocPLCDett)UtilsSession.getActivePane().Content;
                 adminWin.saveData();
             }
         }
@@ -2375,87 +2375,87 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpJobBill")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobBillPro")
             {
-                adminSaleBill adminWin = (adminSaleBill)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSaleBill adminWin = (adminSaleBill)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpJobDashboard")
             {
-                JobDasboard adminWin = (JobDasboard)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                JobDasboard adminWin = (JobDasboard)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpCurriculum")
             {
-                adminJobCurriculum adminWin = (adminJobCurriculum)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminJobCurriculum adminWin = (adminJobCurriculum)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpSupplier")
             {
-                adminSupplier adminWin = (adminSupplier)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminSupplier adminWin = (adminSupplier)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocVQPF")
             {
-                adminDocVQPF adminWin = (adminDocVQPF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVQPF adminWin = (adminDocVQPF)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocPQC")
             {
-                adminDocPQC adminWin = (adminDocPQC)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPQC adminWin = (adminDocPQC)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocPLC")
             {
-                adminDocPLC adminWin = (adminDocPLC)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPLC adminWin = (adminDocPLC)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocLTD")
             {
-                adminDocLTD adminWin = (adminDocLTD)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocLTD adminWin = (adminDocLTD)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocVDA")
             {
-                adminDocVDA adminWin = (adminDocVDA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDA adminWin = (adminDocVDA)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocVDR")
             {
-                adminDocVDR adminWin = (adminDocVDR)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocVDR adminWin = (adminDocVDR)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocATT")
             {
-                adminDocATT adminWin = (adminDocATT)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocATT adminWin = (adminDocATT)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocOFF")
             {
-                adminDocOFF adminWin = (adminDocOFF)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOFF adminWin = (adminDocOFF)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocOA")
             {
-                adminDocOA adminWin = (adminDocOA)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocOA adminWin = (adminDocOA)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocSTRUM")
             {
-                adminDocSTRUM adminWin = (adminDocSTRUM)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocSTRUM adminWin = (adminDocSTRUM)UtilsSession.getActivePane().Content;
                 adminWin.printItem();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocPLCDett")
             {
-                adminDocPLCDett adminWin = (adminDocPLCDett)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPLCDett adminWin = (adminDocPLCDett)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }
             else if (UtilsSession.getActivePaneName() == "cpDocPGC")
             {
-                adminDocPGC adminWin = (adminDocPGC)((Infragistics.Windows.DockManager.ContentPane)UtilsSession.getActivePane()).Content;
+                adminDocPGC adminWin = (adminDocPGC)UtilsSession.getActivePane().Content;
                 adminWin.exportExcel();
             }            
         }
