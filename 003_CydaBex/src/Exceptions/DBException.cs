@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CydaBex.Utility;
+using CydaBex.Constants;
 using CydaBex.Struct.JSON;
 
 namespace CydaBex.Exceptions
@@ -33,7 +34,7 @@ namespace CydaBex.Exceptions
 			
 			// Without an explicit message, this fixed placeholder token is stored unchanged as the
 			// message.
-			this.exception.Add("Message", "$$$phrase=1;[]");
+			this.exception.Add("Message", GenericConstants.GENERIC_ERROR_MESSAGE);
         }
 
         /// <summary>

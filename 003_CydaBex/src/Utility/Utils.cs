@@ -7,6 +7,7 @@ using Npgsql;
 using CydaBex.Struct.JSON;
 using System.Linq;
 using CydaBex.Exceptions;
+using CydaBex.Constants;
 using System.Xml;
 using System.Net;
 using System.Security.Cryptography;
@@ -171,7 +172,7 @@ namespace CydaBex.Utility
 
         public static NpgsqlConnection getConnection()
         {
-            string strDBConnectionString = Utils.getValueFromConfigFile("DB_CONNECTION");
+            string strDBConnectionString = Utils.getValueFromConfigFile(GenericConstants.CONNECTION_KEY);
 
             NpgsqlConnection conn = new NpgsqlConnection(strDBConnectionString);
             return conn;
@@ -282,7 +283,7 @@ namespace CydaBex.Utility
             }
 
             updateParamsClausole = updateParamsClausole.Substring(0, updateParamsClausole.Length - 2);
-            return q.Replace("#@build-upd-params-clausole@#", updateParamsClausole);
+            return q.Replace(GenericConstants.BUILD_UPDATE_PARAMS_CLAUSE, updateParamsClausole);
         }
 
         public static String buildWhereClause(String query, Dictionary<string, object> parameters, Boolean isAppend)
@@ -307,7 +308,7 @@ namespace CydaBex.Utility
             }
 
 
-            return q.Replace("#@build-where-clausole@#", whereClausole);
+            return q.Replace(GenericConstants.BUILD_WHERE_CLAUSE, whereClausole);
         }
 
         /// <summary>

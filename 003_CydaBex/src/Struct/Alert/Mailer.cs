@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using System.Net.Mail;
-
+using CydaBex.Constants;
 
 namespace CydaBex.Struct.Alert
 {
@@ -21,13 +21,13 @@ namespace CydaBex.Struct.Alert
             // A single address is wrapped in a one-item list so all overloads share one send path.
             receivers.Add(mailTo);
 
-            Mailer.sendMail(smtp, "notifier@mail.example", receivers, null,null, body, subject);
+            Mailer.sendMail(smtp, GenericConstants.MAIL_FROM, receivers, null,null, body, subject);
         }
 
         public static void sendMail(List<String> receivers, String body, String subject, bool enableSSL)
         {
             SmtpClient smtp = getSmtpClient(enableSSL);
-            Mailer.sendMail(smtp, "notifier@mail.example", receivers, null, null, body, subject);
+            Mailer.sendMail(smtp, GenericConstants.MAIL_FROM, receivers, null, null, body, subject);
         }
 
         public static void sendMail(List<String> receivers, String cc_receiver, String body, String subject, bool enableSSL)
@@ -37,13 +37,13 @@ namespace CydaBex.Struct.Alert
             // A single CC address becomes a one-item list. Passing null here would add a null
             // entry rather than skip CC.
             cc_receivers.Add(cc_receiver);
-            Mailer.sendMail(smtp, "notifier@mail.example", receivers, cc_receivers, null, body, subject);
+            Mailer.sendMail(smtp, GenericConstants.MAIL_FROM, receivers, cc_receivers, null, body, subject);
         }
 
         public static void sendMail(List<String> receivers, List<String> cc_receivers, String body, String subject, bool enableSSL)
         {
             SmtpClient smtp = getSmtpClient(enableSSL);
-            Mailer.sendMail(smtp, "notifier@mail.example", receivers, cc_receivers, null, body, subject);
+            Mailer.sendMail(smtp, GenericConstants.MAIL_FROM, receivers, cc_receivers, null, body, subject);
         }
 
         public static void sendMail(List<String> receivers, List<String> cc_receivers, String bcc_receiver, String body, String subject, bool enableSSL)
@@ -51,13 +51,13 @@ namespace CydaBex.Struct.Alert
             SmtpClient smtp = getSmtpClient(enableSSL);
             List<String> bcc_receivers = new List<String>();
             bcc_receivers.Add(bcc_receiver);
-            Mailer.sendMail(smtp, "notifier@mail.example", receivers, cc_receivers, bcc_receivers, body, subject);
+            Mailer.sendMail(smtp, GenericConstants.MAIL_FROM, receivers, cc_receivers, bcc_receivers, body, subject);
         }
 
         public static void sendMail(List<String> receivers, List<String> cc_receivers, List<String> bcc_receivers, String body, String subject, bool enableSSL)
         {
             SmtpClient smtp = getSmtpClient(enableSSL);
-            Mailer.sendMail(smtp, "notifier@mail.example", receivers, cc_receivers, bcc_receivers, body, subject);
+            Mailer.sendMail(smtp, GenericConstants.MAIL_FROM, receivers, cc_receivers, bcc_receivers, body, subject);
         }
 
         private static SmtpClient getSmtpClient(String smtp_address, int smtp_port, String username, String pwd, bool sslEnabled)
@@ -81,9 +81,9 @@ namespace CydaBex.Struct.Alert
         }
         private static SmtpClient getSmtpClient()
         {
-            return new SmtpClient("smtp.mail.example", 25)
+            return new SmtpClient(GenericConstants.SMTP_SERVER, GenericConstants.SMTP_PORT)
             {
-                Credentials = new System.Net.NetworkCredential("notifier@mail.example", "<SMTP_PASSWORD>"),
+                Credentials = new System.Net.NetworkCredential(GenericConstants.SMTP_USERNAME, GenericConstants.SMTP_PWD),
                 EnableSsl = true
             };
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Npgsql;
 using NpgsqlTypes;
+using CydaBex.Constants;
 using CydaBex.Utility;
 using CydaBex.Exceptions;
 using CydaBex.Operations.Category.Insert;
@@ -42,7 +43,7 @@ namespace CydaBex.Operations.Category.Delete
                 // The history entry is written on the same connection before the commit, so it is
                 // saved only if the delete succeeds and is rolled back with it otherwise. The same
                 // parameters dictionary is passed on and recorded as the operation's data.
-                InsertOperations.insert_Operation(connection, parameters, 254);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_USER_GROUP_CODE);
                 // The commit comes last. An exception from any earlier step skips it and goes to
                 // the rollback.
                 Utils.commitTransaction(transaction);
@@ -75,7 +76,7 @@ namespace CydaBex.Operations.Category.Delete
                 int cv_keys_id = Convert.ToInt32(parameters["cvkey_id"].ToString());
                 delete_CvKeys(connection, cv_keys_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 253);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_CV_KEYS_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -102,7 +103,7 @@ namespace CydaBex.Operations.Category.Delete
                 int quot_id = Convert.ToInt32(parameters["quot_id"].ToString());
                 delete_JobQuote(connection, quot_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 252);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_JOB_QUOTE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -132,7 +133,7 @@ namespace CydaBex.Operations.Category.Delete
                 delete_SaleBillVoice(connection, bill_id);
                 delete_SaleBill(connection, bill_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 251);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_SALE_BILL_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -160,7 +161,7 @@ namespace CydaBex.Operations.Category.Delete
                 int job_supplier_bill_id = Convert.ToInt32(parameters["jobsup_id"].ToString());
                 delete_JobSupplierBill(connection, job_supplier_bill_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 250);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_JOB_SUPPLIER_BILL_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -267,7 +268,7 @@ namespace CydaBex.Operations.Category.Delete
                 int bank_id = Convert.ToInt32(parameters["bank_id"].ToString());
                 delete_BankAccount(connection, bank_id);
 
-                 InsertOperations.insert_Operation(connection, parameters, 237);
+                 InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_BANK_ACCOUNT_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -296,7 +297,7 @@ namespace CydaBex.Operations.Category.Delete
                 // its .NET type decides the parameter type that is sent.
                 delete_Company(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 200);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_COMPANY_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -322,7 +323,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_Customer(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 234);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_CUSTOMER_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -349,7 +350,7 @@ namespace CydaBex.Operations.Category.Delete
                 int paydue_id = Convert.ToInt32(parameters["paydue_id"].ToString());
                 delete_PayDue(connection, paydue_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 241);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_PAYDUE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -376,7 +377,7 @@ namespace CydaBex.Operations.Category.Delete
                 int paymode_id = Convert.ToInt32(parameters["paymode_id"].ToString());
                 delete_PaymentMode(connection, paymode_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 238);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_PAYMENT_MODE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -408,7 +409,7 @@ namespace CydaBex.Operations.Category.Delete
                 delete_RoleValues(connection, role_id);
                 delete_Role(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 229);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_ROLE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -435,7 +436,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_RoleResource(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 231);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_ROLE_RESOURCE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -461,7 +462,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_Supplier(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 202);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_SUPPLIER_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -487,7 +488,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_User(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 201);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_USER_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -513,7 +514,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_VAT(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 230);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_VAT_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -545,7 +546,7 @@ namespace CydaBex.Operations.Category.Delete
                 delete_AgendaItems(connection, agenda_id);
                 delete_Agenda(connection, agenda_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 223);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_AGENDA_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -572,7 +573,7 @@ namespace CydaBex.Operations.Category.Delete
                 int agenda_type_id = Convert.ToInt32(parameters["agtype_id"].ToString());
                 delete_AgendaType(connection, agenda_type_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 222);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_AGENDA_TYPE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -598,7 +599,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_Constant(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 207);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_CONSTANTS_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -624,7 +625,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_ProcurerRate(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 242);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_PROCURER_RATE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -650,7 +651,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_ChargeReason(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 243);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_CHARGE_REASON_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -676,7 +677,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_UserCost(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 244);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_USER_COST_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -702,7 +703,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_Auto(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 245);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_AUTO_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -728,7 +729,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_AutoCharge(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 246);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_AUTO_CHARGE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -755,7 +756,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_JobCharge(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 248);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_JOB_CHARGE_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -816,7 +817,7 @@ namespace CydaBex.Operations.Category.Delete
                 // This runs last, after all rows that reference the job have been removed.
                 delete_Job(connection, job_id);
 
-                InsertOperations.insert_Operation(connection, parameters, 247);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_JOB_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)
@@ -842,7 +843,7 @@ namespace CydaBex.Operations.Category.Delete
             {
                 delete_JobHours(connection, parameters);
 
-                InsertOperations.insert_Operation(connection, parameters, 249);
+                InsertOperations.insert_Operation(connection, parameters, OpConstants.DELETE_JOB_HOURS_CODE);
                 Utils.commitTransaction(transaction);
             }
             catch (Exception ex)

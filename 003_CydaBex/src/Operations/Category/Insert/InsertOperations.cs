@@ -2,6 +2,7 @@ using Npgsql;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using CydaBex.Constants;
 using CydaBex.Utility;
 using CydaBex.Exceptions;
 using CydaBex.Operations.Category.Select;
@@ -21,7 +22,7 @@ namespace CydaBex.Operations.Category.Insert
             try
             {
                 /* gestisco l'operazione*/
-                Int32 operation_code = 52;
+                Int32 operation_code = OpConstants.INSERT_USER_GROUP_CODE;
 
                 /* controllo se ho un gruppo da aggiornare o uno nuovo */
                 Int32 group_id = Convert.ToInt32(parameters["group_id"].ToString());
@@ -40,7 +41,7 @@ namespace CydaBex.Operations.Category.Insert
                     UpdateOperations.update_Group(connection, parameters);
 
                     /* modifico l'operazione */
-                    operation_code = 151;
+                    operation_code = OpConstants.UPDATE_USER_GROUP_CODE;
                 }
 
                 /* inserisco gli aementi nel gruppo, non controllo se j'utente esiste, gia' fatto */
@@ -190,7 +191,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_CvKeys(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 51);
+                insert_Operation(connection, parameters, OpConstants.INSERT_CV_KEYS_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -216,7 +217,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_JobQuote(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 50);
+                insert_Operation(connection, parameters, OpConstants.INSERT_JOB_QUOTE_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -264,7 +265,7 @@ namespace CydaBex.Operations.Category.Insert
             try
             {
                 /* gestisco l'operazione*/
-                Int32 operation_code = 49;
+                Int32 operation_code = OpConstants.INSERT_SALE_BILL_CODE;
 
                 /* controllo se ho una fattura da aggiornare o una nuova */
                 Int32 bill_id = Convert.ToInt32(parameters["salebill_id"].ToString());
@@ -283,7 +284,7 @@ namespace CydaBex.Operations.Category.Insert
                     UpdateOperations.update_SaleBill(connection, parameters);
 
                     /* modifico l'operazione */
-                    operation_code = 148;
+                    operation_code = OpConstants.UPDATE_SALE_BILL_CODE;
                 }
 
                 /* inserisco gli elementi della fattura, */
@@ -326,7 +327,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_JobSupplierBill(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 48);
+                insert_Operation(connection, parameters, OpConstants.INSERT_JOB_SUPPLIER_BILL_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -353,7 +354,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_BankAccount(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 35);
+                insert_Operation(connection, parameters, OpConstants.INSERT_BANK_ACCOUNT_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -380,7 +381,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_Company(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 1);
+                insert_Operation(connection, parameters, OpConstants.INSERT_COMPANY_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -407,7 +408,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_Customer(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 32);
+                insert_Operation(connection, parameters, OpConstants.INSERT_CUSTOMER_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -434,7 +435,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_PayDue(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 39);
+                insert_Operation(connection, parameters, OpConstants.INSERT_PAYDUE_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -461,7 +462,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_PaymentMode(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 36);
+                insert_Operation(connection, parameters, OpConstants.INSERT_PAYMENT_MODE_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -486,7 +487,7 @@ namespace CydaBex.Operations.Category.Insert
             try
             {
                 /* gestisco l'operazione*/
-                Int32 operation_code = 27;
+                Int32 operation_code = OpConstants.INSERT_ROLE_CODE;
 
                 /* controllo se ho un ruolo da aggiornare o uno nuovo */
                 Int32 role_id = Convert.ToInt32(parameters["role_id"].ToString());
@@ -505,7 +506,7 @@ namespace CydaBex.Operations.Category.Insert
                     UpdateOperations.update_Role(connection, parameters);
 
                     /* modifico l'operazione */
-                    operation_code = 126;
+                    operation_code = OpConstants.UPDATE_ROLE_CODE;
                 }
 
 
@@ -550,7 +551,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_RoleResource(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 29);
+                insert_Operation(connection, parameters, OpConstants.INSERT_ROLE_RESOURCE_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -577,7 +578,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_Supplier(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 3);
+                insert_Operation(connection, parameters, OpConstants.INSERT_SUPPLIER_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -610,7 +611,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_User(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 2);
+                insert_Operation(connection, parameters, OpConstants.INSERT_USER_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -637,7 +638,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_VAT(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 28);
+                insert_Operation(connection, parameters, OpConstants.INSERT_VAT_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -662,7 +663,7 @@ namespace CydaBex.Operations.Category.Insert
             try
             {
                 /* gestisco l'operazione*/
-                Int32 operation_code = 25;
+                Int32 operation_code = OpConstants.INSERT_AGENDA_CODE;
 
                 /* controllo se ho una nota da aggiornare o uno nuovo */
                 Int64 agenda_id = Convert.ToInt64(parameters["ag_id"].ToString());
@@ -681,7 +682,7 @@ namespace CydaBex.Operations.Category.Insert
                     UpdateOperations.update_Agenda(connection, parameters);
 
                     /* modifico l'operazione */
-                    operation_code = 124;
+                    operation_code = OpConstants.UPDATE_AGENDA_CODE;
                 }
 
                 /* inserisco gli elementi nell'agenda, non controllo se esistono, non dovrebbero esistono */
@@ -719,7 +720,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_AgendaType(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 24);
+                insert_Operation(connection, parameters, OpConstants.INSERT_AGENDA_TYPE_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -746,7 +747,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_Constant(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 8);
+                insert_Operation(connection, parameters, OpConstants.INSERT_CONSTANTS_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -773,7 +774,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_ProcurerRate(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 40);
+                insert_Operation(connection, parameters, OpConstants.INSERT_PROCURER_RATE_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -800,7 +801,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_ChargeReason(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 41);
+                insert_Operation(connection, parameters, OpConstants.INSERT_CHARGE_REASON_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -827,7 +828,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_UserCost(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 42);
+                insert_Operation(connection, parameters, OpConstants.INSERT_USER_COST_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -854,7 +855,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_Auto(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 43);
+                insert_Operation(connection, parameters, OpConstants.INSERT_AUTO_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -881,7 +882,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_AutoCharge(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 44);
+                insert_Operation(connection, parameters, OpConstants.INSERT_AUTO_CHARGE_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -906,7 +907,7 @@ namespace CydaBex.Operations.Category.Insert
             try
             {
                 /* gestisco l'operazione*/
-                Int32 operation_code = 45;
+                Int32 operation_code = OpConstants.INSERT_JOB_CODE;
 
                 /* controllo se ho commessa da aggiornare o una nuova */
                 Int32 job_id = Convert.ToInt32(parameters["job_id"].ToString());
@@ -926,7 +927,7 @@ namespace CydaBex.Operations.Category.Insert
                     UpdateOperations.update_Job(connection, parameters);
 
                     /* modifico l'operazione */
-                    operation_code = 144;
+                    operation_code = OpConstants.UPDATE_JOB_CODE;
                 }
 
                 /* inserisco le CUG, non controllo se l'utente esiste 
@@ -985,7 +986,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_JobCharge(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 46);
+                insert_Operation(connection, parameters, OpConstants.INSERT_JOB_CHARGE_CODE);
 
                 Utils.commitTransaction(transact);
             }
@@ -1012,7 +1013,7 @@ namespace CydaBex.Operations.Category.Insert
                 insert_JobHours(connection, parameters);
 
                 /* inserisco l'operazione */
-                insert_Operation(connection, parameters, 47);
+                insert_Operation(connection, parameters, OpConstants.INSERT_JOB_HOURS_CODE);
 
                 Utils.commitTransaction(transact);
             }

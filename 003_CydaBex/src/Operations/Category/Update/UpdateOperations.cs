@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 
 using CydaBex;
+using CydaBex.Constants;
 
 namespace CydaBex.Operations.Category.Update
 {
@@ -80,7 +81,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_JobQuote(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 149);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_JOB_QUOTE_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -110,7 +111,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_JobSupplierBill(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 147);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_JOB_SUPPLIER_BILL_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -140,7 +141,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_BankAccount(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 134);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_BANK_ACCOUNT_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -170,7 +171,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_Company(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 100);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_COMPANY_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -200,7 +201,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_Customer(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 131);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_CUSTOMER_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -230,7 +231,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_PayDue(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 138);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_PAYDUE_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -260,7 +261,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_PaymentMode(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 135);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_PAYMENT_MODE_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -290,7 +291,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_Supplier(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 102);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_SUPPLIER_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -320,7 +321,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_User(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 101);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_USER_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -350,7 +351,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_VAT(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 127);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_VAT_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -380,7 +381,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_AgendaType(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 123);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_AGENDA_TYPE_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -410,7 +411,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_Constant(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 107);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_CONSTANTS_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -440,7 +441,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_ProcurerRate(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 139);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_PROCURER_RATE_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -470,7 +471,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_ChargeReason(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 140);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_CHARGE_REASON_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -500,7 +501,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_UserCost(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 141);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_USER_COST_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -530,7 +531,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_Auto(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 142);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_AUTO_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -560,7 +561,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_AutoCharge(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 143);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_AUTO_CHARGE_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -590,7 +591,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_JobCharge(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 145);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_JOB_CHARGE_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
@@ -620,7 +621,7 @@ namespace CydaBex.Operations.Category.Update
                                 
                 update_JobHours(Connection, parameters);
 
-                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, 146);
+                CydaBex.Operations.Category.Insert.InsertOperations.insert_Operation(Connection, parameters, OpConstants.UPDATE_JOB_HOURS_CODE);
 
                 Utility.Utils.commitTransaction(Transaction);
 
