@@ -25,9 +25,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Group(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Group");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Group");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 // Converting through ToString accepts a boxed int, long or numeric string. A
@@ -68,9 +68,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_CvKeys(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_CvKeys");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_CvKeys");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int cv_keys_id = Convert.ToInt32(parameters["cvkey_id"].ToString());
@@ -95,9 +95,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_JobQuote(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_JobQuote");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_JobQuote");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int quot_id = Convert.ToInt32(parameters["quot_id"].ToString());
@@ -123,9 +123,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_SaleBill(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_SaleBill");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_SaleBill");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int bill_id = Convert.ToInt32(parameters["salebill_id"].ToString());
@@ -153,9 +153,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_JobSupplierBill(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_JobSupplierBill");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_JobSupplierBill");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int job_supplier_bill_id = Convert.ToInt32(parameters["jobsup_id"].ToString());
@@ -181,13 +181,13 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void deleteDocument(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("deleteCategory");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("deleteCategory");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
-                int bank_id = Convert.ToInt32(parameters["doc_id"].ToString());
-                deleteDocument(connection, bank_id);
+                int doc_id = Convert.ToInt32(parameters["doc_id"].ToString());
+                deleteDocument(connection, doc_id);
 
                 Utils.commitTransaction(transaction);
             }
@@ -208,13 +208,13 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void deleteGeneralDocument(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("deleteGeneralDocument");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("deleteGeneralDocument");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
-                int bank_id = Convert.ToInt32(parameters["docg_id"].ToString());
-                deleteGeneralDocument(connection, bank_id);
+                int docg_id = Convert.ToInt32(parameters["docg_id"].ToString());
+                deleteGeneralDocument(connection, docg_id);
 
                 Utils.commitTransaction(transaction);
             }
@@ -234,13 +234,13 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void deleteCategory(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("deleteCategory");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("deleteCategory");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
-                int bank_id = Convert.ToInt32(parameters["doct_id"].ToString());
-                deleteCategory(connection, bank_id);
+                int doct_id = Convert.ToInt32(parameters["doct_id"].ToString());
+                deleteCategory(connection, doct_id);
 
                 Utils.commitTransaction(transaction);
             }
@@ -260,9 +260,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_BankAccount(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_BankAccount");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_BankAccount");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int bank_id = Convert.ToInt32(parameters["bank_id"].ToString());
@@ -288,9 +288,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Company(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Company");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Company");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 // No integer conversion happens here. The value of "cmp_id" is bound as it is, so
@@ -316,9 +316,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Customer(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Customer");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Customer");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_Customer(connection, parameters);
@@ -342,9 +342,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_PayDue(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_PayDue");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_PayDue");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int paydue_id = Convert.ToInt32(parameters["paydue_id"].ToString());
@@ -369,9 +369,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_PaymentMode(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_PaymentMode");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_PaymentMode");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int paymode_id = Convert.ToInt32(parameters["paymode_id"].ToString());
@@ -398,9 +398,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Role(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Role");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Role");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int role_id = Convert.ToInt32(parameters["role_id"].ToString());
@@ -429,9 +429,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_RoleResource(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_RoleResource");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_RoleResource");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_RoleResource(connection, parameters);
@@ -455,9 +455,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Supplier(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Supplier");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Supplier");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_Supplier(connection, parameters);
@@ -481,9 +481,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_User(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_User");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_User");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_User(connection, parameters);
@@ -507,9 +507,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_VAT(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_VAT");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_VAT");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_VAT(connection, parameters);
@@ -534,9 +534,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Agenda(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Agenda");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Agenda");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 // Agenda ids are handled as 64-bit values. A value that fits in Int64 but not in
@@ -565,9 +565,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_AgendaType(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_AgendaType");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_AgendaType");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int agenda_type_id = Convert.ToInt32(parameters["agtype_id"].ToString());
@@ -592,9 +592,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Constant(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Constant");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Constant");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_Constant(connection, parameters);
@@ -618,9 +618,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_ProcurerRate(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_ProcurerRate");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_ProcurerRate");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_ProcurerRate(connection, parameters);
@@ -644,9 +644,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_ChargeReason(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_ChargeReason");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_ChargeReason");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_ChargeReason(connection, parameters);
@@ -670,9 +670,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_UserCost(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_UserCost");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_UserCost");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_UserCost(connection, parameters);
@@ -696,9 +696,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Auto(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Auto");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Auto");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_Auto(connection, parameters);
@@ -722,9 +722,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_AutoCharge(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_AutoCharge");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_AutoCharge");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_AutoCharge(connection, parameters);
@@ -749,9 +749,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_JobCharge(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_JobCharge");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_JobCharge");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_JobCharge(connection, parameters);
@@ -776,9 +776,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void DeletePreviousAlert()
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_JobCharge");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_JobCharge");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_PreviousAlert(connection);
@@ -801,9 +801,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_Job(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_Job");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_Job");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 int job_id = Convert.ToInt32(parameters["job_id"].ToString());
@@ -836,9 +836,9 @@ namespace CydaBex.Operations.Category.Delete
         /// </summary>
         public static void delete_JobHours(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> transacion = Utils.createTransaction("delete_JobHours");
-            NpgsqlTransaction transaction = (NpgsqlTransaction)transacion["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)transacion["connection"];
+            Dictionary<string, object> conn_trans = Utils.createTransaction("delete_JobHours");
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 delete_JobHours(connection, parameters);
@@ -944,25 +944,25 @@ namespace CydaBex.Operations.Category.Delete
             cmd.ExecuteNonQuery();
         }
 
-        internal static void deleteCategory(NpgsqlConnection connection, int bank_id)
+        internal static void deleteCategory(NpgsqlConnection connection, int doct_id)
         {
             NpgsqlCommand cmd = connection.CreateCommand();
-            cmd.CommandText = Utils.setQueryParameters("DELETE FROM doc_category WHERE doct_id = #value#", bank_id);
+            cmd.CommandText = Utils.setQueryParameters("DELETE FROM doc_category WHERE doct_id = #value#", doct_id);
             cmd.ExecuteNonQuery();
         }
 
 
-        internal static void deleteDocument(NpgsqlConnection connection, int bank_id)
+        internal static void deleteDocument(NpgsqlConnection connection, int doc_id)
         {
             NpgsqlCommand cmd = connection.CreateCommand();
-            cmd.CommandText = Utils.setQueryParameters("DELETE FROM doc_items WHERE doc_id = #value#", bank_id);
+            cmd.CommandText = Utils.setQueryParameters("DELETE FROM doc_items WHERE doc_id = #value#", doc_id);
             cmd.ExecuteNonQuery();
         }
 
-        internal static void deleteGeneralDocument(NpgsqlConnection connection, int bank_id)
+        internal static void deleteGeneralDocument(NpgsqlConnection connection, int docg_id)
         {
             NpgsqlCommand cmd = connection.CreateCommand();
-            cmd.CommandText = Utils.setQueryParameters("DELETE FROM doc_general WHERE docg_id = #value#", bank_id);
+            cmd.CommandText = Utils.setQueryParameters("DELETE FROM doc_general WHERE docg_id = #value#", docg_id);
             cmd.ExecuteNonQuery();
         }
 

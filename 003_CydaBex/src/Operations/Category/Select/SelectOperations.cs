@@ -324,10 +324,10 @@ namespace CydaBex.Operations.Category.Select
         public static DataTable getUsersToAlert()
         {
 
-            Dictionary<string, object> responce = Utils.createTransaction("getUsersToAlert");
+            Dictionary<string, object> conn_trans = Utils.createTransaction("getUsersToAlert");
 
-            NpgsqlTransaction transaction = (NpgsqlTransaction)responce["transaction"];
-            NpgsqlConnection connection = (NpgsqlConnection)responce["connection"];
+            NpgsqlTransaction transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
                 DataTable data = getUsersToAlert(connection);

@@ -14,9 +14,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_CvKeys(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_CvKeys");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_CvKeys");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -43,9 +43,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_MailAlert(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_MailAlert");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_MailAlert");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -72,9 +72,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_JobQuote(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_JobQuote");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_JobQuote");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -102,9 +102,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_JobSupplierBill(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_JobSupplierBill");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_JobSupplierBill");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -132,9 +132,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_BankAccount(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_BankAccount");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_BankAccount");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -162,9 +162,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_Company(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_Company");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_Company");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -192,9 +192,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_Customer(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_Customer");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_Customer");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -222,9 +222,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_PayDue(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_PayDue");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_PayDue");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -252,9 +252,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_PaymentMode(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_PaymentMode");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_PaymentMode");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -282,9 +282,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_Supplier(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_Supplier");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_Supplier");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -312,9 +312,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_User(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_User");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_User");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -342,9 +342,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_VAT(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_VAT");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_VAT");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -372,9 +372,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_AgendaType(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_AgendaType");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_AgendaType");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -402,9 +402,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_Constant(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_Constant");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_Constant");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -432,9 +432,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_ProcurerRate(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_ProcurerRate");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_ProcurerRate");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -462,9 +462,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_ChargeReason(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_ChargeReason");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_ChargeReason");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -492,9 +492,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_UserCost(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_UserCost");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_UserCost");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -522,9 +522,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_Auto(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_Auto");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_Auto");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -552,9 +552,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_AutoCharge(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_AutoCharge");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_AutoCharge");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -582,9 +582,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_JobCharge(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_JobCharge");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_JobCharge");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
@@ -612,9 +612,9 @@ namespace CydaBex.Operations.Category.Update
 
         public static void update_JobHours(Dictionary<string, object> parameters)
         {
-            Dictionary<string, object> ds = Utility.Utils.createTransaction("update_JobHours");
-            NpgsqlTransaction Transaction = (NpgsqlTransaction)ds["transaction"];
-            NpgsqlConnection Connection = (NpgsqlConnection)ds["connection"];
+            Dictionary<string, object> conn_trans = Utility.Utils.createTransaction("update_JobHours");
+            NpgsqlTransaction Transaction = (NpgsqlTransaction)conn_trans["transaction"];
+            NpgsqlConnection Connection = (NpgsqlConnection)conn_trans["connection"];
             try
             {
 
