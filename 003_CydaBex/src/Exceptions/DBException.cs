@@ -11,7 +11,7 @@ namespace CydaBex.Exceptions
 	/// </summary>
 	public class DBException : Exception
 	{
-		private Dictionary<string, Object> exception;
+		private Dictionary<string, Object> details;
 
         /// <summary>
         /// Costruttore di base che definisce un'eccezione operativa.
@@ -22,19 +22,19 @@ namespace CydaBex.Exceptions
         {
             // Each constructor builds its own dictionary with the same four keys, so the typed
             // getters below can cast without a key check.
-            this.exception = new Dictionary<string, object>();
+            this.details = new Dictionary<string, object>();
 
-            this.exception.Add("OperationName", operationName);
+            this.details.Add("OperationName", operationName);
 
-            this.exception.Add("Error", error);
+            this.details.Add("Error", error);
 
             // Local server time, taken when the exception object is built, not when it is thrown
             // or logged.
-            this.exception.Add("Time", DateTime.Now);
+            this.details.Add("Time", DateTime.Now);
 			
 			// Without an explicit message, this fixed placeholder token is stored unchanged as the
 			// message.
-			this.exception.Add("Message", GenericConstants.GENERIC_ERROR_MESSAGE);
+			this.details.Add("Message", GenericConstants.GENERIC_ERROR_MESSAGE);
         }
 
         /// <summary>
@@ -45,15 +45,15 @@ namespace CydaBex.Exceptions
         /// <param name="message">Messaggio dell'errore</param>
         public DBException(string operationName, string error, string message)
         {
-            this.exception = new Dictionary<string, object>();
+            this.details = new Dictionary<string, object>();
 
-            this.exception.Add("OperationName", operationName);
+            this.details.Add("OperationName", operationName);
 
-            this.exception.Add("Error", error);
+            this.details.Add("Error", error);
 
-            this.exception.Add("Time", DateTime.Now);
+            this.details.Add("Time", DateTime.Now);
 
-            this.exception.Add("Message", message);
+            this.details.Add("Message", message);
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace CydaBex.Exceptions
         {
             // Returns the live dictionary, not a copy, so changes made by the caller also alter
             // what the getters and convertToJSON return.
-            return this.exception;
+            return this.details;
         }
 
 		/// <summary>
@@ -75,7 +75,7 @@ namespace CydaBex.Exceptions
 		{
 		    // The casts assume the values set by the constructors; putting a different type under
 		    // a key through the dictionary returned above makes them throw InvalidCastException.
-		    return (string)this.exception["Message"];
+		    return (string)this.details["Message"];
 		}
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace CydaBex.Exceptions
         /// <returns></returns>
         public string getError()
         {
-            return (string)this.exception["Error"];
+            return (string)this.details["Error"];
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace CydaBex.Exceptions
         /// <returns></returns>
         public string getOperationName()
         {
-            return (string)this.exception["OperationName"];
+            return (string)this.details["OperationName"];
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace CydaBex.Exceptions
         /// <returns></returns>
         public DateTime getExceptionTimestamp()
         {
-            return (DateTime)this.exception["Time"];
+            return (DateTime)this.details["Time"];
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace CydaBex.Exceptions
         /// <returns></returns>
         public string convertToJSON()
         {
-            return Struct.JSON.JSON.Encode(exception);
+            return Struct.JSON.JSON.Encode(details);
         }
 
 
@@ -123,7 +123,7 @@ namespace CydaBex.Exceptions
         {
             // Time is formatted through Utils here, while convertToJSON passes the raw DateTime to
             // the encoder.
-            return ("OperationName: " + this.exception["OperationName"] + ", Message: " + this.exception["Message"] + ", Error: " + this.exception["Error"] + ", Time: " + Utils.convertDateTimeToString((DateTime)this.exception["Time"]));
+            return ("OperationName: " + this.details["OperationName"] + ", Message: " + this.details["Message"] + ", Error: " + this.details["Error"] + ", Time: " + Utils.convertDateTimeToString((DateTime)this.details["Time"]));
         }
 	}
 }

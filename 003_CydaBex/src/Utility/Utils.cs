@@ -51,10 +51,10 @@ namespace CydaBex.Utility
         {
             if (value != null)
             {
-                double provaValue;
-                double.TryParse(Convert.ToString(value), NumberStyles.Any, NumberFormatInfo.CurrentInfo, out provaValue);
+                double numericValue;
+                double.TryParse(Convert.ToString(value), NumberStyles.Any, NumberFormatInfo.CurrentInfo, out numericValue);
 
-                if (provaValue < 10) return Convert.ToDouble(value).ToString("0.00", CultureInfo.GetCultureInfo("it-IT").NumberFormat);
+                if (numericValue < 10) return Convert.ToDouble(value).ToString("0.00", CultureInfo.GetCultureInfo("it-IT").NumberFormat);
                 else return Convert.ToDouble(value).ToString("0,0.00", CultureInfo.GetCultureInfo("it-IT").NumberFormat);
             }
 

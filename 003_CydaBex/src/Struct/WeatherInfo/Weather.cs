@@ -54,10 +54,10 @@ namespace CydaBex.Struct.WeatherInfo
                 request.Timeout = REQUEST_TIMEOUT;
                 using (HttpWebResponse response = (HttpWebResponse)(request.GetResponse()))
                 using (System.IO.Stream resStream = response.GetResponseStream())
-                using (System.IO.StreamReader read = new System.IO.StreamReader(resStream, Encoding.Default))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(resStream, Encoding.Default))
                 {
                 
-                String xml = read.ReadToEnd();
+                String xml = reader.ReadToEnd();
 
                 this.xmlConditions.LoadXml(xml);
 

@@ -45,10 +45,10 @@ namespace CydaBex.Operations.Category.Insert
                 }
 
                 /* inserisco gli aementi nel gruppo, non controllo se j'utente esiste, gia' fatto */
-                ArrayList __array = (ArrayList)parameters["users"];
-                for (int i = 0; i < __array.Count; i++)
+                ArrayList __users = (ArrayList)parameters["users"];
+                for (int i = 0; i < __users.Count; i++)
                 {
-                    Dictionary<string, object> __userInfo = (Dictionary<string, object>)__array[i];
+                    Dictionary<string, object> __userInfo = (Dictionary<string, object>)__users[i];
                     __userInfo.Add("grpusr_group", group_id);
 
                     insert_GroupUser(connection, __userInfo);
@@ -288,13 +288,13 @@ namespace CydaBex.Operations.Category.Insert
                 }
 
                 /* inserisco gli elementi della fattura, */
-                ArrayList __array = (ArrayList)parameters["bill_voice"];
-                for (int i = 0; i < __array.Count; i++)
+                ArrayList __billVoices = (ArrayList)parameters["bill_voice"];
+                for (int i = 0; i < __billVoices.Count; i++)
                 {
-                    Dictionary<string, object> __billVoices = (Dictionary<string, object>)__array[i];
-                    __billVoices.Add("billvoice_bill", bill_id);
+                    Dictionary<string, object> __billVoice = (Dictionary<string, object>)__billVoices[i];
+                    __billVoice.Add("billvoice_bill", bill_id);
 
-                    insert_SaleBillVoice(connection, __billVoices);
+                    insert_SaleBillVoice(connection, __billVoice);
                 }
 
                 /* inserisco l'operazione */
@@ -512,13 +512,13 @@ namespace CydaBex.Operations.Category.Insert
 
                 /* inserisco le risorse del ruolo, non controllo se esiste 
                  * suppongo che non possa essere un valore non valido */
-                ArrayList __array = (ArrayList)parameters["role_values"];
-                for (int i = 0; i < __array.Count; i++)
+                ArrayList __roleValues = (ArrayList)parameters["role_values"];
+                for (int i = 0; i < __roleValues.Count; i++)
                 {
-                    Dictionary<string, object> __billVoices = (Dictionary<string, object>)__array[i];
-                    __billVoices.Add("roleval_role", role_id);
+                    Dictionary<string, object> __roleValue = (Dictionary<string, object>)__roleValues[i];
+                    __roleValue.Add("roleval_role", role_id);
 
-                    insert_RoleValues(connection, __billVoices);
+                    insert_RoleValues(connection, __roleValue);
                 }
 
                 /* inserisco l'operazione */
@@ -932,27 +932,27 @@ namespace CydaBex.Operations.Category.Insert
 
                 /* inserisco le CUG, non controllo se l'utente esiste 
                  * suppongo che non possa essere un valore non valido */
-                ArrayList __array = (ArrayList)parameters["job_cv_keys"];
-                for (int i = 0; i < __array.Count; i++)
+                ArrayList __cvKeys = (ArrayList)parameters["job_cv_keys"];
+                for (int i = 0; i < __cvKeys.Count; i++)
                 {
-                    Dictionary<string, object> __cus = (Dictionary<string, object>)__array[i];
-                    __cus.Add("jobcv_job", job_id);
+                    Dictionary<string, object> __cvKey = (Dictionary<string, object>)__cvKeys[i];
+                    __cvKey.Add("jobcv_job", job_id);
 
-                    insert_JobCvKey(connection, __cus);
+                    insert_JobCvKey(connection, __cvKey);
                 }
 
                 /* inserisco le ore degli associati */
-                ArrayList __array2 = (ArrayList)parameters["associate"];
+                ArrayList __members = (ArrayList)parameters["associate"];
 
                 //aggiunte anche le ore del lavoratore
-                __array2.AddRange((ArrayList)parameters["worker"]);
+                __members.AddRange((ArrayList)parameters["worker"]);
 
-                for (int i = 0; i < __array2.Count; i++)
+                for (int i = 0; i < __members.Count; i++)
                 {
-                    Dictionary<string, object> __cus = (Dictionary<string, object>)__array2[i];
-                    __cus.Add("jobcosth_job", job_id);
+                    Dictionary<string, object> __member = (Dictionary<string, object>)__members[i];
+                    __member.Add("jobcosth_job", job_id);
 
-                    insert_JobCostHours(connection, __cus);
+                    insert_JobCostHours(connection, __member);
                 }
 
                 /* inserisco l'operazione */
@@ -1698,33 +1698,33 @@ namespace CydaBex.Operations.Category.Insert
         private static void insert_AgendaItems(NpgsqlConnection connection, Dictionary<string, object> parameters, Int64 agenda_id)
         {
             /* inserisco auto */
-            ArrayList __array = (ArrayList)parameters["agenda_auto"];
-            for (int i = 0; i < __array.Count; i++)
+            ArrayList __autos = (ArrayList)parameters["agenda_auto"];
+            for (int i = 0; i < __autos.Count; i++)
             {
-                Dictionary<string, object> __cus = (Dictionary<string, object>)__array[i];
-                __cus.Add("agauto_agenda", agenda_id);
+                Dictionary<string, object> __auto = (Dictionary<string, object>)__autos[i];
+                __auto.Add("agauto_agenda", agenda_id);
 
-                insert_AgendaAuto(connection, __cus);
+                insert_AgendaAuto(connection, __auto);
             }
 
             /* inserisco utente */
-            ArrayList __array2 = (ArrayList)parameters["agenda_user"];
-            for (int i = 0; i < __array2.Count; i++)
+            ArrayList __users = (ArrayList)parameters["agenda_user"];
+            for (int i = 0; i < __users.Count; i++)
             {
-                Dictionary<string, object> __cus = (Dictionary<string, object>)__array2[i];
-                __cus.Add("agusr_agenda", agenda_id);
+                Dictionary<string, object> __user = (Dictionary<string, object>)__users[i];
+                __user.Add("agusr_agenda", agenda_id);
 
-                insert_AgendaUser(connection, __cus);
+                insert_AgendaUser(connection, __user);
             }
 
             /* inserisco job */
-            ArrayList __array3 = (ArrayList)parameters["agenda_job"];
-            for (int i = 0; i < __array3.Count; i++)
+            ArrayList __jobs = (ArrayList)parameters["agenda_job"];
+            for (int i = 0; i < __jobs.Count; i++)
             {
-                Dictionary<string, object> __cus = (Dictionary<string, object>)__array3[i];
-                __cus.Add("agjob_agenda", agenda_id);
+                Dictionary<string, object> __job = (Dictionary<string, object>)__jobs[i];
+                __job.Add("agjob_agenda", agenda_id);
 
-                insert_AgendaJob(connection, __cus);
+                insert_AgendaJob(connection, __job);
             }
         }
     }

@@ -138,7 +138,7 @@ namespace CydaBex.Operations.Category.Select
 
                 // One query runs per job, so the database round trips grow with the number of
                 // jobs.
-                DataTable auxiliar = getJobRemainingQuoteForUserProspectus(connection, jobId);
+                DataTable remainingQuotes = getJobRemainingQuoteForUserProspectus(connection, jobId);
 
                 for (int x = 0; x < userData.Rows.Count; x++)
                 {
@@ -146,21 +146,21 @@ namespace CydaBex.Operations.Category.Select
 
                     // Field<int> requires user_id to be a non-null int column; any other type
                     // throws InvalidCastException.
-                    IEnumerable<DataRow> aux = from associates_prospectus in auxiliar.AsEnumerable()
+                    IEnumerable<DataRow> userQuoteRows = from associates_prospectus in remainingQuotes.AsEnumerable()
                                                                   where associates_prospectus.Field<int>("user_id") == userId
                                                                   select associates_prospectus;
 
                     // CopyToDataTable throws on an empty sequence, so Any() guards it and Clone()
                     // gives an empty table with the same schema instead.
-                    DataTable asociatesTable = aux.Any() ? aux.CopyToDataTable() : auxiliar.Clone();
+                    DataTable userQuoteTable = userQuoteRows.Any() ? userQuoteRows.CopyToDataTable() : remainingQuotes.Clone();
 
                     // Only the first matching row is used; an associate with no row for this job
                     // keeps DBNull in all three columns.
-                    if (asociatesTable.Rows.Count > 0)
+                    if (userQuoteTable.Rows.Count > 0)
                     {
-                        jobs.Rows[y][userData.Rows[x]["first"].ToString()] = asociatesTable.Rows[0]["amount_due"];
-                        jobs.Rows[y][userData.Rows[x]["second"].ToString()] = asociatesTable.Rows[0]["amount_withdrawn"];
-                        jobs.Rows[y][userData.Rows[x]["third"].ToString()] = asociatesTable.Rows[0]["amount_remaining"];
+                        jobs.Rows[y][userData.Rows[x]["first"].ToString()] = userQuoteTable.Rows[0]["amount_due"];
+                        jobs.Rows[y][userData.Rows[x]["second"].ToString()] = userQuoteTable.Rows[0]["amount_withdrawn"];
+                        jobs.Rows[y][userData.Rows[x]["third"].ToString()] = userQuoteTable.Rows[0]["amount_remaining"];
                     }
                 }
             }
@@ -229,23 +229,23 @@ namespace CydaBex.Operations.Category.Select
                 }
                 parameters.Add("job_amount", jobAmount);
 
-                DataTable auxiliar = getJobRemainingQuoteForUserProspectusFiltered(connection, parameters);
+                DataTable remainingQuotes = getJobRemainingQuoteForUserProspectusFiltered(connection, parameters);
 
                 for (int x = 0; x < userData.Rows.Count; x++)
                 {
                     int userId = int.Parse(userData.Rows[x]["user_id"].ToString());
 
-                    IEnumerable<DataRow> aux = from associates_prospectus in auxiliar.AsEnumerable()
+                    IEnumerable<DataRow> userQuoteRows = from associates_prospectus in remainingQuotes.AsEnumerable()
                                                                   where associates_prospectus.Field<int>("user_id") == userId
                                                                   select associates_prospectus;
 
-                    DataTable asociatesTable = aux.Any() ? aux.CopyToDataTable() : auxiliar.Clone();
+                    DataTable userQuoteTable = userQuoteRows.Any() ? userQuoteRows.CopyToDataTable() : remainingQuotes.Clone();
 
-                    if (asociatesTable.Rows.Count > 0)
+                    if (userQuoteTable.Rows.Count > 0)
                     {
-                        jobs.Rows[y][userData.Rows[x]["first"].ToString()] = asociatesTable.Rows[0]["amount_due"];
-                        jobs.Rows[y][userData.Rows[x]["second"].ToString()] = asociatesTable.Rows[0]["amount_withdrawn"];
-                        jobs.Rows[y][userData.Rows[x]["third"].ToString()] = asociatesTable.Rows[0]["amount_remaining"];
+                        jobs.Rows[y][userData.Rows[x]["first"].ToString()] = userQuoteTable.Rows[0]["amount_due"];
+                        jobs.Rows[y][userData.Rows[x]["second"].ToString()] = userQuoteTable.Rows[0]["amount_withdrawn"];
+                        jobs.Rows[y][userData.Rows[x]["third"].ToString()] = userQuoteTable.Rows[0]["amount_remaining"];
                     }
                 }
             }

@@ -24,14 +24,13 @@ namespace CydaBex.Operations.Category.Select
 
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
-                    int value = Int32.Parse(table.Rows[i]["job_id"].ToString());
+                    int job_id = Int32.Parse(table.Rows[i]["job_id"].ToString());
                     decimal job_amount = Decimal.Parse(table.Rows[i]["job_amount"].ToString());
 
-                    DateTime date_from = caller_date_from;
-                    date_from = table.Rows[i]["charge_date_from"] is DBNull ? date_from : Convert.ToDateTime(table.Rows[i]["charge_date_from"]);
+                    DateTime date_from = table.Rows[i]["charge_date_from"] is DBNull ? caller_date_from : Convert.ToDateTime(table.Rows[i]["charge_date_from"]);
 
                     if (parameters.ContainsKey("date_from")) { parameters.Remove("date_from"); } parameters.Add("date_from", date_from);
-                    if (parameters.ContainsKey("value")) { parameters.Remove("value"); } parameters.Add("value", value);
+                    if (parameters.ContainsKey("value")) { parameters.Remove("value"); } parameters.Add("value", job_id);
                     if (parameters.ContainsKey("job_amount")) { parameters.Remove("job_amount"); } parameters.Add("job_amount", job_amount);
 
                     Struct.JobsMgr.Job job = getJobByIDFiltered(parameters);

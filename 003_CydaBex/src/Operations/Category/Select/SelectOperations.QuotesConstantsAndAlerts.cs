@@ -347,14 +347,14 @@ namespace CydaBex.Operations.Category.Select
 							                                                                  ), 0) AS value
 							                                        FROM associates_prospectus_extended
 							                                        WHERE user_id = #user_id# ", parameters);
-            using (NpgsqlDataAdapter daOperId = new NpgsqlDataAdapter(getJobRemainingQuoteForUserCmd, connection))
+            using (NpgsqlDataAdapter dataAdapter = new NpgsqlDataAdapter(getJobRemainingQuoteForUserCmd, connection))
             {
-                System.Data.DataTable tblOperId = new DataTable();
-                daOperId.Fill(tblOperId);
+                System.Data.DataTable table = new DataTable();
+                dataAdapter.Fill(table);
 
-                if (tblOperId.Rows.Count > 0 && tblOperId.Rows[0]["value"] != DBNull.Value)
+                if (table.Rows.Count > 0 && table.Rows[0]["value"] != DBNull.Value)
                 {
-                    return decimal.Parse(tblOperId.Rows[0]["value"].ToString());
+                    return decimal.Parse(table.Rows[0]["value"].ToString());
                 }
                 else
                 {
@@ -378,11 +378,11 @@ namespace CydaBex.Operations.Category.Select
                                                  JOIN an_user ON usr_id = quot_associate
                                                  JOIN tbl_job ON job_id = quot_job 
                                                  ORDER BY quot_dateoperation DESC";
-            using (NpgsqlDataAdapter daOperId = new NpgsqlDataAdapter(getJobQuoteCmd, connection))
+            using (NpgsqlDataAdapter dataAdapter = new NpgsqlDataAdapter(getJobQuoteCmd, connection))
             {
-                System.Data.DataTable tblOperId = new DataTable();
-                daOperId.Fill(tblOperId);
-                return tblOperId;
+                System.Data.DataTable table = new DataTable();
+                dataAdapter.Fill(table);
+                return table;
             }
         }
 
@@ -391,14 +391,14 @@ namespace CydaBex.Operations.Category.Select
             string getConstantValueByNameCmd = CydaBex.Utility.Utils.setQueryParameters(@"SELECT cnst_value AS value
                                                               FROM trc_constant
                                                               WHERE cnst_name = #value#", constant_name);
-            using (NpgsqlDataAdapter daOperId = new NpgsqlDataAdapter(getConstantValueByNameCmd, connection))
+            using (NpgsqlDataAdapter dataAdapter = new NpgsqlDataAdapter(getConstantValueByNameCmd, connection))
             {
-                System.Data.DataTable tblOperId = new DataTable();
-                daOperId.Fill(tblOperId);
+                System.Data.DataTable table = new DataTable();
+                dataAdapter.Fill(table);
 
-                if (tblOperId.Rows.Count > 0)
+                if (table.Rows.Count > 0)
                 {
-                    return tblOperId.Rows[0]["value"].ToString();
+                    return table.Rows[0]["value"].ToString();
                 }
                 else
                 {
@@ -453,11 +453,11 @@ namespace CydaBex.Operations.Category.Select
                                                                            LAST_DATEF IS NULL ) ";
 
 
-            using (NpgsqlDataAdapter daOperId = new NpgsqlDataAdapter(getUsersToAlertCmd, connection))
+            using (NpgsqlDataAdapter dataAdapter = new NpgsqlDataAdapter(getUsersToAlertCmd, connection))
             {
-                System.Data.DataTable tblOperId = new DataTable();
-                daOperId.Fill(tblOperId);
-                return tblOperId;
+                System.Data.DataTable table = new DataTable();
+                dataAdapter.Fill(table);
+                return table;
             }
         }
 

@@ -1358,15 +1358,15 @@ namespace CydaBex.Operations.Category.Select
 
             try
             {
-                Dictionary<string, object> tmp = getJobById(connection, job_id);
+                Dictionary<string, object> job_details = getJobById(connection, job_id);
                 Dictionary<string, object> parameters = new Dictionary<string, object>();
                 parameters.Add("job_id", job_id);
                 parameters.Add("only_associate", true);
-                tmp.Add("associate", getJobUserList(connection, parameters));
+                job_details.Add("associate", getJobUserList(connection, parameters));
                 parameters["only_associate"] = false;
-                tmp.Add("worker", getJobUserList(connection, parameters));
-                tmp.Add("job_cv_keys", getJobCvKeysList(connection, parameters));
-                return tmp;
+                job_details.Add("worker", getJobUserList(connection, parameters));
+                job_details.Add("job_cv_keys", getJobCvKeysList(connection, parameters));
+                return job_details;
             }
             catch (Exception e)
             {
