@@ -120,7 +120,7 @@ namespace CydaBex.Utility
 
         public static int getDayOfWeek(DateTime timestart)
         {
-            return int.Parse(((int)timestart.Date.DayOfWeek).ToString());
+            return (int)timestart.DayOfWeek;
         }
 
         /// <summary>
@@ -174,8 +174,7 @@ namespace CydaBex.Utility
         {
             string strDBConnectionString = Utils.getValueFromConfigFile(GenericConstants.CONNECTION_KEY);
 
-            NpgsqlConnection conn = new NpgsqlConnection(strDBConnectionString);
-            return conn;
+            return new NpgsqlConnection(strDBConnectionString);
         }
 
         /// <summary>
@@ -212,7 +211,7 @@ namespace CydaBex.Utility
         /// </summary>
         public static String setQueryParametersForSelect(String query, Dictionary<string, object> parameters)
         {
-            String q = new String(query.ToCharArray());
+            String q = query;
 
             foreach (String key in parameters.Keys.ToArray())
             {
@@ -232,7 +231,7 @@ namespace CydaBex.Utility
 
         public static String setQueryParameters(String query, Dictionary<string, object> parameters)
         {
-            String q = new String(query.ToCharArray());
+            String q = query;
 
             foreach (String key in parameters.Keys.ToArray())
             {
@@ -275,23 +274,19 @@ namespace CydaBex.Utility
 
             string updateParamsClausole = "";
 
-            String q = new String(query.ToCharArray());
-
             foreach (String key in parameters.Keys.ToArray())
             {
                 if (!query.Contains("#" + key + "#")) updateParamsClausole += key + " = #" + key + "#, ";
             }
 
             updateParamsClausole = updateParamsClausole.Substring(0, updateParamsClausole.Length - 2);
-            return q.Replace(GenericConstants.BUILD_UPDATE_PARAMS_CLAUSE, updateParamsClausole);
+            return query.Replace(GenericConstants.BUILD_UPDATE_PARAMS_CLAUSE, updateParamsClausole);
         }
 
         public static String buildWhereClause(String query, Dictionary<string, object> parameters, Boolean isAppend)
         {
 
             string whereClausole = parameters.Count == 0 ? "" : " AND ";
-
-            String q = new String(query.ToCharArray());
 
             string[] keys = parameters.Keys.ToArray();
             for (int i = 0; i < keys.Length; i++)
@@ -308,7 +303,7 @@ namespace CydaBex.Utility
             }
 
 
-            return q.Replace(GenericConstants.BUILD_WHERE_CLAUSE, whereClausole);
+            return query.Replace(GenericConstants.BUILD_WHERE_CLAUSE, whereClausole);
         }
 
         /// <summary>
@@ -394,9 +389,9 @@ namespace CydaBex.Utility
 
             if (value is Boolean) return ((Boolean)value).ToString().ToLower();
 
-            if (value is String || value is string)
+            if (value is string)
             {
-                string result = new StringBuilder("'" + value.ToString().Replace("'", "''") + "'").ToString();
+                string result = "'" + value.ToString().Replace("'", "''") + "'";
 
                 if (((String)value).Contains(@"\")) result = "E" + result.Replace(@"\", @"\\");
 
@@ -569,7 +564,7 @@ namespace CydaBex.Utility
 
         private static String setParameters(String query, Object value, Boolean formatString)
         {
-            String q = new String(query.ToCharArray());
+            String q = query;
 
             if (value == null || value is DBNull)
             {
