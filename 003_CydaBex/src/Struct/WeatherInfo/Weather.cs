@@ -56,18 +56,15 @@ namespace CydaBex.Struct.WeatherInfo
                 using (System.IO.Stream resStream = response.GetResponseStream())
                 using (System.IO.StreamReader reader = new System.IO.StreamReader(resStream, Encoding.Default))
                 {
-                
-                String xml = reader.ReadToEnd();
+                    this.xmlConditions.LoadXml(reader.ReadToEnd());
 
-                this.xmlConditions.LoadXml(xml);
+                    if (this.xmlConditions.SelectSingleNode("xml_api_reply/weather/problem_cause") == null)
+                    {
+                        this.initCurrentConditions();
+                        this.initForecastConditions();
+                    }
 
-                if (this.xmlConditions.SelectSingleNode("xml_api_reply/weather/problem_cause") == null)
-                {
-                    this.initCurrentConditions();
-                    this.initForecastConditions();
-                }
-
-                return true;
+                    return true;
                 }
             }
             catch
@@ -79,16 +76,14 @@ namespace CydaBex.Struct.WeatherInfo
         private void initForecastConditionsDummy()
         {
            
-            int i = 0;
             Conditions c;
             for (int count = 0; count < 4; count++)
             {
                c = new Conditions();
                // The days rotate from today and wrap at 7. For example, starting Friday (5) gives
                // 5, 6, 0, 1.
-               c.NumericDayOfWeek = ((int)DateTime.Now.DayOfWeek + i) % 7;
+               c.NumericDayOfWeek = ((int)DateTime.Now.DayOfWeek + count) % 7;
                this.forecastConditions.Add(c);
-               i++;
             }
             
         }
