@@ -249,8 +249,8 @@ namespace melnorel
                 addHorizontalTotal(10, sheet1, "#92D050", "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
                 setValue(3, dgrData.SelectedItems.Records.Count + 2, "prelievo teorico", sheet1, false, null);
 
-                // The fixed 0.27 rate is stored in row 7, column N+2. The formula written at line
-                // 242 reads it.
+                // The fixed 0.27 rate is stored in row 7, column N+2. The theoretical withdrawal
+                // ("prelievo teorico") formula below reads it.
                 setValue(7, dgrData.SelectedItems.Records.Count + 2, 0.27, sheet1, true, null, "#,##0.00%");
                 setValue(10, dgrData.SelectedItems.Records.Count + 2, "prelievo reale", sheet1, false, "#92D050");
 
@@ -283,15 +283,15 @@ namespace melnorel
                         Int32 valRow = dictSoci[dictSoci.Keys.ElementAt(i)];
                         if (dataRow != null)
                         {
-                            double? hours = null;
+                            double? share = null;
                             if (dataRow[1] != null && dataRow[1] != DBNull.Value)
                             {
                                 // The stored value is divided by 100 so the "%" format shows it
                                 // correctly. Example: 25 becomes 0.25 and displays as 25%.
-                                hours = (Convert.ToDouble(dataRow[1]) / 100);
+                                share = (Convert.ToDouble(dataRow[1]) / 100);
                             }
                             setValue(valRow, 0, dictSoci.Keys.ElementAt(i), sheet1, false, "#CCFFCC");
-                            setValue(valRow, row, hours, sheet1, true, "#CCFFCC", "#,##0%");
+                            setValue(valRow, row, share, sheet1, true, "#CCFFCC", "#,##0%");
                         }
                         else
                         {
@@ -338,9 +338,9 @@ namespace melnorel
 
                 // Sums column N+2 over this block's S partner rows. The one-based range runs from
                 // sriga-S+1 to sriga, which are zero-based rows sriga-S to sriga-1.
-                String colpep = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga - (dictSoci.Keys.Count - 1));
-                String colpep2 = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + sriga;
-                applyFormula(sriga, dgrData.SelectedItems.Records.Count + 2, "=SUM(" + colpep + ":" + colpep2 + ")", sheet1, true, null, "#,##0.00%");
+                String shareRangeStart = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga - (dictSoci.Keys.Count - 1));
+                String shareRangeEnd = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + sriga;
+                applyFormula(sriga, dgrData.SelectedItems.Records.Count + 2, "=SUM(" + shareRangeStart + ":" + shareRangeEnd + ")", sheet1, true, null, "#,##0.00%");
                 sriga++;
                 setValue(sriga, 0, "C INDICATORE DI GESTIONE %", sheet1, false, "#E26B0A");
                 sriga++;
@@ -408,9 +408,9 @@ namespace melnorel
 
                 // This sum goes on the same row that receives the "C INDICATORE DI GESTIONE h"
                 // label, at column N+2.
-                String colpepp = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga - (dictSoci.Keys.Count - 1));
-                String colpeppp = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + sriga;
-                applyFormula(sriga, dgrData.SelectedItems.Records.Count + 2, "=SUM(" + colpepp + ":" + colpeppp + ")", sheet1, true, null, "#,##0.00%");
+                String residualShareRangeStart = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga - (dictSoci.Keys.Count - 1));
+                String residualShareRangeEnd = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + sriga;
+                applyFormula(sriga, dgrData.SelectedItems.Records.Count + 2, "=SUM(" + residualShareRangeStart + ":" + residualShareRangeEnd + ")", sheet1, true, null, "#,##0.00%");
 
 
                 setValue(sriga, 0, "C INDICATORE DI GESTIONE h", sheet1, false, "#E26B0A");
@@ -430,15 +430,15 @@ namespace melnorel
                         DataRow dataRow = getSocioRow(dictSoci.Keys.ElementAt(i), job.Associate_prospectus);
                         if (dataRow != null)
                         {
-                            double? assostanzioni = null;
+                            double? hours = null;
                             // Only positive hours are written; zero or negative hours leave the
                             // cell empty.
                             if ((dataRow["Ore"] != null) && (dataRow["Ore"] != DBNull.Value) && (Convert.ToDouble(dataRow["Ore"]) > 0))
                             {
-                                assostanzioni = Convert.ToDouble(dataRow["Ore"]);
+                                hours = Convert.ToDouble(dataRow["Ore"]);
                             }
                             setValue(sriga + i, 0, dictSoci.Keys.ElementAt(i), sheet1, false, "#FFCC99");
-                            setValue(sriga + i, row, assostanzioni, sheet1, true, "#FFCC99");
+                            setValue(sriga + i, row, hours, sheet1, true, "#FFCC99");
                             addHorizontalTotal(sriga + i, sheet1, "#FFCC99");
                             String col1 = GetColumnName(dgrData.SelectedItems.Records.Count + 1) + (1);
                             String col2 = GetColumnName(dgrData.SelectedItems.Records.Count + 1) + (sriga + i + 1);
@@ -449,11 +449,11 @@ namespace melnorel
                             String col4 = GetColumnName(dgrData.SelectedItems.Records.Count + 1) + 4;
                             String col5 = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga + i - dictSoci.Keys.Count);
                             applyFormula(sriga + i, dgrData.SelectedItems.Records.Count + 2, "=" + col1 + "*" + col2 + "+" + col3 + "+(" + col4 + "*" + col5 + ")", sheet1, true, "#FFCC99", "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
-                            String cole = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga + i + 1);
-                            String cole2 = GetColumnName(dgrData.SelectedItems.Records.Count + 1) + (sriga + i + 1);
+                            String amountCell = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga + i + 1);
+                            String hoursCell = GetColumnName(dgrData.SelectedItems.Records.Count + 1) + (sriga + i + 1);
                             // Column N+3 is the column N+2 amount divided by the partner's total
                             // hours.
-                            applyFormula(sriga + i, dgrData.SelectedItems.Records.Count + 3, "=" + cole + "/" + cole2, sheet1, true, "#FFCC99", "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
+                            applyFormula(sriga + i, dgrData.SelectedItems.Records.Count + 3, "=" + amountCell + "/" + hoursCell, sheet1, true, "#FFCC99", "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
                         }
                         else
                         {
@@ -467,14 +467,14 @@ namespace melnorel
                 sriga += dictSoci.Keys.Count;
                 addTotal(sriga, sheet1, dictSoci.Count);
                 addHorizontalTotal(sriga, sheet1, null);
-                String colpepe = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga - (dictSoci.Keys.Count - 1));
-                String colpepe2 = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + sriga;
-                applyFormula(sriga, dgrData.SelectedItems.Records.Count + 2, "=SUM(" + colpepe + ":" + colpepe2 + ")", sheet1, true, null, "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
+                String amountRangeStart = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + (sriga - (dictSoci.Keys.Count - 1));
+                String amountRangeEnd = GetColumnName(dgrData.SelectedItems.Records.Count + 2) + sriga;
+                applyFormula(sriga, dgrData.SelectedItems.Records.Count + 2, "=SUM(" + amountRangeStart + ":" + amountRangeEnd + ")", sheet1, true, null, "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
                 // Columns N+2 and N+3 are widened only after their last cells are written.
                 sheet1.Columns[dgrData.SelectedItems.Records.Count + 2].Width = 8000;
-                String colpepe3 = GetColumnName(dgrData.SelectedItems.Records.Count + 3) + (sriga - (dictSoci.Keys.Count - 1));
-                String colpepe4 = GetColumnName(dgrData.SelectedItems.Records.Count + 3) + sriga;
-                applyFormula(sriga, dgrData.SelectedItems.Records.Count + 3, "=SUM(" + colpepe3 + ":" + colpepe4 + ")", sheet1, true, null, "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
+                String perHourRangeStart = GetColumnName(dgrData.SelectedItems.Records.Count + 3) + (sriga - (dictSoci.Keys.Count - 1));
+                String perHourRangeEnd = GetColumnName(dgrData.SelectedItems.Records.Count + 3) + sriga;
+                applyFormula(sriga, dgrData.SelectedItems.Records.Count + 3, "=SUM(" + perHourRangeStart + ":" + perHourRangeEnd + ")", sheet1, true, null, "_-€ * #,##0.00_-;-€ * #,##0.00_-;_-€ * \" - \"??_-;_-@_-");
                 sheet1.Columns[dgrData.SelectedItems.Records.Count + 3].Width = 8000;
                 // The workbook is saved to a temporary .xls file and opened with whatever program
                 // the shell associates with it. A failure to start is shown as a message with the
@@ -516,12 +516,12 @@ namespace melnorel
         /// </summary>
         public DataRow getSocioRow(string name, DataTable dt)
         {
-            foreach (DataRow roms in dt.Rows)
+            foreach (DataRow socioRow in dt.Rows)
             {
-                String socio = Convert.ToString(roms["SOCI"]);
+                String socio = Convert.ToString(socioRow["SOCI"]);
                 if (socio == name)
                 {
-                    return roms;
+                    return socioRow;
                 }
             }
             return null;
@@ -532,13 +532,13 @@ namespace melnorel
         public String getBillsNumbers(DataTable dt)
         {
             String numbers = "";
-            foreach (DataRow roms in dt.Rows)
+            foreach (DataRow billRow in dt.Rows)
             {
                 if (numbers != "")
                 {
                     numbers += ";";
                 }
-                numbers += Convert.ToString(roms[0]);
+                numbers += Convert.ToString(billRow[0]);
             }
             return numbers;
         }
@@ -595,8 +595,8 @@ namespace melnorel
                     Dictionary<String, Object> param = new Dictionary<String, Object>();
                     param.Add("job_id", selectedRow["job_id"]);
                     param.Add("trcoper_user", Utils.user.Id);
-                    var selectedJob = Utils.deletJob(param);
-                    if (selectedJob)
+                    var deleted = Utils.deletJob(param);
+                    if (deleted)
                     {
                         updateData();
                     }
