@@ -846,23 +846,23 @@ namespace melnorel
                 // aggiorna la pagina di ammnistrazione delle commesse del personale
                 try
                 {
-                    adminAnagJob api_admin = (adminAnagJob)UtilsSession.m_cp.Content;
-                    api_admin.updateData();
+                    adminAnagJob jobList = (adminAnagJob)UtilsSession.m_cp.Content;
+                    jobList.updateData();
                 }
                 catch (Exception)
                 { }
                 // aggiorna la pagina di ammnistrazione delle commesse del personale
                 try
                 {
-                    adminDocPQC api_admin2 = (adminDocPQC)UtilsSession.m_cp.Content;
-                    api_admin2.updateData();
+                    adminDocPQC pqcList = (adminDocPQC)UtilsSession.m_cp.Content;
+                    pqcList.updateData();
                 }
                 catch (Exception)
                 { }
                 try
                 {
-                    adminDocPLC api_admin3 = (adminDocPLC)UtilsSession.m_cp.Content;
-                    api_admin3.updateData();
+                    adminDocPLC plcList = (adminDocPLC)UtilsSession.m_cp.Content;
+                    plcList.updateData();
                 }
                 catch (Exception)
                 { }
