@@ -676,7 +676,7 @@ namespace melnorel
                     lst += "§";
                 }
                 odtr["jobcosth_user"] = Convert.ToInt32(rown["usr_id"]);
-                odtr["jobcosth_percentage"] = (int)0;
+                odtr["jobcosth_percentage"] = 0;
                 odtr["jobcosth_activity"] = Convert.ToString(rown["usr_activity"]);
 
                 lst = lst + MySerializer.Serialize(odtr);
@@ -905,7 +905,7 @@ namespace melnorel
                 DataRow row = dt_rec_associate.NewRow();
                 row["usr_id"] = row1["usr_id"];
                 row["usr_name"] = row1["usr_name"];
-                row["usr_percentage"] = (int)0;
+                row["usr_percentage"] = 0;
                 foreach (DataRow rowc in dt_rec_associate.Rows)
                 {
                     if (Convert.ToInt32(rowc["usr_id"]) == Convert.ToInt32(row["usr_id"]))
@@ -1002,7 +1002,7 @@ namespace melnorel
             DataRow row = dt_rec_associate.NewRow();
             row["usr_id"] = rowd["usr_id"];
             row["usr_name"] = rowd["usr_name"];
-            row["usr_percentage"] = (int)0;
+            row["usr_percentage"] = 0;
             // Duplicate associates are ignored without a message. The colleague and key add
             // handlers follow the same rule.
             foreach (DataRow rown in dt_rec_associate.Rows)
@@ -1026,7 +1026,7 @@ namespace melnorel
             DataRow row = dt_rec_colleague.NewRow();
             row["usr_id"] = rowd["usr_id"];
             row["usr_name"] = rowd["usr_name"];
-            row["usr_percentage"] = (int)0;
+            row["usr_percentage"] = 0;
             row["usr_activity"] = "";
             foreach (DataRow rown in dt_rec_colleague.Rows)
             {
@@ -1049,7 +1049,7 @@ namespace melnorel
                 DataRow row = dt_rec_colleague.NewRow();
                 row["usr_id"] = row1["usr_id"];
                 row["usr_name"] = row1["usr_name"];
-                row["usr_percentage"] = (int)0;
+                row["usr_percentage"] = 0;
                 row["usr_activity"] = "";
                 foreach (DataRow rowc in dt_rec_colleague.Rows)
                 {
