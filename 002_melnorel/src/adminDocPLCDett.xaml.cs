@@ -118,24 +118,24 @@ namespace melnorel
             return "";
         }
 
-        System.Data.DataTable dtj1;
-        System.Data.DataTable dtj2;
-        System.Data.DataTable dtj3;
-        System.Data.DataTable dtj4;
-        System.Data.DataTable dtj6;
+        System.Data.DataTable dtFasi;
+        System.Data.DataTable dtAttivita;
+        System.Data.DataTable dtOutput;
+        System.Data.DataTable dtSuppliers;
+        System.Data.DataTable dtWorkers;
 
         public void updateData()
         {
 
-            // getSuppliers fills Utils.suppliers, which dtj4 reads a few lines below, so this call
+            // getSuppliers fills Utils.suppliers, which dtSuppliers reads a few lines below, so this call
             // must stay before that assignment.
             Utils.getSuppliers();
 
-            dtj1 = Utils.getDocCat("FASI");
-            dtj2 = Utils.getDocCat("ATTIVITA");
-            dtj3 = Utils.getDocCat("OUTPUT");
-            dtj4 = Utils.suppliers;
-            dtj6 = Utils.getUsersWorker();
+            dtFasi = Utils.getDocCat("FASI");
+            dtAttivita = Utils.getDocCat("ATTIVITA");
+            dtOutput = Utils.getDocCat("OUTPUT");
+            dtSuppliers = Utils.suppliers;
+            dtWorkers = Utils.getUsersWorker();
 
             this.dr = Utils.getJobDetails(this.idJob);
             
@@ -152,14 +152,14 @@ namespace melnorel
                     fields = MySerializer.Deserialize<Dictionary<string, object>>(Convert.ToString(r["docg_content"]));
                 }
 
-                string fase = getVal(fields, "docg_fase", "doct_id", "doct_name", dtj1);
-                string act = getVal(fields, "docg_act", "doct_id", "doct_name", dtj2);
-                string output = getVal(fields, "docg_output", "doct_id", "doct_name", dtj3);
-                string cons = getVal(fields, "docg_cons", "sup_id", "sup_name", dtj4);
-                string forn = getVal(fields, "docg_forn", "sup_id", "sup_name", dtj4);
-                string red = getVal(fields, "docg_red", "id", "value", dtj6);
-                string val = getVal(fields, "docg_val", "id", "value", dtj6);
-                string ver = getVal(fields, "docg_ver", "id", "value", dtj6);
+                string fase = getVal(fields, "docg_fase", "doct_id", "doct_name", dtFasi);
+                string act = getVal(fields, "docg_act", "doct_id", "doct_name", dtAttivita);
+                string output = getVal(fields, "docg_output", "doct_id", "doct_name", dtOutput);
+                string cons = getVal(fields, "docg_cons", "sup_id", "sup_name", dtSuppliers);
+                string forn = getVal(fields, "docg_forn", "sup_id", "sup_name", dtSuppliers);
+                string red = getVal(fields, "docg_red", "id", "value", dtWorkers);
+                string val = getVal(fields, "docg_val", "id", "value", dtWorkers);
+                string ver = getVal(fields, "docg_ver", "id", "value", dtWorkers);
 
                 // The start and finish dates come only from the serialized content, not from
                 // separate table columns.
