@@ -309,7 +309,7 @@ namespace melnorel
             double diff = task.FinishDate.Subtract(task.StartDate).TotalDays;
             // Each bar cell stands for ten days, rounded up. For example, 12 Apr to 2 May is 20
             // days, which gives 2 cells starting at the 04/xx column plus 1.
-            double size = Math.Ceiling((double)(diff / 10));
+            double size = Math.Ceiling((diff / 10));
 
             int thisCol = 0;
 
