@@ -119,29 +119,29 @@ namespace melnorel
         /// </summary>
         public string GetMaxCode()
         {
-            int val = 0;
+            int maxValue = 0;
             // Scans Utils.suppliers as last loaded by updateData, so rows added since then are not
             // counted.
             for (int i = 0; i < Utils.suppliers.Rows.Count; i++)
             {
                 if (Utils.suppliers.Rows[i]["sup_code"] != null && Utils.suppliers.Rows[i]["sup_code"] != DBNull.Value)
                 {
-                    string valts = Convert.ToString(Utils.suppliers.Rows[i]["sup_code"]);
-                    int val2 = 0;
+                    string supCode = Convert.ToString(Utils.suppliers.Rows[i]["sup_code"]);
+                    int supValue = 0;
                     try
                     {
-                        val2 = Convert.ToInt32(valts);
+                        supValue = Convert.ToInt32(supCode);
                     }
                     catch (FormatException)
                     {
                     }
-                    // Negative values never raise the result, because val starts at 0.
-                    if (val2 >= val)
-                        val = val2;
+                    // Negative values never raise the result, because maxValue starts at 0.
+                    if (supValue >= maxValue)
+                        maxValue = supValue;
                 }
             }
-            val++;
-            return String.Format("{0:00000}", val);
+            maxValue++;
+            return String.Format("{0:00000}", maxValue);
         }
 
         public void addItem()
