@@ -198,42 +198,42 @@ namespace melnorel
             // esegue il filtro
             if (jobcharge_job.SelectedValue != null)
             {
-                Dictionary<String, Object> p = Utils.getJobDetails(Convert.ToInt32(jobcharge_job.SelectedValue));
-                DataTable t = (DataTable)p["associate"];
-                DataTable w = (DataTable)p["worker"];
-                DataTable dtu = Utils.getUsersWorker();
+                Dictionary<String, Object> jobDetails = Utils.getJobDetails(Convert.ToInt32(jobcharge_job.SelectedValue));
+                DataTable associates = (DataTable)jobDetails["associate"];
+                DataTable workers = (DataTable)jobDetails["worker"];
+                DataTable dtUsers = Utils.getUsersWorker();
                 // Clone copies only the columns, so the filtered table starts empty with the same
                 // schema as the full user list.
-                DataTable dtfiltered = dtu.Clone();
+                DataTable dtfiltered = dtUsers.Clone();
                 // Reset for every user so one match in the associate table skips the worker search
                 // and adds no duplicate.
                 Boolean added = false;
-                for (int i = 0; i < dtu.Rows.Count; i++)
+                for (int i = 0; i < dtUsers.Rows.Count; i++)
                 {
                     added = false;
-                    for (int ii = 0; ii < t.Rows.Count; ii++)
+                    for (int ii = 0; ii < associates.Rows.Count; ii++)
                     {
-                        if (Convert.ToInt32(t.Rows[ii]["usr_id"]) == Convert.ToInt32(dtu.Rows[i]["id"]))
+                        if (Convert.ToInt32(associates.Rows[ii]["usr_id"]) == Convert.ToInt32(dtUsers.Rows[i]["id"]))
                         {
                             added = true;
-                            DataRow nR = dtfiltered.NewRow();
-                            nR["id"] = dtu.Rows[i]["id"];
-                            nR["value"] = dtu.Rows[i]["value"];
-                            dtfiltered.Rows.Add(nR);
+                            DataRow newRow = dtfiltered.NewRow();
+                            newRow["id"] = dtUsers.Rows[i]["id"];
+                            newRow["value"] = dtUsers.Rows[i]["value"];
+                            dtfiltered.Rows.Add(newRow);
                             break;
                         }
                     }
                     if (!added)
                     {
-                        for (int ii = 0; ii < w.Rows.Count; ii++)
+                        for (int ii = 0; ii < workers.Rows.Count; ii++)
                         {
-                            if (Convert.ToInt32(w.Rows[ii]["usr_id"]) == Convert.ToInt32(dtu.Rows[i]["id"]))
+                            if (Convert.ToInt32(workers.Rows[ii]["usr_id"]) == Convert.ToInt32(dtUsers.Rows[i]["id"]))
                             {
                                 added = true;
-                                DataRow nR = dtfiltered.NewRow();
-                                nR["id"] = dtu.Rows[i]["id"];
-                                nR["value"] = dtu.Rows[i]["value"];
-                                dtfiltered.Rows.Add(nR);
+                                DataRow newRow = dtfiltered.NewRow();
+                                newRow["id"] = dtUsers.Rows[i]["id"];
+                                newRow["value"] = dtUsers.Rows[i]["value"];
+                                dtfiltered.Rows.Add(newRow);
                                 break;
                             }
                         }
