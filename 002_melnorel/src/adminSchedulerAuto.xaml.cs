@@ -132,10 +132,10 @@ namespace melnorel
         /// </summary>
         public void loadAuto()
         {
-            Telerik.Windows.Controls.ResourceType resClassRooms = new Telerik.Windows.Controls.ResourceType();
-            resClassRooms.DisplayName = "Auto";
-            resClassRooms.Name = "Auto";
-            resClassRooms.AllowMultipleSelection = true;
+            Telerik.Windows.Controls.ResourceType autoType = new Telerik.Windows.Controls.ResourceType();
+            autoType.DisplayName = "Auto";
+            autoType.Name = "Auto";
+            autoType.AllowMultipleSelection = true;
 
             for (int i = 0; i < auto.Rows.Count; i++)
             {
@@ -144,9 +144,9 @@ namespace melnorel
                 Telerik.Windows.Controls.Resource res = new Telerik.Windows.Controls.Resource();
                 res.DisplayName = Convert.ToString(rec["auto_name"]);
                 res.ResourceName = Convert.ToString(rec["auto_id"]);
-                resClassRooms.Resources.Add(res);
+                autoType.Resources.Add(res);
             }
-            scheduler.ResourceTypes.Add(resClassRooms);
+            scheduler.ResourceTypes.Add(autoType);
         }
 
         /// <summary>
@@ -165,20 +165,20 @@ namespace melnorel
 
                 ArrayList cars = (ArrayList)rec["agenda_auto"];
 
-                string sites = "";
+                string autoNames = "";
                 for (int j = 0; j < cars.Count; j++)
                 {
                     Dictionary<string, object> recCars = (Dictionary<string, object>)cars[j];
 
-                    if (sites != "")
+                    if (autoNames != "")
                     {
-                        sites += ",";
+                        autoNames += ",";
                     }
-                    sites += Convert.ToString(recCars["agauto_auto_dummy"]);
+                    autoNames += Convert.ToString(recCars["agauto_auto_dummy"]);
                 }
 
                 app.User = Convert.ToString(rec["ag_user_dummy"]);
-                app.Auto = sites;
+                app.Auto = autoNames;
                 acoll.Add(app);
             }
             scheduler.AppointmentsSource = acoll;
@@ -515,8 +515,8 @@ namespace melnorel
                     // non-numeric value is looked up by "name surname", and an unknown name
                     // becomes -1.
                     double ID;
-                    bool isname = double.TryParse(userId, out ID);
-                    if (isname == false)
+                    bool isNumericId = double.TryParse(userId, out ID);
+                    if (isNumericId == false)
                     {
                         userId = Convert.ToString(GetUserId(userId));
                     }
@@ -624,8 +624,8 @@ namespace melnorel
                             newApp.End = new DateTime(end.Year, end.Month, end.Day, end.Hour, end.Minute, end.Second);
                             newApp.Auto = GetAuto(newApp);
                             newApp.User = GetUserNameAuto(newApp);
-                            bool retm = saveApp(newApp);
-                            if (retm == false)
+                            bool ret = saveApp(newApp);
+                            if (ret == false)
                             {
                                 e.Cancel = true;
                                 updateData();
@@ -746,22 +746,22 @@ namespace melnorel
         /// </summary>
         private string GetAuto(ContactAppointment app)
         {
-            string ss = "";
+            string autoNames = "";
             for (int i = 0; i < app.Resources.Count; i++)
             {
                 Telerik.Windows.Controls.IResource res = app.Resources[i];
                 Telerik.Windows.Controls.Resource resource = res as Telerik.Windows.Controls.Resource;
                 if (resource.ResourceType == "Auto")
                 {
-                    if (ss != "")
+                    if (autoNames != "")
                     {
-                        ss += ",";
+                        autoNames += ",";
                     }
-                    ss += resource.DisplayName;
+                    autoNames += resource.DisplayName;
                 }
             }
 
-            return ss;
+            return autoNames;
         }
 
         /// <summary>
@@ -770,28 +770,28 @@ namespace melnorel
         /// </summary>
         private string GetUserNameAuto(ContactAppointment app)
         {
-            string ss = "";
+            string userNames = "";
             for (int i = 0; i < app.Resources.Count; i++)
             {
                 Telerik.Windows.Controls.IResource res = app.Resources[i];
                 Telerik.Windows.Controls.Resource resource = res as Telerik.Windows.Controls.Resource;
                 if (resource.ResourceType == "User")
                 {
-                    if (ss != "")
+                    if (userNames != "")
                     {
-                        ss += ",";
+                        userNames += ",";
                     }
-                    ss += resource.DisplayName;
+                    userNames += resource.DisplayName;
                 }
             }
             double newId = -1;
-            bool isname = double.TryParse(ss, out newId);
-            if (isname == true)
+            bool isNumericId = double.TryParse(userNames, out newId);
+            if (isNumericId == true)
             {
-                ss = GetUserName(Convert.ToInt32(ss));
+                userNames = GetUserName(Convert.ToInt32(userNames));
             }
 
-            return ss;
+            return userNames;
         }
 
         private void scheduler_AppointmentEditing(object sender, Telerik.Windows.Controls.AppointmentEditingEventArgs e) {
