@@ -299,7 +299,7 @@ namespace melnorel
                     AgendaAppointment app = createAppointment(rec);
                     ArrayList users = (ArrayList)rec["agenda_user"];
                     string username = "";
-                    bool bapp = true;
+                    bool allUsersInGroup = true;
                     // An appointment is shown only when every assigned user belongs to the
                     // selected group. An appointment with no users is always shown.
                     for (int j = 0; j < users.Count; j++)
@@ -314,10 +314,10 @@ namespace melnorel
                         // on both sides.
                         if (!isAppointmentAllowed(Convert.ToInt32(user["agusr_user"])))
                         {
-                            bapp = false;
+                            allUsersInGroup = false;
                         }
                     }
-                    if (bapp)
+                    if (allUsersInGroup)
                     {
                         // Mainuser shows the back office's ag_user_dummy field. User lists the
                         // display names of the assigned users.
@@ -807,8 +807,8 @@ namespace melnorel
 
 
 
-                                DateTime oldstart = start;
-                                DateTime newend = new DateTime(oldstart.Year, oldstart.Month, oldstart.Day, 23, 0, 0);
+                                DateTime pieceStart = start;
+                                DateTime newend = new DateTime(pieceStart.Year, pieceStart.Month, pieceStart.Day, 23, 0, 0);
                                 // Every piece reuses the same appointment object, changing its
                                 // times and saving it again. Each saved piece is therefore a
                                 // separate record built from the current field values.
@@ -818,7 +818,7 @@ namespace melnorel
                                 // saveApp treats them as new and sends ag_id -1. saveApp writes
                                 // the returned id back onto this object, so the reset is needed
                                 // before every later piece.
-                                app1.Start = new DateTime(oldstart.Year, oldstart.Month, oldstart.Day, oldstart.Hour, oldstart.Minute, oldstart.Second);
+                                app1.Start = new DateTime(pieceStart.Year, pieceStart.Month, pieceStart.Day, pieceStart.Hour, pieceStart.Minute, pieceStart.Second);
                            
                                 app1.End = new DateTime(newend.Year, newend.Month, newend.Day, newend.Hour, newend.Minute, newend.Second);
                                 app1.User = GetUsers(app1);
@@ -838,12 +838,12 @@ namespace melnorel
                                 // last day keeps the original end time.
                                 if (i < diff1.Days)
                                 {
-                                    DateTime oldstart = start.AddDays(i);
-                                    DateTime oldend = start.AddDays(i);
+                                    DateTime pieceStart = start.AddDays(i);
+                                    DateTime pieceEnd = start.AddDays(i);
                                     AgendaAppointment app1 = app as AgendaAppointment;
                                     app1.UniqueId = "0";
-                                    app1.Start = new DateTime(oldstart.Year, oldstart.Month, oldstart.Day, 1, 0, 0);
-                                    app1.End = new DateTime(oldend.Year, oldend.Month, oldend.Day, 23, 0, 0);
+                                    app1.Start = new DateTime(pieceStart.Year, pieceStart.Month, pieceStart.Day, 1, 0, 0);
+                                    app1.End = new DateTime(pieceEnd.Year, pieceEnd.Month, pieceEnd.Day, 23, 0, 0);
                                     app1.User = GetUsers(app1);
                                     app1.Mainuser = Utils.user.Name + " " + Utils.user.Surname;
                                     bool done = saveApp(app1);
@@ -862,15 +862,15 @@ namespace melnorel
                                     {
                                         break;
                                     }
-                                    DateTime oldstart = start.AddDays(i);
-                                    DateTime oldend = start.AddDays(i);
+                                    DateTime pieceStart = start.AddDays(i);
+                                    DateTime pieceEnd = start.AddDays(i);
 
                                     AgendaAppointment app1 = app as AgendaAppointment;
                                     app1.UniqueId = "0";
-                                    app1.Start = new DateTime(oldstart.Year, oldstart.Month, oldstart.Day, 1, 0, 0);
+                                    app1.Start = new DateTime(pieceStart.Year, pieceStart.Month, pieceStart.Day, 1, 0, 0);
                                     // The end hour, minute and second come from the original End,
                                     // captured before the first piece changed the object.
-                                    app1.End = new DateTime(oldend.Year, oldend.Month, oldend.Day, end.Hour, end.Minute, end.Second);
+                                    app1.End = new DateTime(pieceEnd.Year, pieceEnd.Month, pieceEnd.Day, end.Hour, end.Minute, end.Second);
                                     app1.User = GetUsers(app1);
                                     app1.Mainuser = Utils.user.Name + " " + Utils.user.Surname;
                                     bool done = saveApp(app1);
