@@ -742,7 +742,7 @@ namespace melnorel
             {
                 for (int i = 0; i < app.Resources.Count; i++)
                 {
-                    IResource res = (IResource)app.Resources[i];
+                    IResource res = app.Resources[i];
                     Resource user = res as Resource;
                     if (user.ResourceType == "User")
                     {
@@ -790,7 +790,7 @@ namespace melnorel
                     // Days counts calendar-date boundaries, not elapsed hours. For example, Start
                     // Mon 10:00 and End Wed 15:00 give Days = 2. The loop then runs i = 0..2 and
                     // saves three pieces: Mon 10:00–23:00, Tue 01:00–23:00 and Wed 01:00–15:00.
-                    TimeSpan diff1 = ((DateTime)e.Appointment.End).Date - e.Appointment.Start.Date;
+                    TimeSpan diff1 = e.Appointment.End.Date - e.Appointment.Start.Date;
 
                     // Only non-recurring appointments that cross midnight are split. Recurring
                     // ones are saved as a single record with their pattern.
