@@ -104,12 +104,12 @@ namespace melnorel
         public void removeItem() {
             // se sto eliminando...
             if (UtilsMisc.getSelectedRow(dgrData) != null) {
-                winMsgYesNo osgWindow = new winMsgYesNo();
-                osgWindow.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
-                osgWindow.ShowDialog();
+                winMsgYesNo yesNo = new winMsgYesNo();
+                yesNo.message = Utils.phrases[(long)Utils.Phr.DELETETHEITEM];
+                yesNo.ShowDialog();
 
                 //se confermo...
-                if (osgWindow.m_yes) {
+                if (yesNo.m_yes) {
                     //Leggi dati elemento selezionato
                     DataRow dr = UtilsMisc.getSelectedRow(dgrData);
                     //parametri
@@ -145,16 +145,16 @@ namespace melnorel
         /// </summary>
         public void updateData() {
 
-            DataTable dtPrimi = Utils.getGeneralDocuments("ATT");
+            DataTable dtDocs = Utils.getGeneralDocuments("ATT");
             // These display columns are not part of the query result. They are added here and
             // filled from the serialized docg_content of each row.
-            dtPrimi.Columns.Add("docg_code", typeof(string));
-            dtPrimi.Columns.Add("docg_name", typeof(string));
-            dtPrimi.Columns.Add("docg_forn", typeof(string));
-            dtPrimi.Columns.Add("docg_resp", typeof(string));
+            dtDocs.Columns.Add("docg_code", typeof(string));
+            dtDocs.Columns.Add("docg_name", typeof(string));
+            dtDocs.Columns.Add("docg_forn", typeof(string));
+            dtDocs.Columns.Add("docg_resp", typeof(string));
             
-            for (int i = 0; i < dtPrimi.Rows.Count; i++) {
-                DataRow dr = dtPrimi.Rows[i];
+            for (int i = 0; i < dtDocs.Rows.Count; i++) {
+                DataRow dr = dtDocs.Rows[i];
                 Dictionary<string, object> parms = new Dictionary<string, object>();
                 // A null content leaves the dictionary empty, so every derived column falls back
                 // to an empty string.
@@ -177,7 +177,7 @@ namespace melnorel
             // Clearing the source first forces the grid to rebind even when the new view has the
             // same shape as the old one.
             dgrData.DataSource = null;
-            dgrData.DataSource = dtPrimi.DefaultView;
+            dgrData.DataSource = dtDocs.DefaultView;
         }
         /// <summary>
         /// Imposta caption, nasconde elementi
