@@ -14,8 +14,8 @@ namespace melnorel
         {
             // Only another SessionAppointment is copied; any other appointment type is silently
             // ignored and leaves this one unchanged.
-            SessionAppointment exteded = other as SessionAppointment;
-            if (exteded != null)
+            SessionAppointment source = other as SessionAppointment;
+            if (source != null)
             {
                 base.CopyFrom(other);
             }
@@ -23,8 +23,8 @@ namespace melnorel
         public string SessionRoom
         {
             get {
-                var str = Resources.GetResourceByType("Room");
-                if (str != null) return Resources.GetResourceByType("Room").ResourceName;
+                var res = Resources.GetResourceByType("Room");
+                if (res != null) return Resources.GetResourceByType("Room").ResourceName;
                 else return null;
             }
             // Setting replaces any existing resource of that type, so the getter returns the new value.
@@ -38,8 +38,8 @@ namespace melnorel
         public string Speaker {
             get
             {
-            var str = Resources.GetResourceByType("Speaker");
-            if (str != null) return Resources.GetResourceByType("Speaker").ResourceName;
+            var res = Resources.GetResourceByType("Speaker");
+            if (res != null) return Resources.GetResourceByType("Speaker").ResourceName;
             else return null;
             }
             set {
@@ -53,9 +53,9 @@ namespace melnorel
         public int Level
         {
             get {
-                var str = Resources.GetResourceByType("Level");
+                var res = Resources.GetResourceByType("Level");
                 // Throws if the stored level name is not an integer; no level resource reads as 0.
-                if (str != null) return int.Parse(Resources.GetResourceByType("Level").ResourceName);
+                if (res != null) return int.Parse(Resources.GetResourceByType("Level").ResourceName);
                 else return 0;
             }
             set {
