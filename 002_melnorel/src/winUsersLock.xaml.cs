@@ -69,12 +69,12 @@ namespace melnorel
 
         private void btConfirm_Click(object sender, RoutedEventArgs e)
         {
-            int f = 0;
+            int unlockedCount = 0;
             foreach (DataRow d in dt.Rows) {
                 // Each ticked row is unlocked at once by setting its trcmail_status to 1, keyed by
                 // the row's trcmail_id; rows left unticked are not touched.
                 if (Convert.ToBoolean(d["selected"])) {
-                    f++;
+                    unlockedCount++;
                     Dictionary<string, Object> rec = new Dictionary<string, Object>();
                     rec["trcmail_status"] = 1;
                     rec["trcmail_id"] = Convert.ToInt32(d["trcmail_id"]);
@@ -84,7 +84,7 @@ namespace melnorel
             }
             // The window closes only if at least one row was ticked; with none, it stays open and
             // shows a warning.
-            if (f > 0)
+            if (unlockedCount > 0)
             {
                 this.Close();
             }
