@@ -74,10 +74,10 @@ namespace melnorel
 			{
 				// The dialog is modal; the list is refreshed by the dialog's closing handler, not
 				// here.
-				adminAnagDocCatDet div = new adminAnagDocCatDet(mtype);
-                div.isNew = false;  //Modifica
-				div.dr = dr;
-                div.ShowDialog();
+				adminAnagDocCatDet det = new adminAnagDocCatDet(mtype);
+                det.isNew = false;  //Modifica
+				det.dr = dr;
+                det.ShowDialog();
 			}
 		}
 
@@ -116,9 +116,9 @@ namespace melnorel
 		public void addItem()
 		{
 			// The new entry is given the same type as this list.
-			adminAnagDocCatDet div = new adminAnagDocCatDet(mtype);
-            div.isNew = true;	//Inserimento
-				div.ShowDialog();
+			adminAnagDocCatDet det = new adminAnagDocCatDet(mtype);
+            det.isNew = true;	//Inserimento
+				det.ShowDialog();
 		}
 		#endregion
 		

@@ -89,11 +89,11 @@ namespace melnorel
             Syncfusion.Windows.Controls.Grid.GridSelectedTreeNodes vRowSelected = this.Gantt.GanttGrid.SelectedNodes;
             if (vRowSelected.Count > 0)
             {
-                adminDocPLCDetForm gpd = new adminDocPLCDetForm();
-                gpd.isNew = false;
-                gpd.dr = ((SeaTask)vRowSelected[0].Item).Row;
-                gpd.idJob = this.idJob;
-                gpd.ShowDialog();
+                adminDocPLCDetForm det = new adminDocPLCDetForm();
+                det.isNew = false;
+                det.dr = ((SeaTask)vRowSelected[0].Item).Row;
+                det.idJob = this.idJob;
+                det.ShowDialog();
 
             }
 
@@ -466,10 +466,10 @@ namespace melnorel
             
             // The form is opened modally for a new item. This method does not reload the chart
             // afterwards.
-            adminDocPLCDetForm gpd = new adminDocPLCDetForm();
-            gpd.isNew = true;
-            gpd.idJob = this.idJob;
-            gpd.ShowDialog();
+            adminDocPLCDetForm det = new adminDocPLCDetForm();
+            det.isNew = true;
+            det.idJob = this.idJob;
+            det.ShowDialog();
                 
         }
 

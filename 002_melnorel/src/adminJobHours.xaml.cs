@@ -63,10 +63,10 @@ namespace melnorel
             System.Data.DataRow dr = UtilsMisc.getSelectedRow(dgrData);
             if (dr != null)
             {
-                adminJobHoursDet i = new adminJobHoursDet();
-                i.isNew = false;
-                i.dr = dr;
-                i.ShowDialog();
+                adminJobHoursDet det = new adminJobHoursDet();
+                det.isNew = false;
+                det.dr = dr;
+                det.ShowDialog();
             }
         }
 
@@ -111,9 +111,9 @@ namespace melnorel
 
         public void addItem()
         {
-            adminJobHoursDet i = new adminJobHoursDet();
-            i.isNew = true;
-            i.ShowDialog();
+            adminJobHoursDet det = new adminJobHoursDet();
+            det.isNew = true;
+            det.ShowDialog();
         }
 
         /// <summary>

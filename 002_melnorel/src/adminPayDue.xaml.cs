@@ -51,10 +51,10 @@ namespace melnorel
             System.Data.DataRow dr = UtilsMisc.getSelectedRow(dgrData);
             if (dr != null)
             {
-                adminPayDueDet i = new adminPayDueDet();
-                i.isNew = false;
-                i.dr = dr;
-                i.ShowDialog();
+                adminPayDueDet det = new adminPayDueDet();
+                det.isNew = false;
+                det.dr = dr;
+                det.ShowDialog();
             }
         }
 
@@ -89,9 +89,9 @@ namespace melnorel
 
         public void addItem()
         {
-            adminPayDueDet i = new adminPayDueDet();
-            i.isNew = true;
-            i.ShowDialog();
+            adminPayDueDet det = new adminPayDueDet();
+            det.isNew = true;
+            det.ShowDialog();
         }
 
         /// <summary>

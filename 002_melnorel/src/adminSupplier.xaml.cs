@@ -70,10 +70,10 @@ namespace melnorel
             DataRow dr = UtilsMisc.getSelectedRow(dgrData);
             if (dr != null)
             {
-                adminSupplierDet tcd = new adminSupplierDet();
-                tcd.isNew = false;
-                tcd.dr = dr;
-                tcd.ShowDialog();
+                adminSupplierDet det = new adminSupplierDet();
+                det.isNew = false;
+                det.dr = dr;
+                det.ShowDialog();
             }
         }
         #endregion Edit
@@ -86,11 +86,11 @@ namespace melnorel
         {
             if (UtilsMisc.getSelectedRow(dgrData) != null)
             {
-                winMsgYesNo wynyes = new winMsgYesNo();
-                wynyes.message = Utils.phrases[(int)Utils.FR.MSG_DELETE];
-                wynyes.ShowDialog();
+                winMsgYesNo yesNo = new winMsgYesNo();
+                yesNo.message = Utils.phrases[(int)Utils.FR.MSG_DELETE];
+                yesNo.ShowDialog();
 
-                if (wynyes.m_yes)
+                if (yesNo.m_yes)
                 {
 
                     // The delete is keyed on the selected row's sup_id.
@@ -172,12 +172,12 @@ namespace melnorel
         /// </summary>
         public void addItem()
         {
-            adminSupplierDet apd = new adminSupplierDet();
+            adminSupplierDet det = new adminSupplierDet();
             // The code is proposed from the list as loaded now, so two users adding at once can
             // get the same code.
-            apd.sup_code.Text = GetMaxCode();
-            apd.isNew = true;
-            apd.ShowDialog();
+            det.sup_code.Text = GetMaxCode();
+            det.isNew = true;
+            det.ShowDialog();
         }
 
         /// <summary>

@@ -57,10 +57,10 @@ namespace melnorel
             if (dr1 != null)
             {
                 //--apertura finestra di editing           
-                adminAnagAutoDet lAn = new adminAnagAutoDet();
-                lAn.isNew = false;
-                lAn.dr = dr1;
-                lAn.ShowDialog();
+                adminAnagAutoDet det = new adminAnagAutoDet();
+                det.isNew = false;
+                det.dr = dr1;
+                det.ShowDialog();
             }
         }
 
@@ -95,9 +95,9 @@ namespace melnorel
 
         public void addItem()
         {
-            adminAnagAutoDet lAn = new adminAnagAutoDet();
-            lAn.isNew = true;
-            lAn.ShowDialog();
+            adminAnagAutoDet det = new adminAnagAutoDet();
+            det.isNew = true;
+            det.ShowDialog();
         }
 
         public void updateData()

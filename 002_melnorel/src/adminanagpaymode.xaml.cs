@@ -57,10 +57,10 @@ namespace melnorel
             if (dr1 != null)
             {
                 //--apertura finestra di editing           
-                adminAnagPayModeDet lAn = new adminAnagPayModeDet();
-                lAn.isNew = false;
-                lAn.dr = dr1;
-                lAn.ShowDialog();
+                adminAnagPayModeDet det = new adminAnagPayModeDet();
+                det.isNew = false;
+                det.dr = dr1;
+                det.ShowDialog();
             }
         }
 
@@ -94,9 +94,9 @@ namespace melnorel
 
         public void addItem()
         {
-            adminAnagPayModeDet lAn = new adminAnagPayModeDet();
-            lAn.isNew = true;
-            lAn.ShowDialog();
+            adminAnagPayModeDet det = new adminAnagPayModeDet();
+            det.isNew = true;
+            det.ShowDialog();
         }
 
         public void updateData()

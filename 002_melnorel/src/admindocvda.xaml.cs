@@ -97,11 +97,11 @@ namespace melnorel
 
         public void addItem()
         {
-            adminDocVDADet addd = new adminDocVDADet();
-            addd.isNew = true;
+            adminDocVDADet det = new adminDocVDADet();
+            det.isNew = true;
             // Passes the current list to the detail window, which a new record uses as its dt.
-            addd.dt = dt;
-            addd.ShowDialog();
+            det.dt = dt;
+            det.ShowDialog();
              
         }
 

@@ -52,10 +52,10 @@ namespace melnorel
 
             if (dr != null)
             {
-                adminUsersDet crew = new adminUsersDet();
-                crew.isNew = false;
-                crew.dr = dr;
-                crew.ShowDialog();
+                adminUsersDet det = new adminUsersDet();
+                det.isNew = false;
+                det.dr = dr;
+                det.ShowDialog();
      
             }
         }
@@ -89,9 +89,9 @@ namespace melnorel
 
         public void addItem()
         {
-            adminUsersDet crew = new adminUsersDet();
-            crew.isNew = true;
-            crew.ShowDialog();
+            adminUsersDet det = new adminUsersDet();
+            det.isNew = true;
+            det.ShowDialog();
         }
 
          public void updateData()
