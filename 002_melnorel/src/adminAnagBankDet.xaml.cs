@@ -128,8 +128,8 @@ namespace melnorel
             {
                 System.Windows.Controls.ContentControl cc = UtilsSession.m_cp;
                 // The cast assumes the main content area still shows the bank list.
-                melnorel.adminAnagBank vr = (melnorel.adminAnagBank)cc.Content;
-                vr.updateData();
+                melnorel.adminAnagBank parentList = (melnorel.adminAnagBank)cc.Content;
+                parentList.updateData();
             }
         }
 

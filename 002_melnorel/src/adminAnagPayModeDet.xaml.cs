@@ -97,8 +97,8 @@ namespace melnorel
             if (toModify)
             {
                 // The cast assumes the main content area still shows the payment methods list.
-                adminAnagPayMode vr = (adminAnagPayMode)UtilsSession.m_cp.Content;
-                vr.updateData();
+                adminAnagPayMode parentList = (adminAnagPayMode)UtilsSession.m_cp.Content;
+                parentList.updateData();
             }
         }
     }

@@ -184,8 +184,8 @@ namespace melnorel
             if (toModify)
             {
                 System.Windows.Controls.ContentControl cc = UtilsSession.m_cp;
-                melnorel.adminJobCharge vr = (melnorel.adminJobCharge)cc.Content;
-                vr.updateData();
+                melnorel.adminJobCharge parentList = (melnorel.adminJobCharge)cc.Content;
+                parentList.updateData();
             }
         }
 

@@ -96,8 +96,8 @@ namespace melnorel
             {
                 System.Windows.Controls.ContentControl cc = UtilsSession.m_cp;
                 // The cast assumes the main content area still shows the payment terms list.
-                melnorel.adminPayDue vr = (melnorel.adminPayDue)cc.Content;
-                vr.updateData();
+                melnorel.adminPayDue parentList = (melnorel.adminPayDue)cc.Content;
+                parentList.updateData();
             }
         }
 

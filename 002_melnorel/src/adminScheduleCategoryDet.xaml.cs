@@ -106,8 +106,8 @@ namespace melnorel
             if (toModify)
             {
                 // The cast assumes the main content area still shows the category list.
-                adminScheduleCategory vr = (adminScheduleCategory)UtilsSession.m_cp.Content;
-                vr.updateData();
+                adminScheduleCategory parentList = (adminScheduleCategory)UtilsSession.m_cp.Content;
+                parentList.updateData();
             }
         }
     }
