@@ -64,9 +64,9 @@ namespace melnorel
         {
             for (int i = 0; i < UtilsSession.cpCont.Items.Count; i++)
             {
-                ContentPane cpExists = (ContentPane)UtilsSession.cpCont.Items[i];
+                ContentPane pane = (ContentPane)UtilsSession.cpCont.Items[i];
 
-                if (cpExists.Name == name)
+                if (pane.Name == name)
                     return true;
             }
 
@@ -77,10 +77,10 @@ namespace melnorel
         {
             for (int i = 0; i < UtilsSession.cpCont.Items.Count; i++)
             {
-                ContentPane cpExists = (ContentPane)UtilsSession.cpCont.Items[i];
+                ContentPane pane = (ContentPane)UtilsSession.cpCont.Items[i];
 
-                if (cpExists.Name == name)
-                    return cpExists;
+                if (pane.Name == name)
+                    return pane;
             }
 
             return null;
@@ -129,9 +129,9 @@ namespace melnorel
 	public static void terminateMelnoRel(){
 
 			try{
-			    Process[] pName = System.Diagnostics.Process.GetProcessesByName("melnorel");
+			    Process[] processes = System.Diagnostics.Process.GetProcessesByName("melnorel");
 
-				foreach(Process p in pName)
+				foreach(Process p in processes)
 			    {
 			    	if (p.SessionId == Process.GetCurrentProcess().SessionId) p.Kill();
 				}
