@@ -2296,13 +2296,13 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpSchedule")
             {
-                adminScheduler adminUsersWin = (adminScheduler)UtilsSession.getActivePane().Content;
-                adminUsersWin.updateData();
+                adminScheduler adminWin = (adminScheduler)UtilsSession.getActivePane().Content;
+                adminWin.updateData();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleAuto")
             {
-                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
-                adminUsersWin.updateData();
+                adminSchedulerAuto adminWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
+                adminWin.updateData();
             }
         }
 
@@ -2310,13 +2310,13 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpSchedule")
             {
-                adminScheduler adminUsersWin = (adminScheduler)UtilsSession.getActivePane().Content;
-                adminUsersWin.addItem();
+                adminScheduler adminWin = (adminScheduler)UtilsSession.getActivePane().Content;
+                adminWin.addItem();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleAuto")
             {
-                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
-                adminUsersWin.addItem();
+                adminSchedulerAuto adminWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
+                adminWin.addItem();
             }
         }
 
@@ -2324,13 +2324,13 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpSchedule")
             {
-                adminScheduler adminUsersWin = (adminScheduler)UtilsSession.getActivePane().Content;
-                adminUsersWin.setToday();
+                adminScheduler adminWin = (adminScheduler)UtilsSession.getActivePane().Content;
+                adminWin.setToday();
             }
             if (UtilsSession.getActivePaneName() == "cpScheduleAuto")
             {
-                adminSchedulerAuto adminUsersWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
-                adminUsersWin.setToday();
+                adminSchedulerAuto adminWin = (adminSchedulerAuto)UtilsSession.getActivePane().Content;
+                adminWin.setToday();
             }
         }
 
@@ -2338,8 +2338,8 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminUsersWin = (adminAnagJob)UtilsSession.getActivePane().Content;
-                adminUsersWin.openDashboard();
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
+                adminWin.openDashboard();
             }
         }
 
@@ -2347,8 +2347,8 @@ namespace melnorel
         {
             if (UtilsSession.getActivePaneName() == "cpAnJob")
             {
-                adminAnagJob adminUsersWin = (adminAnagJob)UtilsSession.getActivePane().Content;
-                adminUsersWin.openGestione();
+                adminAnagJob adminWin = (adminAnagJob)UtilsSession.getActivePane().Content;
+                adminWin.openGestione();
             }
         }
 
@@ -2505,8 +2505,8 @@ namespace melnorel
 
         private void btnWeather_Click(object sender, RoutedEventArgs e)
         {
-            winMeteo winAgenda = new winMeteo();
-            winAgenda.ShowDialog();
+            winMeteo winWeather = new winMeteo();
+            winWeather.ShowDialog();
         }
 
         private void dockManager_PaneDragStarting(object sender, PaneDragStartingEventArgs e)
