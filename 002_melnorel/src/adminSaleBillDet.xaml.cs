@@ -441,8 +441,8 @@ namespace melnorel
                 this.dgrDataVoice.FieldLayouts[0].Fields["billvoice_price"].Settings.AllowEdit = true;
 
                 Style st = new Style();
-                Setter stHeight = new Setter(Infragistics.Windows.Editors.XamTextEditor.TextWrappingProperty, TextWrapping.Wrap);
-                st.Setters.Add(stHeight);
+                Setter wrapSetter = new Setter(Infragistics.Windows.Editors.XamTextEditor.TextWrappingProperty, TextWrapping.Wrap);
+                st.Setters.Add(wrapSetter);
                 st.TargetType = typeof(Infragistics.Windows.Editors.XamTextEditor);
                 this.dgrDataVoice.FieldLayouts[0].Fields["billvoice_description"].Settings.EditorStyle = st;
                 this.dgrDataVoice.FieldLayouts[0].Fields["billvoice_description"].Settings.CellHeight = 50;
