@@ -144,8 +144,8 @@ namespace melnorel
             {
                 // This cast requires the current session pane to be an adminVat; the dialog must
                 // be opened from that pane.
-                var catCp = (adminVat)UtilsSession.m_cp.Content;
-                catCp.updateData();
+                var vatList = (adminVat)UtilsSession.m_cp.Content;
+                vatList.updateData();
             }
         }
         
