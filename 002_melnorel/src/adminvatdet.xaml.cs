@@ -69,8 +69,7 @@ namespace melnorel
         {
             // An empty string means no validation errors, so checkSavedData lets the save go
             // ahead.
-            string control = "";
-            return control;
+            return "";
         }
 
         /// <summary>
