@@ -330,23 +330,23 @@ namespace melnorel
         {
             double days = task.FinishDate.Subtract(task.StartDate).TotalDays;
             double numCol = Math.Ceiling(days / 10.0);
-            int firstDay = 0;
+            int firstCol = 0;
             string keyheader = (task.StartDate.Month.ToString().Length != 1 ? task.StartDate.Month.ToString() : "0" + task.StartDate.Month.ToString()) + "/" + task.StartDate.Year.ToString().Substring(2);
             // A start month with no header column draws no bar. Only months inside the range that
             // addDaysHeader built have a key.
             if (columnsHeader.ContainsKey(keyheader))
             {
-                firstDay = columnsHeader[keyheader];
-                firstDay = firstDay + getOffsetDays(task.StartDate.Day);
+                firstCol = columnsHeader[keyheader];
+                firstCol = firstCol + getOffsetDays(task.StartDate.Day);
                 // A bar can run past its own month's three columns into the next months, because
                 // their columns follow one another.
                 for (int i = 0; i < numCol; i++)
                 {
-                    addCell(row, firstDay + i, " ", worksheet, false);
+                    addCell(row, firstCol + i, " ", worksheet, false);
                     System.Drawing.Color color = System.Drawing.Color.Red;
-                    worksheet.Cells[row, firstDay + i].Style.Fill.PatternType = ExcelFillStyle.Solid;
-                    worksheet.Cells[row, firstDay + i].Style.Fill.BackgroundColor.SetColor(color);
-                    worksheet.Cells[row, firstDay + i].AutoFitColumns();
+                    worksheet.Cells[row, firstCol + i].Style.Fill.PatternType = ExcelFillStyle.Solid;
+                    worksheet.Cells[row, firstCol + i].Style.Fill.BackgroundColor.SetColor(color);
+                    worksheet.Cells[row, firstCol + i].AutoFitColumns();
                 }
             }                    
         }
@@ -370,8 +370,8 @@ namespace melnorel
             if (result == true && result.HasValue)
             {
                 // Save document
-                FileInfo outputDir = new FileInfo(saveFileDialog.FileName);                
-                using (ExcelPackage excelPackage = new ExcelPackage(outputDir))
+                FileInfo outputFile = new FileInfo(saveFileDialog.FileName);                
+                using (ExcelPackage excelPackage = new ExcelPackage(outputFile))
                 {
                     // Opening an existing file keeps its other sheets, and only the "PGC" sheet is
                     // rebuilt. Delete is called only when the workbook already has a PGC sheet.
@@ -437,12 +437,12 @@ namespace melnorel
 
         private void addColumn(string header, string field)
         {
-            GridTreeColumn taskNameColumn = new GridTreeColumn()
+            GridTreeColumn column = new GridTreeColumn()
             {
                 MappingName = field,
                 HeaderText = header
             };
-            ((GridTreeControl)Gantt.GanttGrid).Columns.Add(taskNameColumn);
+            ((GridTreeControl)Gantt.GanttGrid).Columns.Add(column);
         }
 
         /// <summary>
