@@ -47,7 +47,7 @@ namespace melnorel
         {
             lblTitle.Content = "Piano Generale Commesse";
             Gantt.Loaded += new RoutedEventHandler(Gantt_Loaded);
-            ((GridTreeControl)Gantt.GanttGrid).ReadOnly = true;
+            Gantt.GanttGrid.ReadOnly = true;
             updateData();
             // The key must match the one checked in admin_Loaded.
             UtilsSession.setCpLoaded("cpDocPGC" + UtilsMisc.m_separator, true);
@@ -203,7 +203,7 @@ namespace melnorel
             // node stays selected after a refresh.
             Gantt.ItemsSource = GanttItemSource;
             setColumns();
-            ((GridTreeControl)Gantt.GanttGrid).SelectedNodes.Clear();
+            Gantt.GanttGrid.SelectedNodes.Clear();
         }
 
         #region export_excel
@@ -442,7 +442,7 @@ namespace melnorel
                 MappingName = field,
                 HeaderText = header
             };
-            ((GridTreeControl)Gantt.GanttGrid).Columns.Add(column);
+            Gantt.GanttGrid.Columns.Add(column);
         }
 
         /// <summary>
@@ -452,19 +452,19 @@ namespace melnorel
         private void setColumns()
         {            
             var cols = new List<GridTreeColumn>();
-            foreach (GridTreeColumn col in ((GridTreeControl)Gantt.GanttGrid).Columns)
+            foreach (GridTreeColumn col in Gantt.GanttGrid.Columns)
                 cols.Add(col);
             foreach (GridTreeColumn col in cols)
-                ((GridTreeControl)Gantt.GanttGrid).Columns.Remove(col);
+                Gantt.GanttGrid.Columns.Remove(col);
             addColumn("Numero commessa", "Fase");
             // TaskName stays at index 1; the width-0 line below depends on this order to hide it.
             addColumn("", "TaskName");
             addColumn("Descrizione", "Act");
             addColumn("Persone coinvolte", "Forn");
             addColumn("RGC", "Red");
-            ((GridTreeControl)Gantt.GanttGrid).Columns[1].Width = 0;
-            ((GridTreeControl)Gantt.GanttGrid).InternalGrid.PopulateGridNodes(true);
-            ((GridTreeControl)Gantt.GanttGrid).InternalGrid.InvalidateCells();
+            Gantt.GanttGrid.Columns[1].Width = 0;
+            Gantt.GanttGrid.InternalGrid.PopulateGridNodes(true);
+            Gantt.GanttGrid.InternalGrid.InvalidateCells();
         }
         #endregion
 
