@@ -118,13 +118,11 @@ namespace melnorel
                 // unchecked, so saving rewrites all values for the role.
                 Infragistics.Windows.DataPresenter.DataRecord record = dgrDataAssignable.Records[i] as DataRecord;
                 DataRowView irow = (DataRowView)record.DataItem;
-                // This local dr hides the field dr holding the role; inside the loop it is the
-                // resource row.
-                DataRow dr = irow.Row;
+                DataRow resourceRow = irow.Row;
                 Dictionary<string, object> iparam = new Dictionary<string, object>();
-                iparam.Add("roleval_resource", dr["resource_id"]);
-                iparam.Add("roleval_enabled", dr["is_enabled"]);
-                iparam.Add("roleval_readonly", dr["is_readonly"]);
+                iparam.Add("roleval_resource", resourceRow["resource_id"]);
+                iparam.Add("roleval_enabled", resourceRow["is_enabled"]);
+                iparam.Add("roleval_readonly", resourceRow["is_readonly"]);
                 arr.Add(iparam);
             }
             param.Add("role_values", arr);
