@@ -154,7 +154,7 @@ namespace melnorel
 
                         DataRow nr = dtElab.NewRow();
                         nr["desc"] = elab["desc"];
-                        nr["importo"] = Convert.ToString(elab["importo"]) == "" ? (object)DBNull.Value : elab["importo"];
+                        nr["importo"] = Convert.ToString(elab["importo"]) == "" ? DBNull.Value : elab["importo"];
 
                         dtElab.Rows.Add(nr);
                     }
