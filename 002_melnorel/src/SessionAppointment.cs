@@ -20,18 +20,25 @@ namespace melnorel
                 base.CopyFrom(other);
             }
         }
+        /// <summary>
+        /// Replaces any existing resource of the given type, so the getters return the new value.
+        /// </summary>
+        private void replaceResource(string name, string type)
+        {
+            IResource existing;
+            while ((existing = Resources.GetResourceByType(type)) != null) Resources.Remove(existing);
+            Resources.Add(new Resource(name, type));
+        }
+
         public string SessionRoom
         {
             get {
                 var res = Resources.GetResourceByType("Room");
-                if (res != null) return Resources.GetResourceByType("Room").ResourceName;
+                if (res != null) return res.ResourceName;
                 else return null;
             }
-            // Setting replaces any existing resource of that type, so the getter returns the new value.
             set {
-                IResource existing;
-                while ((existing = Resources.GetResourceByType("Room")) != null) Resources.Remove(existing);
-                Resources.Add(new Resource(value, "Room"));
+                replaceResource(value, "Room");
                 OnPropertyChanged("SessionRoom");
             }
         }
@@ -39,13 +46,11 @@ namespace melnorel
             get
             {
             var res = Resources.GetResourceByType("Speaker");
-            if (res != null) return Resources.GetResourceByType("Speaker").ResourceName;
+            if (res != null) return res.ResourceName;
             else return null;
             }
             set {
-                IResource existing;
-                while ((existing = Resources.GetResourceByType("Speaker")) != null) Resources.Remove(existing);
-                Resources.Add(new Resource(value, "Speaker"));
+                replaceResource(value, "Speaker");
                 OnPropertyChanged("Speaker");
             }
         }
@@ -55,13 +60,11 @@ namespace melnorel
             get {
                 var res = Resources.GetResourceByType("Level");
                 // Throws if the stored level name is not an integer; no level resource reads as 0.
-                if (res != null) return int.Parse(Resources.GetResourceByType("Level").ResourceName);
+                if (res != null) return int.Parse(res.ResourceName);
                 else return 0;
             }
             set {
-                IResource existing;
-                while ((existing = Resources.GetResourceByType("Level")) != null) Resources.Remove(existing);
-                Resources.Add(new Resource(value.ToString(), "Level"));
+                replaceResource(value.ToString(), "Level");
                 OnPropertyChanged("Level");
             }
         }
