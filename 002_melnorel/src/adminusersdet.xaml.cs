@@ -92,7 +92,9 @@ namespace melnorel
                 msg = msg + Utils.phrases[317] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }
 
-            if (usr_pwdclear.Password == "")
+            // Only the hash is stored, so an existing user's box starts empty; left empty, the
+            // stored password is kept.
+            if (isNew && usr_pwdclear.Password == "")
             {
                 msg = msg + Utils.phrases[318] + ": " + Utils.phrases[(int)Enums.phrasesList.missed_field] + "\r\n";
             }

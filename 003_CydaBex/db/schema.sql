@@ -141,4 +141,4 @@ SELECT roleres_id, 1, true, false FROM an_role_resource ORDER BY roleres_id;
 
 INSERT INTO an_user (usr_name, usr_surname, usr_username, usr_pwd, usr_pwdclear, usr_role, usr_title, usr_associate,
     usr_email, usr_abbreviation)
-VALUES ('Admin', 'Admin', 'admin', md5('admin'), 'admin', 1, '', false, '', 'ADM');
+VALUES ('Admin', 'Admin', 'admin', md5('admin'), NULL, 1, '', false, '', 'ADM');

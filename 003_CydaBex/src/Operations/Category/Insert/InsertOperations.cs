@@ -1365,7 +1365,7 @@ namespace CydaBex.Operations.Category.Insert
                                                    #usr_surname#, 
                                                    #usr_username#, 
                                                    MD5(#usr_pwdclear#), 
-                                                   #usr_pwdclear#, 
+                                                   NULL, 
                                                    #usr_role#, 
                                                    #usr_title#,
                                                    #usr_associate#,

@@ -234,7 +234,7 @@ namespace CydaBex.Operations.Statement.Insert
                                                    "#usr_surname#, " +
                                                    "#usr_username#, " +
                                                    "MD5(#usr_pwdclear#), " +
-                                                   "#usr_pwdclear#, " +
+                                                   "NULL, " +
                                                    "#usr_role#, " +
                                                    "#usr_title#,"+
                                                    "#usr_associate#,"+
