@@ -10,7 +10,8 @@ namespace melnorel
         public static string Serialize<T>(T data)
         {
             // The stream is rewound after writing so the reader starts at the first byte; the XML
-            // is read back as text.
+            // is read back as text. A '§' in a value is written as its character reference, so
+            // the lists that join serialized entries with '§' split only at their separators.
             using (MemoryStream ms = new MemoryStream())
             {
                 DataContractSerializer dcs = new DataContractSerializer(typeof(T));
@@ -18,7 +19,7 @@ namespace melnorel
                 ms.Seek(0, SeekOrigin.Begin);
                 StreamReader sr = new StreamReader(ms);
                 string xml = sr.ReadToEnd();
-                return xml;
+                return xml.Replace("§", "&#167;");
             }
         }
 

@@ -287,7 +287,7 @@ namespace melnorel
                 (dr["datap"] != null && Convert.ToString(dr["datap"]) != ""))
                 {
                     // Rows are joined with '§', the same separator setFields splits on; a '§'
-                    // typed into a cell would break the row split on reload.
+                    // typed into a cell is serialized as a character reference, so it does not.
                     if (content != "") { content += "§"; }
                     Dictionary<string, object> dt = new Dictionary<string, object>();
                     dt["datat"] = (dr["datat"] == null || dr["datat"] == DBNull.Value) ? "" : dr["datat"];

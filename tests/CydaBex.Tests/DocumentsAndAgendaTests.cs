@@ -56,6 +56,15 @@ namespace CydaBex.Tests
             Assert.Equal("<d/>", Rows(SelectOperations.getGeneralDocuments("OFF"), "docg_id", offer).Single()["docg_content"]);
             DeleteOperations.deleteGeneralDocument(D("docg_id", offer, "trcoper_user", Admin));
             Assert.Empty(Rows(SelectOperations.getGeneralDocuments("OFF"), "docg_id", offer));
+
+            // an instrument sheet's rows are serialized entries joined by '§', inside the serialized document
+            string observation = Uid("vedi §2");
+            string rows = string.Join("§", new[] { observation, "ok" }.Select(o => melnorel.MySerializer.Serialize(D("osservazioni", o))));
+            string strum = melnorel.MySerializer.Serialize(D("docg_elabs", rows));
+            InsertOperations.saveGeneralDoc(D("docg_id", -1, "docg_type", "STRUM", "docg_content", strum, "trcoper_user", Admin));
+            var read = melnorel.MySerializer.Deserialize<Dictionary<string, object>>((string)Rows(SelectOperations.getGeneralDocuments("STRUM"), "docg_content", strum).Single()["docg_content"]);
+            Assert.Equal(new[] { observation, "ok" }, ((string)read["docg_elabs"]).Split('§')
+                .Select(r => melnorel.MySerializer.Deserialize<Dictionary<string, object>>(r)["osservazioni"]));
         }
 
         static Dictionary<string, object> Appointment(long id, int owner, DateTime from, string type, ArrayList users, ArrayList jobs, ArrayList autos) =>
