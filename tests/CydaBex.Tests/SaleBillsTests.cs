@@ -45,12 +45,14 @@ namespace CydaBex.Tests
         public void InvoiceIsSavedWithVoicesNumberedListedPrintedUpdatedAndDeleted()
         {
             int job = NewJob(amount: 5000);
-            int bill = Save(Bill(-1, job, "41/99", 0, 600, 400));
-            Save(Bill(-1, NewJob(), "90/99pa", 0, 1));                 // a "pa" number is left out of the count
-            Assert.Equal("42/99", SelectOperations.getBillProgressiveNumber("0,2"));
+            string year = DateTime.Now.ToString("yy");
+            Save(Bill(-1, NewJob(), "50/99", 0, 1));                    // another year's bills are left out of the count
+            int bill = Save(Bill(-1, job, "41/" + year, 0, 600, 400));
+            Save(Bill(-1, NewJob(), "90/" + year + "pa", 0, 1));       // a "pa" number is left out of the count
+            Assert.Equal("42/" + year, SelectOperations.getBillProgressiveNumber("0,2"));
 
             var rec = SelectOperations.getSaleBillByID(bill);
-            Assert.Equal("41/99", rec["salebill_number"]);
+            Assert.Equal("41/" + year, rec["salebill_number"]);
             Assert.Equal(new[] { 600m, 400m }, ((DataTable)rec["bill_voice"]).Rows.Cast<DataRow>().Select(r => (decimal)r["billvoice_price"]));
             Assert.Equal(4000m, SelectOperations.getJobDetailsById(job)["job_remaining_amount"]);
             Assert.Equal("Fattura", Rows(SelectOperations.getAllSaleBill(D("date_from", Day, "date_to", Day, "inclause", "0,2")),
@@ -58,13 +60,13 @@ namespace CydaBex.Tests
 
             Assert.Equal(2, ReportOperations.getSaleBillVoiceByBillID(bill).Rows.Count);
             var print = ReportOperations.getSaleBillParametersByID(bill);
-            Assert.Equal("41/99", print["bill_number_value"]);
+            Assert.Equal("41/" + year, print["bill_number_value"]);
             Assert.Equal("1.068,80", print["tot_bill_to_pay"]);   // 1000 + 4% + 22% VAT - 20% on 1000
             Assert.Equal("1", print["customer_is_company"]);
             Scalar("UPDATE an_customer SET cust_iscompany = false WHERE cust_id = @p0", rec["salebill_customer"]);
             Assert.Equal("0", ReportOperations.getSaleBillParametersByID(bill)["customer_is_company"]);   // a private person
 
-            InsertOperations.save_SaleBill(Bill(bill, job, "41/99", 0, 250));
+            InsertOperations.save_SaleBill(Bill(bill, job, "41/" + year, 0, 250));
             Assert.Equal(new[] { 250m }, ((DataTable)SelectOperations.getSaleBillByID(bill)["bill_voice"]).Rows.Cast<DataRow>().Select(r => (decimal)r["billvoice_price"]));
             Assert.Equal(4750m, SelectOperations.getJobDetailsById(job)["job_remaining_amount"]);
 
@@ -99,7 +101,7 @@ namespace CydaBex.Tests
             int proForma = Save(Bill(-1, job, "3/97", 1, 800));
             int credit = Save(Bill(-1, job, "8/98", 2, 300));
 
-            Assert.Equal("4/97", SelectOperations.getBillProgressiveNumber("1"));
+            Assert.Equal("1/" + DateTime.Now.ToString("yy"), SelectOperations.getBillProgressiveNumber("1"));   // a new year starts at 1
             Assert.Equal(new[] { invoice, credit }, Listed("0,2", invoice, proForma, credit));
             Assert.Equal(new[] { proForma }, Listed("1", invoice, proForma, credit));
             // the pro-forma does not lower what is left to bill; the credit note gives back its amount

@@ -61,12 +61,14 @@ namespace CydaBex.Operations.Category.Select
         {
             bill_type = Regex.Replace(bill_type ?? "", @"[^0-9,\s]", "");
 
-            string query = Utils.setQueryParameters("SELECT MAX(CAST(split_part(salebill_number, '/', 1) AS integer)) + 1 AS bill_number,\r\n                                                                          CAST(substring(split_part(salebill_number, '/', 2), 1, 4) AS integer) AS year\r\n                                                                   FROM tbl_sale_bill WHERE salebill_type in (inclause) AND salebill_number not like '%pa%'\r\n                                                                   GROUP BY year\r\n                                                                   ORDER BY year DESC\r\n                                                                   LIMIT 1", bill_type);
+            string query = Utils.setQueryParameters("SELECT MAX(CAST(split_part(salebill_number, '/', 1) AS integer)) + 1 AS bill_number,\r\n                                                                          CAST(substring(split_part(salebill_number, '/', 2), 1, 4) AS integer) AS year\r\n                                                                   FROM tbl_sale_bill WHERE salebill_type in (inclause) AND salebill_number not like '%pa%'\r\n                                                                   GROUP BY year HAVING CAST(substring(split_part(salebill_number, '/', 2), 1, 4) AS integer) = @year\r\n                                                                   ORDER BY year DESC\r\n                                                                   LIMIT 1", bill_type);
 
             query = query.Replace("inclause", bill_type);
 
             using (NpgsqlDataAdapter dataAdapter = new NpgsqlDataAdapter(query, connection))
             {
+                // Numbering starts again at 1 each year: only this year's bills count.
+                dataAdapter.SelectCommand.Parameters.AddWithValue("year", Convert.ToInt32(DateTime.Now.Year.ToString().Substring(2)));
                 using (DataTable table = new DataTable())
                 {
                     dataAdapter.Fill(table);
