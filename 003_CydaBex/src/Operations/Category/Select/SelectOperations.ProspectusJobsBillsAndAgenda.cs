@@ -52,7 +52,7 @@ namespace CydaBex.Operations.Category.Select
                 using (DataTable table = new DataTable())
                 {
                     dataAdapter.Fill(table);
-                    return Convert.ToDecimal(table.Rows[0]["value"].ToString());
+                    return table.Rows[0]["value"] is DBNull ? 0 : Convert.ToDecimal(table.Rows[0]["value"].ToString());
                 }
             }
         }
