@@ -259,7 +259,10 @@ namespace melnorel
 
         }
 
-        public void updateTotal()
+        /// <summary>
+        /// Recomputes and shows the totals; false when the computation failed.
+        /// </summary>
+        public bool updateTotal()
         {
             double cash_amount = 0.0;
             double impvat = 0.0;
@@ -284,8 +287,7 @@ namespace melnorel
                 if (salebill_vat.SelectedValue != null)
                 {
                     // Looks up the percentage of the chosen VAT row in Utils.vat; an id that is
-                    // not in the table throws and is absorbed by the catch below, leaving the
-                    // totals as they were.
+                    // not in the table throws, and updateTotal returns false.
                     vat_value = Convert.ToDouble(Utils.vat.Select("vat_id=" + Convert.ToInt32(salebill_vat.SelectedValue))[0]["vat_value"]);
                 }
                 else
@@ -359,10 +361,11 @@ namespace melnorel
                 txtImporto.Text = "Importo Fattura: " + CydaBex.Utility.Utils.getFormattedNumber(gran_tot) + " €";
                 txtRit.Text = "Ritenuta d'acconto " + Convert.ToDouble(salebill_rit.Value) + "% : " + CydaBex.Utility.Utils.getFormattedNumber(rit) + " €";
                 txtGranTotal.Text = "Totale Fattura da pagare:  " + CydaBex.Utility.Utils.getFormattedNumber(salebill_totalvat) + " €";
+                return true;
             }
             catch (Exception)
             {
-
+                return false;
             }
         }
         public void loadLut()
@@ -617,10 +620,12 @@ namespace melnorel
             // refreshes the bill lists.
             toModify = true;
             // Totals are recomputed before validation so salebill_total, salebill_totalvat and
-            // cash_value reflect the screen at the moment of saving.
-            updateTotal();
-
-            if (UtilsMisc.checkSavedData(checkData))
+            // cash_value reflect the screen at the moment of saving; if that fails, nothing is saved.
+            if (!updateTotal())
+            {
+                UtilsMisc.openMessageWindow(Utils.phrases[13]);
+            }
+            else if (UtilsMisc.checkSavedData(checkData))
             {
                 proceedToSave();
             }
