@@ -41,16 +41,16 @@ namespace CydaBex.Tests
             Assert.Throws<DBException>(() => NewUser(false, login));
             Assert.Equal(1, Count("an_user WHERE usr_username = @p0", login));
 
-            UpdateOperations.update_User(D("usr_id", id, "usr_name", "Renamed", "usr_surname", login, "usr_username", login,
+            var edit = D("usr_id", id, "usr_name", "Renamed", "usr_surname", login, "usr_username", login,
                 "usr_pwdclear", "changed", "usr_role", 1, "usr_title", "", "usr_associate", false, "usr_email", "",
-                "usr_abbreviation", "RN", "trcoper_user", Admin));
+                "usr_abbreviation", "RN", "trcoper_user", Admin);
+            UpdateOperations.update_User(edit);
             Assert.True(SelectOperations.isValidCredentials(login, "changed"));
             Assert.False(SelectOperations.isValidCredentials(login, "secret"));
             Assert.Equal(0, Count("an_user WHERE usr_pwdclear IS NOT NULL"));   // only the hash is stored
             // the edit window starts with an empty password box: left empty, the password stays
-            UpdateOperations.update_User(D("usr_id", id, "usr_name", "Renamed", "usr_surname", login, "usr_username", login,
-                "usr_pwdclear", "", "usr_role", 1, "usr_title", "", "usr_associate", false, "usr_email", "",
-                "usr_abbreviation", "RN", "trcoper_user", Admin));
+            edit["usr_pwdclear"] = "";
+            UpdateOperations.update_User(edit);
             Assert.True(SelectOperations.isValidCredentials(login, "changed"));
             Assert.Equal("Renamed", Rows(SelectOperations.getAllUsers(), "usr_id", id).Single()["usr_name"]);
             Assert.Equal("Renamed", SelectOperations.getUser(id).Rows[0]["usr_name"]);
